@@ -1,0 +1,10 @@
+/// <summary>
+/// Ordinals follow declaration order, so reordering changes stored values.
+/// </summary>
+public enum GameType {
+	
+	Map,
+	InGame,
+	PreGame
+	
+}

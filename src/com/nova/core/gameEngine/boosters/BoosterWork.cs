@@ -91,7 +91,7 @@ namespace com.nova.core.gameEngine.boosters {
 			
 			firstCell.ChangeMainElement(goMain);
 			
-			InsertBoostEventData ibed = new InsertBoostEventData(new Result(null));
+			InsertBoostEventData ibed = new InsertBoostEventData(new Result(null, null));
 			
 			ibed.Result.AddGameObject(gop);
 			ibed.Result.AddGameObject(new GameObjectPosition(goMain, ib.Point));
@@ -145,7 +145,7 @@ namespace com.nova.core.gameEngine.boosters {
 		/// </summary>
 		/// <param name="lrd"></param>
 		void DispatchEvent(List<ResultDestruction> lrd) {
-			BoostEventData boostED = new BoostEventData(new Result(null), _booster.BoostType, Game.Instance.Match3.FieldLevel.Targets);
+			BoostEventData boostED = new BoostEventData(new Result(null, null), _booster.BoostType, Game.Instance.Match3.FieldLevel.Targets);
 			
 			for(int i = 0; i < lrd.Count; i++) {
 				boostED.AddResult(lrd[i]);

@@ -6,7 +6,6 @@ using com.nova.core.events;
 using ValviVik;
 using ValviVik.com.nova.core.gameEngine.match.swap;
 using com.nova.core.gameEngine.gameEngineEvents;
-using com.nova.core.events.conversion;
 
 using com.nova.core.gameEngine.commonEngine;
 using com.nova.core.gameEngine.history;

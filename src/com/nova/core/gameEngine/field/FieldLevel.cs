@@ -55,8 +55,8 @@ namespace com.nova.core.gameEngine.field
         /// <summary>
         /// The order matters. The board is built and seeded, colours are read from the seeded
         /// board, the pour and respawn singletons start with that board, then the reshuffle check
-        /// runs, and the creation event is sent last. idLevel must parse as an int, and int.Parse
-        /// throws only after the board is already built.
+        /// runs, and the creation event is sent last. An idLevel that is not a number (the generated
+        /// "rg<n>" boards) gets level number -1, as LevelScenarioWork.Play does.
         /// </summary>
         public bool Create(string idLevel)
 		{
@@ -81,7 +81,8 @@ namespace com.nova.core.gameEngine.field
             // Both counters start equal. Only UpdateMoves changes the current count, and
             // MovesStart stays fixed for the level.
             _movesStart = _movesCurr = fieldBuilderContex.MovesCount;
-            _levelNum = int.Parse(idLevel);
+            if (!int.TryParse(idLevel, out _levelNum))
+                _levelNum = -1;
 
             FlowSearchCompositeInField flowSearchComposite = new FlowSearchCompositeInField(_field);
 

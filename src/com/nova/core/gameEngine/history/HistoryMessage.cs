@@ -1,18 +1,12 @@
 using com.nova.core.events;
 using com.nova.core.gameEngine.match.combinations;
-using com.nova.core.gameEngine.events.match;
 using com.nova.core.gameEngine.gameObjects.individuals.tact;
 using com.nova.core.gameEngine.events.@field;
 using com.nova.core.gameEngine.gameEngineEvents;
-using com.nova.core.gameEngineTestAutomation.clickPuppeteer;
-using com.nova.core.gameEngine.events.@field.checkmates;
 using com.nova.core.gameEngine.gameObjects.individuals;
 using com.nova.core.debug;
-using com.nova.core.actor_target;
 using com.nova.core.gameEngine.gameObjects.properties.concrete;
 using com.nova.core.gameEngine.gameObjects.properties;
-using com.nova.core.gameEngine.gameObjects.individuals.booster;
-using com.nova.core.util.pattern;
 using com.nova.core.gameEngine.gameObjects.individuals.composite;
 
 namespace com.nova.core.gameEngine.history

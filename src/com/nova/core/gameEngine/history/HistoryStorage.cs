@@ -2,8 +2,6 @@ using com.nova.core.events;
 using System;
 using System.Collections.Generic;
 using com.nova.core.gameEngine.gameEngineEvents;
-using com.nova.core.events.stock;
-using com.nova.core.gameEngine.gameObjects.individuals.booster;
 using com.nova.core.utils;
 using com.nova.core.gameEngine.events.@field;
 

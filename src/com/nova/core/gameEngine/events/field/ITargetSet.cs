@@ -1,5 +1,4 @@
 using com.nova.core.gameEngine.match;
-using UnityEngine;
 
 namespace com.nova.core.gameEngine.events.field
 {

@@ -64,7 +64,7 @@ namespace com.nova.core.gameEngine.field.fieldBuilders
             {
                 for (int j = 0; j < _field.Height; j++)
                 {
-                    if (_field.GetCell(i, j).GetMainElement().IsRandom())
+                    if (GOPProxy.IsRandom(_field.GetCell(i, j).GetMainElement()))
                     {
                         _countRandomObjects++;
                         _randomItems.Add(new Point(i, j));
@@ -147,10 +147,10 @@ namespace com.nova.core.gameEngine.field.fieldBuilders
             {
                 for (int j = 0; j < _field.Height; j++)
                 {
-                    if (_field.GetCell(i, j).GetMainElement().IsRandom())
+                    if (GOPProxy.IsRandom(_field.GetCell(i, j).GetMainElement()))
                     {
                         col = GetColor();
-                        _field.GetCell(i, j).GetMainElement().GetGOPColor().SetColor(col);
+                        GOPProxy.GetGOPColor(_field.GetCell(i, j).GetMainElement()).SetColor(col);
                         _field.GetCell(i, j).GetMainElement().BaseProperties.ChangeIdForColor(col);
                     }
                 }
@@ -166,7 +166,7 @@ namespace com.nova.core.gameEngine.field.fieldBuilders
             for (int i = 0; i < _randomItems.Count; i++)
             {
                 col = GetColor();
-                _field.GetCell(_randomItems[i]).GetMainElement().GetGOPColor().SetColor(col);
+                GOPProxy.GetGOPColor(_field.GetCell(_randomItems[i]).GetMainElement()).SetColor(col);
                 _field.GetCell(_randomItems[i]).GetMainElement().BaseProperties.ChangeIdForColor(col);
             }
         }

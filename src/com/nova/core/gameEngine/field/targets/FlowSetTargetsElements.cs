@@ -72,7 +72,7 @@ namespace com.nova.core.gameEngine.field.targets
             // not match, so each target counts an object at most once.
             if (target.IsCollection(GOP.BP.Id))
             {
-                GOPComposite gopc = GOP.GameObject.GetGOPComposite();
+                GOPComposite gopc = GOPProxy.GetGOPComposite(GOP.GameObject);
 
                 // All pieces of one composite count once, because AddComposite ignores a head id
                 // it has already seen.
@@ -115,7 +115,7 @@ namespace com.nova.core.gameEngine.field.targets
 
         private bool CheckMarker(Target target, ITargetSet obj)
         {
-            string marker = obj.GetGameObject().GameObject.GetIdWithMarker();
+            string marker = GOPProxy.GetIdWithMarker(obj.GetGameObject().GameObject);
 
             if (marker == null) return false;
 

@@ -1,12 +1,10 @@
 using com.nova.core.gameEngine.gameObjects.builder.concreteBuilder;
-using com.nova.core.gameEngine.gameObjects.builder.DataProvider;
 using System.Collections.Generic;
 using com.nova.core.utils.JSON;
 using com.nova.core.dataContract.gameEngine.gameObjects;
 using com.nova.core.gameEngine.gameObjects.properties.concrete;
 using System;
 using com.nova.core.debug;
-using com.nova.core.NovaFileReaderWriter;
 using Newtonsoft.Json;
 using com.nova.core.dataContract.gameEngine;
 using Newtonsoft.Json.Linq;

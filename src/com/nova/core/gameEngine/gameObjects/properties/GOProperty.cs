@@ -12,6 +12,11 @@ namespace com.nova.core.gameEngine.gameObjects.properties
 		{
 		}	
 
+		public override object Clone ()
+		{
+			return new GOProperty (Name);
+		}
+
 		public virtual string Print()
 		{
 			return " " + Name + " ";

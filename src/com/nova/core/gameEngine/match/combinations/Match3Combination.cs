@@ -6,10 +6,8 @@ using com.nova.core.gameEngine.commonEngine.combinations;
 using com.nova.core.gameEngine.commonEngine;
 using com.nova.core.gameEngine.match.combinations.patterns;
 using com.nova.core.gameEngine.gameObjects.individuals;
-using com.nova.core.gameEngine.gameObjects.individuals.booster;
 using com.nova.core.gameEngine.gameObjects.individuals.tact;
 using com.nova.core.gameEngine.gameObjects.properties.concrete;
-using com.nova.core.gameEngine.combinations.modifications.rules;
 using com.nova.core.gameEngine.match.combinations;
 using com.nova.core.gameEngine.gameObjects.properties;
 

@@ -7,8 +7,6 @@ using com.nova.core.gameEngine.commonEngine.combinations;
 using com.nova.core.utils;
 using com.nova.core.gameEngine.match;
 using com.nova.core.gameEngine.search;
-using com.nova.core.gameEngine.match.combinations.engine;
-using com.nova.core.gameEngine.commonEngine.search;
 using com.nova.core.gameEngine.history;
 using com.nova.core.gameEngine.gameObjects;
 

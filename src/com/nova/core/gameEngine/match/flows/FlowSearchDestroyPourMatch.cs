@@ -3,7 +3,6 @@ using System;
 using com.nova.core.debug;
 using com.nova.core.gameEngine.@field;
 using com.nova.core.gameEngine.search;
-using com.nova.core.gameEngine.commonEngine.search;
 using com.nova.core.gameEngine.@field.destruction;
 using com.nova.core.gameEngine.@field.dropBalance;
 using com.nova.core.gameEngine.pour;
@@ -15,9 +14,7 @@ using com.nova.core.gameEngine.flows;
 using com.nova.core.gameEngine.gameEngineEvents;
 using com.nova.core.gameEngine.events.field;
 using com.nova.core.gameEngine;
-using com.nova.core.gameEngine.match.storage;
 using com.nova.core.gameEngine.gameObjects;
-using com.nova.core.gameEngine.events.field.gameObjectsEffect;
 
 namespace com.nova.core.gameEngine.match.flows
 {

@@ -1,7 +1,6 @@
 using com.nova.core.dataContract.gameEngine.level;
 using com.nova.core.gameEngine.@field;
 using com.nova.core.gameEngine.gameObjects;
-using com.nova.core.gameEngine.materials;
 using com.nova.core.gameEngine.pour.respawn.concrete.cannonBoost;
 using com.nova.core.gameEngine.pour.respawn.concrete.staticLocker;
 using com.nova.core.utils;

@@ -1,4 +1,3 @@
-using com.nova.core.dataContract.gameEngine.event_;
 using com.nova.core.utils.JSON;
 using com.nova.core.gameEngine.events.@field.destruction;
 using com.nova.core.utils;

@@ -1,5 +1,4 @@
 using com.nova.core.utils.JSON;
-using com.nova.core.dataContract.gameEngine.event_;
 
 namespace com.nova.core.gameEngine.events.@field.changeMoves
 {

@@ -1,7 +1,6 @@
 using com.nova.core.gameEngine.gameObjects;
 using com.nova.core.utils;
 using com.nova.core.gameEngine.@field;
-using com.nova.core.gameEngine.gameObjects.gameObjectBehavior;
 using com.nova.core.debug;
 using com.nova.core.gameEngine.gameObjects.behavior.concrete.destroy;
 

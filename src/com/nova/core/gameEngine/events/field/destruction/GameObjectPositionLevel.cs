@@ -1,7 +1,6 @@
 using com.nova.core.gameEngine.events.@field;
 using com.nova.core.gameEngine.gameObjects;
 using com.nova.core.utils;
-using com.nova.core.gameEngine.gameObjects.behavior.concrete.level;
 using com.nova.core.gameEngine.gameObjects.properties;
 using com.nova.core.gameEngine.gameObjects.properties.concrete;
 using com.nova.core.gameEngine.gameObjects.behavior.concrete.destroy;

@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using com.nova.core.gameEngine.gameObjects.special;
 using com.nova.core.utils;
 using com.nova.core.gameEngine.match.combinations;
-using com.nova.core.gameEngine.match.combinations.behavior;
 using com.nova.core.gameEngine.commonEngine.combinations;
-using com.nova.core.gameEngine.commonEngine.effects;
-using com.nova.core.gameEngine.gameObjects.individuals.booster;
 
 namespace com.nova.core.gameEngine.match.combinations.patterns
 {

@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using com.nova.core.gameEngine.commonEngine.combinations;
 using com.nova.core.gameEngine.gameObjects;
-using com.nova.core.gameEngine.gameObjects.composite_elements;
-using com.nova.core.gameEngine.gameObjects.special;
 using com.nova.core.utils;
 using com.nova.core.gameEngine.match.combinations;
 using com.nova.core.gameEngine.match.combinations.patterns;
 using com.nova.core.gameEngine.gameObjects.individuals;
-using com.nova.core.gameEngine.gameObjects.individuals.booster;
 
 namespace com.nova.core.gameEngine.match.combinations.patterns
 {

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using com.nova.core.flow;
 using com.nova.core.gameEngine.commonEngine.combinations;
-using com.nova.core.gameEngine.events.field.gameObjectsEffect;
 using com.nova.core.gameEngine.events.field;
 using com.nova.core.gameEngine.@field.destruction;
-using com.nova.core.gameEngine.@field.destruction.solution;
-using com.nova.core.gameEngine.@field.fallingGameObject;
 using com.nova.core.gameEngine.@field.dropBalance;
 using com.nova.core.gameEngine.pour;
 using com.nova.core.gameEngine.@field;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using com.nova.core.utils;
 using com.nova.core.gameEngine.events.field;
 using com.nova.core.gameEngine.events.field.conversion;
-using com.nova.core.gameEngine.match.swap.swapMulti;
 using com.nova.core.gameEngine.@field.destruction;
 using com.nova.core.gameEngine.@field;
 

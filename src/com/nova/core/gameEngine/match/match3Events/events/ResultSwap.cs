@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 
-using com.nova.core.gameEngine.match.swap.swapMulti;
 using com.nova.core.utils;
 using com.nova.core.gameEngine.match.swap.swapCombo;
 using com.nova.core.gameEngine.events.field;
 using com.nova.core.gameEngine.events.field.destruction;
 using com.nova.core.gameEngine.@field;
 using com.nova.core.gameEngine.@field.destruction;
-using com.nova.core.gameEngine.events.field.gameObjectsEffect;
 
 namespace com.nova.core.gameEngine.match.match3Events.events
 {

@@ -1,15 +1,11 @@
 using System.Collections.Generic;
-using com.nova.core.gameEngine.element;
 using com.nova.core.gameEngine.events.field;
-using com.nova.core.gameEngine.events.game;
 using com.nova.core.gameEngine.field;
 using com.nova.core.gameEngine.gameObjects;
 using com.nova.core.gameEngine.gameObjects.properties;
-using com.nova.core.gameEngine.pour.comboBonus;
 using com.nova.core.gameEngine.pour.control.calculate.combo;
 using com.nova.core.gameEngine.pour.control.calculate.puzzleDrop;
 using com.nova.core.gameEngine.pour.control.calculate.root;
-using com.nova.core.gameEngine.pour.control.model;
 using com.nova.core.gameEngine.pour.control.pool;
 using com.nova.core.gameEngine.pour.respawn;
 using com.nova.core.gameEngine.pour.control.scenario;

@@ -1,5 +1,3 @@
-using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using com.nova.core.gameEngine.pour.control.calculate.data;
 using com.nova.core.gameEngine.pour.control.data;
 using com.nova.core.gameEngine.pour.control.scenario;

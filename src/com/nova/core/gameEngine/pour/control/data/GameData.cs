@@ -1,29 +1,20 @@
 using System.Collections.Generic;
 
-using com.nova.core.gameEngine.dataContract.level;
 using com.nova.core.gameEngine.@field;
 using com.nova.core.gameEngine.@field.targets;
 
 using com.nova.core.dataContract.gameEngine.level;
-using com.nova.core.gameEngine.clickController;
 using com.nova.core.gameEngine.match.swap;
 using com.nova.core.gameEngine.match.swap.swapCombo;
 
 using com.nova.core.gameEngine.pour.control.scenario;
-using com.nova.core.gameEngine.pour.control.generate;
 
 using com.nova.core.gameEngine.gameObjects;
-using com.nova.core.gameEngine.match.activityChecker.dataContract;
 using com.nova.core.gameEngine.events.@field;
 using com.nova.core.gameEngine.pour.control.fun;
 using com.nova.core.gameEngine.pour.control.calculate;
 
-using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using com.nova.core.notGame.app.scenes;
 using com.nova.core.utils;
-using com.nova.core.audio;
-using com.nova.core.notGame.facebook;
 using com.nova.core.debug;
 
 namespace com.nova.core.gameEngine.pour.control.data

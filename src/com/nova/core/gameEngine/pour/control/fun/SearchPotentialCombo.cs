@@ -1,11 +1,8 @@
 using com.nova.core.gameEngine.field;
-using com.nova.core.gameEngine.field.concrete;
 using com.nova.core.gameEngine.gameObjects;
 using com.nova.core.gameEngine.gameObjects.properties;
 using com.nova.core.gameEngine.gameObjects.properties.concrete;
-using com.nova.core.gameEngine.match.convolution;
 using com.nova.core.gameEngine.search;
-using com.nova.core.gameEngine.utils.scenario;
 using com.nova.core.utils;
 
 namespace com.nova.core.gameEngine.pour.control.fun

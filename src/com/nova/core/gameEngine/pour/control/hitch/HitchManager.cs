@@ -1,6 +1,5 @@
 using com.nova.core.gameEngine.@field;
 using com.nova.core.gameEngine.commonEngine.combinations;
-using com.nova.core.gameEngine.commonEngine.swap;
 using com.nova.core.utils;
 using System.Collections.Generic;
 using com.nova.core.gameEngine.events.field;

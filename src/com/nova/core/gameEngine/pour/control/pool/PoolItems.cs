@@ -1,7 +1,6 @@
 using com.nova.core.debug;
 using com.nova.core.dataContract.gameEngine.level;
 using com.nova.core.gameEngine.gameObjects;
-using com.nova.core.gameEngine.materials;
 using com.nova.core.gameEngine.gameObjects.properties;
 using System;
 using System.Collections.Generic;
@@ -9,7 +8,6 @@ using com.nova.core.gameEngine.@field;
 using com.nova.core.utils;
 using com.nova.core.gameEngine.events.field;
 using com.nova.core.gameEngine.search;
-using com.nova.core.gameEngine.@field.expandedField;
 using com.nova.core.dataContract.gameEngine;
 
 namespace com.nova.core.gameEngine.pour.control.pool

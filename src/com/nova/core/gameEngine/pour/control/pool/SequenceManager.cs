@@ -1,7 +1,6 @@
 using com.nova.core.debug;
 using com.nova.core.dataContract.gameEngine.level;
 using com.nova.core.gameEngine.gameObjects;
-using com.nova.core.gameEngine.materials;
 using com.nova.core.gameEngine.gameObjects.properties;
 using System;
 using System.Collections.Generic;

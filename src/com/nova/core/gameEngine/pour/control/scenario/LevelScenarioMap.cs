@@ -2,7 +2,6 @@ using com.nova.core.dataContract.gameEngine.level;
 using com.nova.core.debug;
 using com.nova.core.dataContract.gameEngine.scenario;
 using com.nova.core.utils.JSON;
-using com.nova.core.gameEngine.materials;
 using com.nova.core.utils;
 using System;
 using System.Collections.Generic;

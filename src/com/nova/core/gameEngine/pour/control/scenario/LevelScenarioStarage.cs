@@ -1,6 +1,5 @@
 using com.nova.core.debug;
 using com.nova.core.dataContract.gameEngine.scenario;
-using com.nova.core.gameEngine.materials;
 using com.nova.core.utils;
 using System;
 using System.Collections.Generic;

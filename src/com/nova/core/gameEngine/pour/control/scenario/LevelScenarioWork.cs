@@ -1,13 +1,9 @@
 using com.nova.core.debug;
 using com.nova.core.dataContract.gameEngine.scenario;
-using com.nova.core.utils.DubugLog;
-using com.nova.core.gameEngine.materials;
 using com.nova.core.utils;
 using System;
 using System.Collections.Generic;
 using com.nova.core.dataContract.gameEngine.level;
-using com.nova.core.pool;
-using com.nova.core.gameEngine.pour.data;
 
 namespace com.nova.core.gameEngine.pour.control.scenario
 {

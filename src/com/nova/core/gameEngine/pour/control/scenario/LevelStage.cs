@@ -1,15 +1,8 @@
 using com.nova.core.debug;
 using com.nova.core.dataContract.gameEngine.scenario;
-using com.nova.core.utils.DubugLog;
-using com.nova.core.gameEngine.materials;
 using com.nova.core.utils;
 using com.nova.core.dataContract.gameEngine.level;
-using com.nova.core.pool;
-using com.nova.core.gameEngine.progressBar;
-using com.nova.core.gameEngine.storageStone;
 using com.nova.core.utils.JSON;
-using com.nova.core.gameEngine.pour.data;
-using com.nova.core.gameEngine.scoreTimerCounter;
 
 namespace com.nova.core.gameEngine.pour.control.scenario
 {

@@ -5,29 +5,12 @@ using com.nova.core.gameEngine.gameObjects.individuals.composite;
 using System.Collections.Generic;
 using com.nova.core.gameEngine.commonEngine.combinations;
 using com.nova.core.utils;
-using com.nova.core.util.pattern;
-using UnityEngine;
 using com.nova.core.gameEngine.commonEngine;
 using com.nova.core.gameEngine.gameEngineEvents;
-using com.nova.core.gameEngine.events.composite;
 using com.nova.core.gameEngine.events;
-using com.nova.core.actor_target;
-using com.nova.core.gameEngine.gameEngineCommom;
-using com.nova.core.gameEngine.events.match;
 using com.nova.core.gameEngine.@field;
-using UnityEngine.UI;
-using com.nova.core.gameEngine.commonEngine.transformation;
-using com.nova.core.gameEngine.style;
-using com.nova.core.gameEngine.config;
-using com.nova.core.renderEngine.sprite.font;
-using com.nova.core.util;
-using com.nova.core.config;
-using com.nova.core.gameEngine.gameObjects.trigger;
-using com.nova.core.renderEngine.sprite.animations;
 using com.nova.core.gameEngine.events.@field;
 using com.nova.core.gameEngine.events.@field.moving;
-using com.nova.core.gameEngine.interferences.icon;
-using DevToDev.Analytics;
 
 namespace com.nova.core.gameEngine.gameObjects.individuals.tact.moveConcrete
 {

@@ -8,25 +8,18 @@ using com.nova.core.gameEngine.@field;
 using com.nova.core.gameEngine.@field.targets;
 
 using com.nova.core.gameEngine.gameObjects;
-using com.nova.core.gameEngine.gameObjects.objectType;
 
-using com.nova.core.gameEngine.pour.control.generate;
 using com.nova.core.gameEngine.pour.control.data;
 using com.nova.core.gameEngine.pour.control.fun;
-using com.nova.core.gameEngine.pour.control.fun.popping;
 using com.nova.core.gameEngine.pour.control.calculate.data;
 using com.nova.core.gameEngine.pour.control.calculate.combo;
 using com.nova.core.gameEngine.pour.control.calculate;
 using com.nova.core.gameEngine.pour.control.scenario;
 
-using com.nova.core.gameEngine.boosters.fieldBooster;
-using com.nova.core.gameEngine.match.searcher;
 using com.nova.core.gameEngine.events;
 
-using com.nova.core.gameEngine.events.level;
 using com.nova.core.utils;
 using com.nova.core.debug;
-using com.nova.core.gameEngine.@field.target;
 
 namespace com.nova.core.gameEngine.pour.control.calculate.combo
 {

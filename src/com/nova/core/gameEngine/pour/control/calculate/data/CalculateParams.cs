@@ -1,7 +1,5 @@
 using System;
 
-using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 using com.nova.core.gameEngine.pour.control.data;
 using com.nova.core.gameEngine.pour.control.scenario;

@@ -2,33 +2,24 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using UnityEngine;
 
 using com.nova.core.gameEngine.pour.control.data;
 using com.nova.core.gameEngine.@field;
 using com.nova.core.gameEngine.gameObjects;
-using com.nova.core.gameEngine.@field.target;
 using com.nova.core.gameEngine.@field.targets;
 
 
 
 using com.nova.core.gameEngine.pour.control.fun;
-using com.nova.core.gameEngine.pour.control.generate;
 
 using com.nova.core.gameEngine.match.swap.swapCombo;
 
 
-using com.nova.core.gameEngine.effects.view;
-
-using com.nova.core.gameEngine.gameObjects.view.templates;
-using com.nova.core.gameEngine.gameObjects.view;
 
 
 
-using com.nova.core.gameEngine.match.activityChecker;
-using com.nova.core.gameEngine.match.activityChecker.dataContract;
+
 using com.nova.core.gameEngine.events.@field;
-using com.nova.core.gameEngine.gameObjects.objectType;
 using com.nova.core.utils;
 
 

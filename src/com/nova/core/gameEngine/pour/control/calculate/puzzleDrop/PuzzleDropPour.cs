@@ -5,7 +5,6 @@ using com.nova.core.gameEngine.field;
 using com.nova.core.utils;
 using com.nova.core.gameEngine;
 using com.nova.core.gameEngine.gameObjects;
-using com.nova.core.dataContract.gameEngine.model;
 using com.nova.core.gameEngine.gameObjects.builder;
 using com.nova.core.gameEngine.pour.control.scenario;
 using com.nova.core.dataContract.gameEngine.level;

@@ -25,7 +25,6 @@ using com.nova.core.utils.property.concrete;
 using com.nova.core.gameEngine.gameObjects.properties;
 using com.nova.core.gameEngine.gameObjects.properties.concrete;
 using com.nova.core.gameEngine.events.field.help;
-using DG.Tweening;
 
 /// <summary>
 /// Bridges engine events to the board: each event plays its client animation, then NextEvent is

@@ -67,7 +67,7 @@ namespace UnityEngine
         public Transform transform => tr;
         public GameObject gameObject => this;
         public bool activeSelf => self;
-        internal bool ActiveInHierarchy => !destroyed && self && (tr.parent == null ? !asset : tr.parent.go.ActiveInHierarchy);
+        internal bool ActiveInHierarchy => !destroyed && self && (tr.parentTr == null ? !asset : tr.parentTr.go.ActiveInHierarchy);
 
         public void SetActive(bool value)
         {
@@ -110,11 +110,11 @@ namespace UnityEngine
                 if (type == typeof(RectTransform)) World.MakeUi(this);
                 return tr;
             }
-            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (Has(r.m_Type0) == null) AddComponent(r.m_Type0);
             Component c = (Component)Activator.CreateInstance(type, true);
             if (c is EventSystems.UIBehaviour) World.MakeUi(this);
             Attach(c);
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (Has(r.m_Type0) == null) AddComponent(r.m_Type0);
             if (auto && !World.building) World.Fill(c);
             if (c is MonoBehaviour mb) World.AwakeOne(mb);
             return c;

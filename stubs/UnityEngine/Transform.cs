@@ -81,9 +81,7 @@ namespace UnityEngine
             Transform t = this;
             foreach (string part in name.Split('/'))
             {
-                Transform next = null;
-                foreach (Transform c in t.children)
-                    if (c.go.name == part && !c.destroyed) { next = c; break; }
+                Transform next = World.Child(t, part);
                 if (next == null && t.go.auto && !t.go.seal) next = World.NewChild(t.go, part).tr;
                 if (next == null) return null;
                 t = next;

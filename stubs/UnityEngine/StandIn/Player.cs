@@ -74,7 +74,7 @@ namespace UnityStandIn
         {
             GameObject g = World.Find(name);
             if (g == null) return false;
-            EventSystem.current.currentSelectedGameObject = g;
+            EventSystem.current.currentSelectedGameObject = g.Has<Selectable>() != null ? g : null;
             Input.mouseDown = true;
             EventSystem.pointerOverUi = g.transform is RectTransform;
             Input.mouse = Camera.main.WorldToScreenPoint(g.transform.position);

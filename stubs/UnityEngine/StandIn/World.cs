@@ -13,7 +13,7 @@
 //   field (found or made blank) or the component on it; an asset field (Sprite, TextAsset,
 //   AudioClip, RuntimeAnimatorController...) a blank asset named after the field.
 // A GameObject is UI (its transform a RectTransform) once it gets a UI component or someone asks
-// it for its RectTransform; blank children of a UI object are UI.
+// it for its RectTransform; blank prefabs from Resources and blank children of UI objects are UI.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -40,7 +40,7 @@ namespace UnityStandIn
         internal static int frame, screenWidth = 1080, screenHeight = 1920;
 
         const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
         internal static bool IsStandIn(Type t) => t.Assembly == typeof(World).Assembly;
@@ -64,7 +64,7 @@ namespace UnityStandIn
 
         static MethodInfo Message(Type type, string name, int args)
         {
-            string key = type.FullName + ":" + name + ":" + args;
+            var key = (type, name, args);
             if (messages.TryGetValue(key, out MethodInfo m)) return m;
             for (Type t = type; m == null && t != null && t != typeof(object); t = t.BaseType)
                 m = t.GetMethods(Declared).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args);
@@ -76,7 +76,7 @@ namespace UnityStandIn
             MethodInfo m = Message(mb.GetType(), name, args.Length);
             if (m == null) return null;
             try { return m.Invoke(mb, args); }
-            catch (TargetInvocationException e) { Fail(e.InnerException); return null; }
+            catch (Exception e) { Fail(e is TargetInvocationException t ? t.InnerException : e); return null; }
         }
 
         internal static bool Send(GameObject g, string method, object value, bool required)
@@ -89,7 +89,7 @@ namespace UnityStandIn
                 if (m == null) continue;
                 any = true;
                 try { m.Invoke(mb, m.GetParameters().Length == 1 ? new[] { value } : null); }
-                catch (TargetInvocationException e) { Fail(e.InnerException); }
+                catch (Exception e) { Fail(e is TargetInvocationException t ? t.InnerException : e); }
             }
             if (!any && required) Debug.Log("SendMessage " + method + " has no receiver!");
             return any;
@@ -206,6 +206,7 @@ namespace UnityStandIn
         internal static GameObject BlankPrefab(string name)
         {
             GameObject g = BlankAsset(name);
+            MakeUi(g);
             Type type = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && !a.FullName.StartsWith("System") && !a.FullName.StartsWith("Microsoft"))
                 .SelectMany(Types).FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
             if (type != null) g.AddComponent(type);
@@ -287,13 +288,6 @@ namespace UnityStandIn
         internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (!(original is GameObject) && !(original is Component))
-            {
-                var a = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, a, new Dictionary<Object, Object>());
-                a.name = original.name + "(Clone)";
-                return a;
-            }
             GameObject src = original as GameObject ?? ((Component)original).go;
             var map = new Dictionary<Object, Object>();
             GameObject copy = CopyTree(src, map);
@@ -307,7 +301,7 @@ namespace UnityStandIn
 
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var g = new GameObject(src.name) { self = src.self, auto = src.auto, seal = src.seal };
+            var g = new GameObject(src.name) { self = src.self, auto = src.auto || building, seal = src.seal };
             if (src.tr is RectTransform) MakeUi(g);
             map[src] = g;
             map[src.tr] = g.tr;

@@ -50,6 +50,10 @@ namespace UnityStandIn
         public static void Clip(string name, float length, string state = null, string animationEvent = null)
             => clips[name] = new ClipInfo { state = state, length = length, animationEvent = animationEvent };
 
+        /// <summary>A blank prefab (not in the scene, no Awake) for fields that hold prefabs. Made
+        /// inside a scene's build, its blanks are filled in after build returns.</summary>
+        public static GameObject Prefab(string name) => World.BlankAsset(name);
+
         /// <summary>The object's children are all there: no blank child is made up for it.</summary>
         public static void Seal(GameObject go) => go.seal = true;
 

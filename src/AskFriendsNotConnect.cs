@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Newtonsoft.Json.Linq;
 
 public class AskFriendsNotConnect : Dialog {
     private static AskFriendsNotConnect _instance;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Newtonsoft.Json.Linq;
 using System;
 
 public enum TypeIAPFail

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Framework.Collection;
 
 /// <summary>
 /// Base for obstacles that occupy a cell's blocker slot.

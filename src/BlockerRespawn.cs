@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Framework.Collection;
 
 /// <summary>
 /// Spreading blocker. After each user move, every live instance offers one neighbouring cell. Once

@@ -1,5 +1,3 @@
-using com.nova.core.boosters;
-using com.nova.core.clientType.gameField;
 using System;
 using System.Collections;
 using System.Collections.Generic;

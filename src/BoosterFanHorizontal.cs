@@ -1,7 +1,5 @@
 using com.nova.core;
-using com.nova.core.boosters;
 using com.nova.core.gameEngine.boosters.concrete;
-using com.nova.core.clientType.gameField;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using com.nova.core.gameEngine.boosters.concrete;
-using com.nova.core.CoreEngineFrontController;
 using com.nova.core;
-using com.nova.core.gameEngine.boosters.response;
 
 /// <summary>
 /// Vertical fan booster. The static field below builds the only instance, and any further

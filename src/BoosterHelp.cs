@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using UnityEngine.UI;
-using Newtonsoft.Json.Linq;
 
 public class BoosterHelp : Dialog {
     private static BoosterHelp _instance;

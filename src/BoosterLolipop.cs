@@ -3,18 +3,9 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using com.nova.core.gameEngine.boosters.concrete;
-using com.nova.core.gameEngine.destruction;
 
 using com.nova.core;
 using com.nova.core.utils;
-using com.nova.core.CoreEngineFrontController;
-using com.nova.core.gameEngine.destruction.concrete;
-using com.nova.core.field;
-using com.nova.core.ball;
-using com.nova.core.ball.concrete;
-using com.nova.core.cell;
-using com.nova.core.gameEngine.destruction.result;
-using com.nova.core.gameEngine.boosters.response;
 
 /// <summary>
 /// Booster that destroys one picked cell. The first activate arms it and waits for a field pick. A

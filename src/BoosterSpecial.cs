@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using com.nova.core.ball.concrete;
-using com.nova.core.CoreEngineFrontController;
 using com.nova.core;
 using com.nova.core.gameEngine.externalInteraction;
 using UnityEngine;

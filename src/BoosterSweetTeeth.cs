@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using com.nova.core.gameEngine.boosters.concrete;
-using com.nova.core.CoreEngineFrontController;
 using com.nova.core;
 using com.nova.core.utils;
-using com.nova.core.gameEngine.destruction.result;
-using com.nova.core.gameEngine.boosters.response;
 
 /// <summary>
 /// Booster that, on any pick, asks the engine for a shredder. Its Execute plays one footprint per

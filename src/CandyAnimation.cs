@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using System.Collections.Generic;
-using Framework.Collection;
 
 /// <summary>
 /// Candy that flies in from outside the board and acts on the piece or blocker in its target cell

@@ -2,23 +2,12 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using GoogleMobileAds.Api;
 
 using com.nova.core.gameEngine.events;
 using com.nova.core.gameEngine.events.field;
 using com.nova.core.gameEngine.events.field.conversion;
-using com.nova.core.gameEngine.missions.overrideMode;
-using com.nova.core.gameEngine.sound;
-using com.nova.core.gameEngine.match.boosters.list;
-using com.nova.core.gameEngine.match.boosters;
 using com.nova.core.gameEngine.match.match3Events.combo;
-using com.nova.core.gameEngine.missions;
-using com.nova.core.gameEngine.missions.gameObjectModData;
-using com.nova.core.gameEngine.missions.gameObjectModData.rule;
-using com.nova.core.gameEngine.cells;
-using com.nova.core.gameEngine.cells.volumebehaviour;
 
-using STD = SimpleTypesDecl;
 using GOP = com.nova.core.gameEngine.events.field.GameObjectPosition;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using com.nova.core.gameEngine.events.data;
 
 
 /// <summary>

@@ -1,10 +1,5 @@
 using UnityEngine;
-using com.nova.core.syncCommand.commands.clientCommands.types;
-using com.nova.core.gameEngine.events.magic;
 using com.nova.core.gameEngine.match.match3Events.events;
-using com.nova.core.gameEngine.match.match3Events.events.boosters;
-using com.nova.core.gameEngine.match.match3Events.events.balls;
-using com.nova.core.gameEngine.tutorial;
 using com.nova.core.gameEngine.gameObjects.properties;
 
 

@@ -1,12 +1,9 @@
 using UnityEngine;
 using com.nova.core.gameEngine.events.field;
-using com.nova.core.gameEngine.events.field.GameObject;
 using com.nova.core.events;
-using com.nova.core.gameEngine.events.field.destroy;
 using com.nova.core.gameEngine.events.field.destruction;
 using com.nova.core.gameEngine.events.field.drop;
 using com.nova.core.gameEngine.events.field.moving;
-using com.nova.core.gameEngine.events.field.redistribution;
 using com.nova.core.gameEngine.events.field.endGame;
 using com.nova.core.gameEngine.events.field.changeMoves;
 using com.nova.core.gameEngine.events.field.reshuffle;
@@ -16,16 +13,11 @@ using System.Collections;
 using System.Collections.Generic;
 using com.nova.core.utils;
 using com.nova.core.gameEngine.events.field.pour;
-using com.nova.core.matchState.state.possibleMoves;
 using com.nova.core.gameEngine.events.field.conversion;
-using com.nova.core.gameEngine.events.field.reshuffle.info;
-using com.nova.core.gameEngine.match.match3Events.controller;
 using com.nova.core.gameEngine.gameObjects;
-using com.nova.core.utils.property.concrete;
 using com.nova.core.gameEngine.gameObjects.properties;
 using com.nova.core.gameEngine.gameObjects.properties.concrete;
 using com.nova.core.gameEngine.events.field.help;
-using DG.Tweening;
 
 /// <summary>
 /// Bridges engine events to the board: each event plays its client animation, then NextEvent is

@@ -1,11 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using com.nova.core.gameEngine.events.magic;
 using com.nova.core.gameEngine.events;
-using com.nova.core.gameEngine.events.create;
 using com.nova.core.gameEngine.events.field;
-using com.nova.core.gameEngine.@field.specialSuffix;
-using com.nova.core.gameEngine.events.field.generator;
 using com.nova.core.gameEngine.@field;
 using com.nova.core.gameEngine.@field.targets;
 

@@ -1,7 +1,6 @@
 using com.nova.core.gameEngine.events.field;
 using com.nova.core.gameEngine.events.field.destruction;
 using com.nova.core.gameEngine.events.field.boost;
-using com.nova.core.gameEngine.match.match3Events.controller;
 using com.nova.core.gameEngine.gameObjects.properties.concrete;
 using System.Collections.Generic;
 using System;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using com.nova.core.gameEngine.externalInteraction;
-using com.nova.core.CoreEngineFrontController;
 using com.nova.core;
 
 namespace Assets.Source.Game.Boosters

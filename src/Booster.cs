@@ -225,7 +225,7 @@ public class Booster
             for (int j = 0; j < GameConfig.FIELD_SIZE; j++)
             {
                 var ball = GameCell.GetBall(i, j);
-                if (ball != null && ball.type == Ball.Type.REGULAR && !GameCell.GetCell(i, j).isBlocked && ball.GetType() != typeof(BlockerMove))
+                if (ball != null && ball.type == Ball.Type.SIMPLE && !GameCell.GetCell(i, j).isBlocked && ball.GetType() != typeof(BlockerMove))
                 {
                     return true;
                 }

@@ -50,7 +50,7 @@ public class BoosterBomb : Booster
 
     void ChangeBubble(Ball ball)
     {
-        if (ball.type == Ball.Type.REGULAR) {
+        if (ball.type == Ball.Type.SIMPLE) {
             ball = ball.ChangeType(Ball.Type.BOMB);
             GameEvents.OnBallCreated -= this.ChangeBubble;
         }

@@ -60,7 +60,7 @@ public class BoosterCandy : Booster
             j = UnityEngine.Random.Range(0, GameConfig.FIELD_SIZE);
 
             ball = GameCell.GetBall(i, j);
-            if (ball != null && ball.GetType() != typeof(BlockerMove) && ball.type == Ball.Type.REGULAR && !GameCell.GetCell(i, j).isBlocked) {
+            if (ball != null && ball.GetType() != typeof(BlockerMove) && ball.type == Ball.Type.SIMPLE && !GameCell.GetCell(i, j).isBlocked) {
                 ball = ball.ChangeType(Ball.Type.FISH);
                 end = true;
             }
@@ -72,7 +72,7 @@ public class BoosterCandy : Booster
 
     void ChangeBubble(Ball ball)
     {
-        if(ball.type == Ball.Type.REGULAR)
+        if(ball.type == Ball.Type.SIMPLE)
         {
             ball = ball.ChangeType(Ball.Type.FISH);
             GameEvents.OnBallCreated -= this.ChangeBubble;

@@ -62,7 +62,7 @@ public class BoosterCoconut : Booster
             j = UnityEngine.Random.Range(0, GameConfig.FIELD_SIZE);
 
             ball = GameCell.GetBall(i, j);
-            if (ball != null && ball.type == Ball.Type.REGULAR && !GameCell.GetCell(i, j).isBlocked && ball.GetType() != typeof(BlockerMove)) {
+            if (ball != null && ball.type == Ball.Type.SIMPLE && !GameCell.GetCell(i, j).isBlocked && ball.GetType() != typeof(BlockerMove)) {
                 ball = ball.ChangeType(Ball.Type.COCONUT);
                 end = true;
             }
@@ -74,7 +74,7 @@ public class BoosterCoconut : Booster
 
     void ChangeBubble(Ball ball)
     {
-        if (ball.type == Ball.Type.REGULAR) {
+        if (ball.type == Ball.Type.SIMPLE) {
             ball = ball.ChangeType(Ball.Type.COCONUT);
             GameEvents.OnBallCreated -= this.ChangeBubble;
         }

@@ -140,7 +140,7 @@ public class BoosterHelp : Dialog {
 
     public void InitInfo() {
         float rnd = UnityEngine.Random.Range(0f, 1f);
-        List<Booster> unlockBoosters = Booster.GetUnlockedBoosters(GameLevel.current.taskType);
+        List<Booster> unlockBoosters = Booster.GetUnlockedBoosters(GameLevel.current.taskType, false);
         if (rnd >= 0.75f && unlockBoosters.Contains(BoosterSweetTeeth.instance)) {
             booster = BoosterSweetTeeth.instance;
         } else if (rnd >= 0.5f && rnd < 0.75f && unlockBoosters.Contains(BoosterSwap.instance)) {

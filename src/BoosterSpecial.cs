@@ -59,12 +59,12 @@ public class BoosterSpecial : Booster
     }
 
     /// <summary>
-    /// Only a ball of type NONE is changed, into a BOMB, with the flag set at 50% odds. The handler
+    /// Only a plain (SIMPLE) ball is changed, into a BOMB, with the flag set at 50% odds. The handler
     /// unsubscribes itself after that, so at most one ball changes per subscription.
     /// </summary>
     void ChangeBubble(Ball ball)
     {
-        if (ball.type == Ball.Type.NONE)
+        if (ball.type == Ball.Type.SIMPLE)
         {
             ball = ball.ChangeType(Ball.Type.BOMB, (UnityEngine.Random.Range(0f, 1f) < 0.5f));//50 percent
             GameEvents.OnBallCreated -= ChangeBubble;

@@ -52,6 +52,17 @@ public class FieldObjectPath
     this.shortPath = shortPath;
   }
 
+  /// <summary>
+  /// Sends the object on to the next cell of the short path; reaching its last cell finishes.
+  /// </summary>
+  public void NextCellShortPath()
+  {
+    isStartMove = true;
+    currentPositionIndex = Math.Min(currentPositionIndex + 1, shortPath.Count - 1);
+    fieldObject.setViewDestinationCell(shortPath[currentPositionIndex]);
+    isFinishPosition = currentPositionIndex == shortPath.Count - 1;
+  }
+
   public GameCell GetBeginPath()
   {
     return this.longPath[0];

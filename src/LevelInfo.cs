@@ -296,7 +296,7 @@ internal class LevelsData
     {
         // Any goal makes this a collect-items task, otherwise it is a score task. taskId is the
         // enum's numeric value, so this must run after InitTargets.
-        result.taskType = result.targetItems.Count > 0 ? TaskManager.Type.COLLECT_ITEMS : TaskManager.Type.SCORE;
+        result.taskType = result.targetItems.Count > 0 ? TaskManager.Type.COLLECT_ITEMS : TaskManager.Type.REACH_SCORE;
         result.taskId = (uint)result.taskType;
     }
 

@@ -65,7 +65,7 @@ public class MoveRootElement : RootElement, MoveTacktElement {
 	override internal void AnimatonUpdate () {
 		// Range's upper bound is exclusive. At 60 fps the range is 0..5999, so the trigger fires
 		// about once per 6000 frames: roughly once per 100 s of IDLE, whatever the frame rate.
-		if (animatorFish != null && Globals.state == State.IDLE && UnityEngine.Random.Range (0, (int)(1.0f / Time.deltaTime) * 100) == 1) {
+		if (animatorFish != null && Globals.state == GameState.IDLE && UnityEngine.Random.Range (0, (int)(1.0f / Time.deltaTime) * 100) == 1) {
 			animatorFish.SetTrigger ("idle");
 		}
 	}

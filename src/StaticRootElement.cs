@@ -22,7 +22,7 @@ public class StaticRootElement : RootElement {
 
 	override internal void AnimatonUpdate () {
 		// Same odds as the fish idle: about once per 100 s of IDLE.
-		if (Globals.state == State.IDLE && UnityEngine.Random.Range (0, (int)(1.0f / Time.deltaTime) * 100) == 1) {
+		if (Globals.state == GameState.IDLE && UnityEngine.Random.Range (0, (int)(1.0f / Time.deltaTime) * 100) == 1) {
 			animator.SetTrigger ("play");
 		}
 	}

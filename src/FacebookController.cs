@@ -192,6 +192,7 @@ public partial class FacebookController {
             return;
         }
         Debug.Log("\nNo Errors");
+        LoadData(result.Text);
     }
 
 	private void LoadData(string text) {

@@ -11,9 +11,9 @@ public class EventAnalysis
     /// <summary>Interstitials are shown from this level on.</summary>
     private const int ADS_LEVEL = 5;
 
-    private static D2DController d2d;
+    private static D2DController d2d = new D2DController();
 
-    public static VideoAdsManager videoAdsManager;
+    public static VideoAdsManager videoAdsManager = new VideoAdsManager();
 
     /// <summary>
     /// Run once by ApplovinListener when AppLovin approves a rewarded video, then cleared.
@@ -24,10 +24,10 @@ public class EventAnalysis
     public static string lastPourBall = string.Empty;
     public static string lastPourType = string.Empty;
 
+    /// <summary>Fetches the first rewarded video; ApplovinListener fetches the next after each reward.</summary>
     public static void Init()
     {
-        d2d = new D2DController();
-        videoAdsManager = new VideoAdsManager();
+        AppLovin.LoadRewardedInterstitial();
     }
 
     /// <summary>
@@ -61,10 +61,13 @@ public class EventAnalysis
         Events("enterGame", "typeDevice", SystemInfo.deviceType.ToString(), "modelDevice", SystemInfo.deviceModel, "mac", UnityMeltaviaSDK.Instance().mac_adress);
     }
 
-    /// <summary>Loads the first rewarded video; ApplovinListener loads the next after each reward.</summary>
+    /// <summary>Fetches the first interstitial, once the saved game tells whether the player pays.</summary>
     public static void LoadAd()
     {
-        AppLovin.LoadRewardedInterstitial();
+        if (!Main.user.Pays)
+        {
+            AppLovin.PreloadInterstitial();
+        }
     }
 
     public static void EnterGame()

@@ -62,7 +62,7 @@ public class TargetItemUIView : MonoBehaviour
         }
         if (target == null)
             target = new TargetItem() { novaType = novaType, countTarget = 1 };
-        InitializeView(target, GetTextValue(target, false), Vector2.one, false);
+        InitializeView(target, GetTextValue(target, false), new Vector2(1, 1), false);
     }
 
     public void Active(bool active)

@@ -40,7 +40,7 @@ public class TargetsUIView : MonoBehaviour
         {
             if (i < goals.Count)
             {
-                slots[i].InitializeView(goals[i], TargetItemUIView.GetTextValue(goals[i], showCurrentCount), Vector2.one, showCurrentCount);
+                slots[i].InitializeView(goals[i], TargetItemUIView.GetTextValue(goals[i], showCurrentCount), new Vector2(1, 1), showCurrentCount);
                 items[goals[i].novaType] = slots[i];
             }
             slots[i].Active(i < goals.Count);

@@ -107,7 +107,11 @@ namespace UnityEngine
         [SerializeField] Material m_Material;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public Material material => m_Material ?? (m_Material = new Material { name = name });
+        public Material material
+        {
+            get { return m_Material ?? (m_Material = new Material { name = name }); }
+            set { m_Material = value; }
+        }
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
@@ -133,7 +137,9 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         [SerializeField] string m_Text = "";
+        [SerializeField] Color m_Color = new Color(1f, 1f, 1f, 1f);
         public string text { get { return m_Text; } set { m_Text = value; } }
+        public Color color { get { return m_Color; } set { m_Color = value; } }
     }
 
     public class AudioClip : Object { }
@@ -199,6 +205,7 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { bools[name] = value; if (value) Begin(name, true); }
         public bool GetBool(string name) => bools.TryGetValue(name, out bool b) && b;
         public void SetInteger(string name, int value) { }
+        public void Rebind() { bools.Clear(); state = ""; playing = false; entered = false; }
         public void SetFloat(string name, float value) { }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(state, length);

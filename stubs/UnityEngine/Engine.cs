@@ -121,8 +121,18 @@ namespace UnityEngine
         ReachableViaLocalAreaNetwork
     }
 
+    public enum DeviceType { Unknown, Handheld, Console, Desktop }
+
+    public static class SystemInfo
+    {
+        public static DeviceType deviceType => DeviceType.Desktop;
+        public static string deviceModel => Environment.MachineName;
+        public static string operatingSystem => Environment.OSVersion.ToString();
+    }
+
     public static class Application
     {
+        public static string identifier => Player.Identifier;
         public static NetworkReachability internetReachability => Player.Reachability;
         public static int targetFrameRate { get; set; }
         public static string dataPath => AppContext.BaseDirectory;

@@ -36,6 +36,13 @@ namespace UnityEngine
             if (g != null) g.transform.Root().go.keep = true;
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var found = new List<T>();
+            foreach (GameObject g in World.roots.ToArray()) World.Collect(g, false, found);
+            return found.ToArray();
+        }
+
         public static Object Instantiate(Object original) => World.Clone(original, null, null);
         public static T Instantiate<T>(T original) where T : Object => (T)World.Clone(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object

@@ -73,7 +73,9 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : UIBehaviour
     {
+        [SerializeField] Material m_Material;
         public RectTransform rectTransform => (RectTransform)transform;
+        public Material material { get { return m_Material; } set { m_Material = value; } }
         public virtual void SetNativeSize() { }
     }
 

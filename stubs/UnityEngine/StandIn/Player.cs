@@ -29,6 +29,9 @@ namespace UnityStandIn
         /// <summary>What Application.internetReachability reports.</summary>
         public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
+        /// <summary>What Application.identifier reports (the app's package id).</summary>
+        public static string Identifier { get; set; } = "";
+
         /// <summary>The fixed Time.deltaTime (default 1/30 s).</summary>
         public static float DeltaTime { get { return World.dt; } set { World.dt = value; } }
 

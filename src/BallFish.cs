@@ -17,7 +17,8 @@ public class BallFish : Ball
             return;
 
         animationPlaying = true;
-        CandyAnimation candy = CandyAnimation.Create(x, y, colorId, Random.Range(0, 2) == 1 ? 1 : -1);
+        // This Create takes cell indices, like FieldObject.Create.
+        CandyAnimation candy = CandyAnimation.Create(position.x, position.y, colorId, Random.Range(0, 2) == 1 ? 1 : -1);
         candy.move(true);
     }
 

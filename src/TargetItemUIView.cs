@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -46,23 +47,13 @@ public class TargetItemUIView : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets up puzzle-drop nest index with the level's index-th puzzle-drop goal, in level order (a
-    /// level without it gets a goal of one of that id).
+    /// Sets up puzzle-drop nest index with the level's index-th puzzle-drop goal, in level order.
     /// </summary>
     public void Initialize(int index)
     {
-        string novaType = index < GameConfig.TargetPuzzleDrop.Length ? GameConfig.TargetPuzzleDrop[index] : null;
-        TargetItem target = null;
-        int found = 0;
         int colorId;
-        foreach (TargetItem item in GameLevel.current.targetItems)
-        {
-            if (Filler.SourchType(item.novaType, GameConfig.TargetPuzzleDrop, out colorId) && found++ == index)
-                target = item;
-        }
-        if (target == null)
-            target = new TargetItem() { novaType = novaType, countTarget = 1 };
-        InitializeView(target, GetTextValue(target, false), new Vector2(1, 1), false);
+        List<TargetItem> drops = GameLevel.current.targetItems.FindAll(item => Filler.SourchType(item.novaType, GameConfig.TargetPuzzleDrop, out colorId));
+        InitializeView(drops[index], GetTextValue(drops[index], false), new Vector2(1, 1), false);
     }
 
     public void Active(bool active)

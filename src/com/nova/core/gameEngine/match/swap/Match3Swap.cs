@@ -172,7 +172,7 @@ namespace com.nova.core.gameEngine.match.swap
 				((ResultSwapIncorrect)_rs).StatusPoint2= Match3SwapReason.NOT_MOVE;
 				result = false;
 			}
-			result = CheckMultiWithCannonBooster();
+			result = result && CheckMultiWithCannonBooster();
 			if (!result)
 				return false;
 			

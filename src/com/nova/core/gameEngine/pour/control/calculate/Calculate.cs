@@ -371,7 +371,7 @@ namespace com.nova.core.gameEngine.pour.control.calculate
             {
                 // If fewer than 5 pieces were generated, a single "mt" piece of a random field
                 // colour is tried instead.
-                if (fp == null || fp.lgop.Count < 5)
+                if (fp.lgop == null || fp.lgop.Count < 5)
                 {
                     int c = NovaRandom.Instance.GetNumFromList(_sequenceManager.ColorInField);
                     string gN = "mt" + c;

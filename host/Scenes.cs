@@ -25,6 +25,7 @@ namespace GameHost
         {
             if (Environment.GetEnvironmentVariable("GAME_SERVER_URL") == null)
                 Environment.SetEnvironmentVariable("GAME_SERVER_URL", new GameServer.Server().Start(0));
+            Kill();
             Player.Reset(prefsFile);
             main = null;
             Fresh(t => !t.IsSubclassOf(typeof(Booster)));
@@ -40,7 +41,13 @@ namespace GameHost
             for (int i = 0; i < 100 && main != null && !main.init; i++) Player.Frames(1);
             if (main == null || !main.init)
                 throw new InvalidOperationException("MainScene did not start:\n" + string.Join("\n", Player.Errors));
+            // what Main.Start opened starts too before the player's first input
+            Player.Frames(1);
         }
+
+        /// <summary>Ends the running game as the end of its process would, without OnApplicationQuit:
+        /// the engine's idle-hint timer thread stops.</summary>
+        public static void Kill() => ValviVik.com.nova.core.gameEngine.match.swap.SwapWork.Instance.Finish();
 
         // Static state as a new process has it: statics outlive scenes, and tests boot many times in
         // one process. In the game and the SDK stand-ins each static field goes back to its default
@@ -167,6 +174,7 @@ namespace GameHost
         // prefab fields are blank prefabs named after the field.
         static void Config(GameConfig config)
         {
+            config.cellGraphic = Piece<GameCell>("cellGraphic", c => c.graphic = Child(c.gameObject, "CellGraphic").AddComponent<CellGraphic>()).gameObject;
             config.ballGraphic = Piece<Ball>("ballGraphic", b =>
             {
                 b.ballsSprites = Art("ball", 6);

@@ -35,8 +35,8 @@ public class SimpleTween {
     /// </summary>
     public static void Update()
     {
-        // Tweens remove themselves from the list when they finish.
-        tweeners.ForEach((SimpleTween tween) =>
+        // Tweens remove themselves from the list when they finish, so a copy is iterated.
+        new List<SimpleTween>(tweeners).ForEach((SimpleTween tween) =>
         {
             tween.UpdateTween();
         });

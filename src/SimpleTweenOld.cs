@@ -44,7 +44,7 @@ public class SimpleTweenOld
 	
 	public static void Update()
 	{
-		SimpleTweenOld.tweeners.ForEach(delegate(SimpleTweenOld tween)
+		new List<SimpleTweenOld>(SimpleTweenOld.tweeners).ForEach(delegate(SimpleTweenOld tween)
 		{
 			tween.UpdateTween();
 		});

@@ -13,16 +13,22 @@ namespace Game.Tests
 {
     /// <summary>
     /// The match-3 engine fed with the shipped data the way NovaManager.Initialize feeds it, once per
-    /// test process: the engine keeps prototypes, levels and scenarios in singletons, and a second
-    /// load would append a second copy of each. Collects the events the engine sends.
+    /// engine: the engine keeps prototypes, levels and scenarios in singletons, and a second load
+    /// would append a second copy of each; the start (GameHost.Scenes.Boot) gives it a new process's
+    /// statics. Collects the events the engine sends.
     /// </summary>
     static class Engine
     {
         static readonly List<Event> events = new List<Event>();
         static int testLevelId = 1000;
+        static com.nova.core.gameEngine.GameEngineManager loaded;
 
-        static Engine()
+        static Engine() => Load();
+
+        static void Load()
         {
+            if (loaded == com.nova.core.gameEngine.GameEngineManager.Instance) return;
+            loaded = com.nova.core.gameEngine.GameEngineManager.Instance;
             CoreEngineAddLoadData.AddGameObject(Read("configs/gameObjects"));
             CoreEngineAddLoadData.AddTargets(Read("configs/targets"));
             CoreEngineAddLoadData.AddMap(Read("configs/map"));
@@ -47,6 +53,7 @@ namespace Game.Tests
         /// <summary>Starts a shipped level and returns its fieldCreate data.</summary>
         public static T Start<T>(string id) where T : EventData
         {
+            Load();
             Take();
             Assert.True(CoreEngineFrontController.StartLevel(id));
             return (T)Take().Single(e => e.EventName == "fieldCreate").EventData;
@@ -60,6 +67,7 @@ namespace Game.Tests
         {
             string map = string.Join("|", rows.Select(r => string.Join(";", r.Split(' ').Select(c => char.IsDigit(c[0]) ? string.Join(";", c.Select(d => "b" + d)) : c))));
             string id = (++testLevelId).ToString();
+            Load();
             CoreEngineAddLoadData.AddLevel(new[] { "{\"id\":\"" + id + "\",\"M\":\"" + map + "\",\"buildStrategy\":true,\"m\":\"" + moves
                 + "\",\"levelTargets\":{" + targets + "},\"cif\":[\"2\",\"3\",\"4\",\"5\"]}" });
             Start<EventData>(id);

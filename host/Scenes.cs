@@ -17,11 +17,25 @@ namespace GameHost
     {
         static Main main;
 
-        /// <summary>Starts the game as a player's launch does: a fresh player (PlayerPrefs read from
-        /// prefsFile, or UNITY_PREFS_FILE, or playerprefs.json), the loading scene, then MainScene,
-        /// up to the end of Main.Start. The game server stand-in is started once per process unless
-        /// GAME_SERVER_URL already names one.</summary>
+        /// <summary>Starts the game as a player's launch does: Prepare, the loading scene, then
+        /// MainScene, up to the end of Main.Start and one frame more.</summary>
         public static void Boot(string prefsFile = null)
+        {
+            Prepare(prefsFile);
+            Player.LoadScene("Loader");
+            for (int i = 0; i < 1000 && (main == null || !main.init); i++) Player.Frames(1);
+            if (main == null || !main.init)
+                throw new InvalidOperationException("MainScene did not start:\n" + string.Join("\n", Player.Errors));
+            // what Main.Start opened starts too before the player's first input
+            Player.Frames(1);
+        }
+
+        /// <summary>A new process of the game, not started yet: the previous one ended (Kill), a fresh
+        /// player (PlayerPrefs read from prefsFile, or UNITY_PREFS_FILE, or playerprefs.json), the
+        /// game's statics new, the clips, prefabs and both scenes registered; Player.LoadScene("Loader")
+        /// starts it. The game server stand-in is started once per process unless GAME_SERVER_URL
+        /// already names one.</summary>
+        public static void Prepare(string prefsFile = null)
         {
             if (Environment.GetEnvironmentVariable("GAME_SERVER_URL") == null)
                 Environment.SetEnvironmentVariable("GAME_SERVER_URL", new GameServer.Server().Start(0));
@@ -33,16 +47,6 @@ namespace GameHost
             Prefabs();
             Player.AddScene("Loader", Loader);
             Player.AddScene("MainScene", MainScene);
-            Player.LoadScene("Loader");
-            for (int i = 0; i < 1000 && main == null; i++) Player.Frames(1);
-            // MainScene is awake; the booster singletons come into being on their first use, in
-            // Main.Start, from the prefabs GameConfig has woken with
-            Fresh(t => t.IsSubclassOf(typeof(Booster)));
-            for (int i = 0; i < 100 && main != null && !main.init; i++) Player.Frames(1);
-            if (main == null || !main.init)
-                throw new InvalidOperationException("MainScene did not start:\n" + string.Join("\n", Player.Errors));
-            // what Main.Start opened starts too before the player's first input
-            Player.Frames(1);
         }
 
         /// <summary>Ends the running game as the end of its process would, without OnApplicationQuit:
@@ -82,6 +86,13 @@ namespace GameHost
             DoOnMainThread.ExecuteOnMainThread.Clear();
         }
 
+        // The booster singletons come into being on their first use (Main.Start), from the prefabs
+        // GameConfig has woken with: made new here, after GameConfig's Awake.
+        class BoosterSingletons : MonoBehaviour
+        {
+            void Awake() => Fresh(t => t.IsSubclassOf(typeof(Booster)));
+        }
+
         // The clips of the game's animation assets that the code waits on or that send an
         // animation event (see Player.Clip); other triggers are states of one frame.
         static void Clips()
@@ -119,7 +130,9 @@ namespace GameHost
             Ui("Panel", Ui("DialogShadow", canvas));
             Add<ChartboostManager>();
             Add<Framework>();
-            Config(Add<GameConfig>());
+            GameConfig config = Add<GameConfig>();
+            Config(config);
+            config.gameObject.AddComponent<BoosterSingletons>();
             Add<IncludeDll>();
             Add<DoOnMainThread>();
             Add<DialogManager>();

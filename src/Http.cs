@@ -36,7 +36,7 @@ internal class Http : MonoBehaviour
 	
 	public void SetTemplate ()
 	{
-		url = "https://api.game-server.example/api/";
+		url = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://api.game-server.example/api/";
 
 		// The last login id is used when set; otherwise the id comes from the Facebook user.
 		string id = Main.user.lastLoginId == string.Empty ?

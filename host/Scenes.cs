@@ -1,8 +1,8 @@
-// The start: what Unity's player, the game's two scenes and its prefabs give the game. Boot
-// registers the loading scene and "MainScene", the animation clips and the contents of the
-// prefabs the code reads (arrays, sprites, data files, views), starts the game server stand-in,
-// loads the first scene and plays frames until MainScene's Main has started. The program
-// (Program.cs) and the tests start the game this same way.
+// The start: what Unity's player, the game's two scenes and its prefabs give the game. Prepare
+// makes a new process of the game (statics, PlayerPrefs) and registers the loading scene and
+// "MainScene", the animation clips and the contents of the prefabs the code reads (arrays,
+// sprites, data files, views); Boot then loads the first scene and plays frames until MainScene's
+// Main has started. The program (Program.cs) and the tests start the game this same way.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -56,34 +56,41 @@ namespace GameHost
         // Static state as a new process has it: statics outlive scenes, and tests boot many times in
         // one process. In the game and the SDK stand-ins each static field goes back to its default
         // and each class's initializer runs again, GameEvents' first (the others' subscribe to it);
-        // readonly statics keep their objects, which compiled code may hold.
+        // a readonly static keeps its object (compiled code may hold it), made like the new one.
         static void Fresh(Func<Type, bool> which)
         {
-            const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             Type[] types = new[] { typeof(Main).Assembly, typeof(JSONObject).Assembly }.SelectMany(a => a.GetTypes())
                 .Where(t => !t.ContainsGenericParameters && which(t)).OrderBy(t => t != typeof(GameEvents)).ToArray();
             foreach (Type type in types)
-                foreach (FieldInfo f in type.GetFields(statics))
+                foreach (FieldInfo f in type.GetFields(Statics))
                     if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
             foreach (Type type in types.Where(t => t.TypeInitializer != null))
             {
-                FieldInfo[] kept = type.GetFields(statics).Where(f => f.IsInitOnly).ToArray();
+                FieldInfo[] kept = type.GetFields(Statics).Where(f => f.IsInitOnly).ToArray();
                 object[] old = kept.Select(f => f.GetValue(null)).ToArray();
-                var rerun = new DynamicMethod("Fresh", null, new[] { typeof(object[]) }, type.Module, true);
-                ILGenerator il = rerun.GetILGenerator();
-                il.Emit(OpCodes.Call, type.TypeInitializer);
+                Il(type, il => il.Emit(OpCodes.Call, type.TypeInitializer))(null);
                 for (int i = 0; i < kept.Length; i++)
                 {
-                    il.Emit(OpCodes.Ldarg_0);
-                    il.Emit(OpCodes.Ldc_I4, i);
-                    il.Emit(OpCodes.Ldelem_Ref);
-                    il.Emit(OpCodes.Unbox_Any, kept[i].FieldType);
-                    il.Emit(OpCodes.Stsfld, kept[i]);
+                    object made = kept[i].GetValue(null);
+                    Il(type, il => { il.Emit(OpCodes.Ldarg_0); il.Emit(OpCodes.Unbox_Any, kept[i].FieldType); il.Emit(OpCodes.Stsfld, kept[i]); })(old[i]);
+                    if (made != null && old[i] != null && !(made is string) && !made.GetType().IsArray && !made.GetType().IsValueType)
+                        for (Type t = made.GetType(); t != null; t = t.BaseType)
+                            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                                f.SetValue(old[i], f.GetValue(made));
                 }
-                il.Emit(OpCodes.Ret);
-                rerun.Invoke(null, new object[] { old });
             }
-            DoOnMainThread.ExecuteOnMainThread.Clear();
+        }
+
+        const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        // IL run in the type's module: the initializer called again, a readonly static set back
+        static Action<object> Il(Type type, Action<ILGenerator> body)
+        {
+            var method = new DynamicMethod("Fresh", null, new[] { typeof(object) }, type.Module, true);
+            ILGenerator il = method.GetILGenerator();
+            body(il);
+            il.Emit(OpCodes.Ret);
+            return (Action<object>)method.CreateDelegate(typeof(Action<object>));
         }
 
         // The booster singletons come into being on their first use (Main.Start), from the prefabs

@@ -203,7 +203,11 @@ namespace GameHost
             config.ballStrippedGraphic = Piece<BallStripped>("ballStrippedGraphic", b => b.ballsSprites = Art("striped", 6)).gameObject;
             config.ballWrappedGraphic = Piece<BallWrapped>("ballWrappedGraphic", b => b.ballsSprites = Art("wrapped", 6)).gameObject;
             config.ballTCombo = Piece<BallTCombo>("ballTCombo", b => b.ballsSprites = Art("tcombo", 6)).gameObject;
-            config.cannonBoost = Piece<CannonBoost>("cannonBoost", b => b.ballsSprites = Art("cannon", 6)).gameObject;
+            config.cannonBoost = Piece<CannonBoost>("cannonBoost", b =>
+            {
+                b.ballsSprites = Art("cannon", 6);
+                typeof(CannonBoost).GetField("simpleElementArr", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(b, Art("cannonShot", 6));
+            }).gameObject;
             config.scoresAnimationGraphic = Piece<ScoreAnimation>("scoresAnimationGraphic", s => s.colors = Enumerable.Repeat(new Color(1f, 1f, 1f, 1f), 6).ToArray()).gameObject;
             config.staticRootElement = Piece<StaticRootElement>("staticRootElement", r => r.sprites = Art("root", 6)).gameObject;
             config.moveRootElement = Piece<MoveRootElement>("moveRootElement", r =>
@@ -212,7 +216,11 @@ namespace GameHost
                 r.fishPrefabs = Enumerable.Range(1, 6).Select(i => Piece<Animator>("fish" + i, null).gameObject).ToArray();
                 r.fishOffsetPosition = new Vector3[6];
             }).gameObject;
-            config.puzzleDrop = Piece<PuzzleDrop>("puzzleDrop", p => p.wings = Art("wing", 8)).gameObject;
+            config.puzzleDrop = Piece<PuzzleDrop>("puzzleDrop", p =>
+            {
+                p.wings = Art("wing", 8);
+                p.ballsSprites = Art("puzzleDrop", 8);
+            }).gameObject;
             config.blockerStatic = Piece<BlockerHard>("blockerStatic", b => b.stateSprites = Art("wrapper", 5)).gameObject;
             config.blockerMove = Piece<BlockerMove>("blockerMove", b => b.stateSprites = Art("mover", 5)).gameObject;
             config.puzzleDropUI = Art("puzzleDropUI", 8);

@@ -12,6 +12,16 @@ public class BallWrapped : Ball
         spriteRenderer.sprite = ballsSprites[colorId - 1];
     }
 
+    /// <summary>
+    /// The engine keeps the piece after its first blast and blows it again once the board is
+    /// free, so the blast leaves nothing to wait on.
+    /// </summary>
+    public override void PlayEffect()
+    {
+        base.PlayEffect();
+        animationPlayingBlow = false;
+    }
+
     public static BallWrapped CreateBallWrapped(float x, float y, int colorId)
     {
         BallWrapped ball = Create<BallWrapped>(x, y, GameConfig.BALL_WRAPPED_GRAPHIC, "ballWrapped", Globals.field.ballsContainer);

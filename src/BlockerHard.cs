@@ -45,7 +45,21 @@ public class BlockerHard : Blocker
         effect.animator.Play(animationName);
     }
 
-    
+    /// <summary>
+    /// The engine lets a static blocker fall and pours respawned ones: it moves on its path and
+    /// takes the blocker slot of the cell it ends in.
+    /// </summary>
+    public override void Update()
+    {
+        if (!removed && moveComponent != null)
+            moveComponent.UpdateMove();
+    }
+
+    public override void SetReferences(GameCell newCell)
+    {
+        base.SetReferences(newCell);
+        newCell.blocker = this;
+    }
 
 	public static BlockerHard Create(float x, float y, int state)
 	{

@@ -154,7 +154,7 @@ public class CandyAnimation : FieldObject
 			
 			if (destroy) {
 				activeCandies--;
-				Scores.ShowScore(100);
+				Scores.ShowScore(100, true, true, this);
 				
 				// Only the last candy to land removes its own cell from busyCells and, except for
 				// RAINBOW, clears the animation flag.

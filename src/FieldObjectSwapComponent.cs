@@ -46,12 +46,12 @@ public class FieldObjectSwapComponent : MonoBehaviour
                 direction = new Vector3(direction.x, direction.y, 0);
                 // A drag made while a tap selection exists only clears that selection in this
                 // frame.
-                if (SelectionBall.selectedBall != null && direction.magnitude > GameConfig.CELL_SIZE_Y / 200)
+                if (SelectionBall.selectedBall != null && direction.magnitude > GameConfig.CELL_SIZE_Y / 200f)
                 {
                     SelectionBall.remove();
                     SelectionBall.selectedBall = null;
                 }
-                else if (direction.magnitude > GameConfig.CELL_SIZE_Y / 200)
+                else if (direction.magnitude > GameConfig.CELL_SIZE_Y / 200f)
                 {
                     string swapDirection;
                     if (Mathf.Abs(direction.x) > Mathf.Abs(direction.y))

@@ -119,7 +119,9 @@ public class GameDestruction
             GameTargets.FlyingToTarget(targetItem);
         }
 
-        Scores.ShowScore(destructionInfo.score);
+        // The popup shows over the cell of the first destroyed piece.
+        GameCell scoreCell = destructionInfo.destructAllBall.Count > 0 ? ClientTypeGameField.GameObjectPositionToCell(destructionInfo.destructAllBall[0]) : null;
+        Scores.ShowScore(destructionInfo.score, scoreCell != null, true, scoreCell);
 
         Globals.state = GameState.DESTRACTION;
         Globals.field.DeselectFieldObject();

@@ -277,7 +277,7 @@ public class NovaManager
         }
 
         string[] text = TaskManager.currentTask.GetAnalyticParameters();
-        for (int i = 0; i < text.Length;i++)
+        for (int i = 0; text != null && i < text.Length;i++)
         {
             value = value + "," + text[i];
         }

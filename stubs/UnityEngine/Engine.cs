@@ -1,6 +1,7 @@
 // Stands in for Unity's engine services: Time (fixed step), Random (seedable), Screen (settable),
 // Camera (orthographic projection), Debug (stderr), PlayerPrefs (a JSON file, see UNITY_PREFS_FILE),
-// Application, Input (fed by UnityStandIn.Player) and Physics2D (no colliders: nothing is hit).
+// Application, Input (fed by UnityStandIn.Player) and Physics2D (a collider is its object's unit
+// square, the size of a 100-pixel sprite, moved, turned and scaled with the object).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -170,13 +171,39 @@ namespace UnityEngine
 
     public struct RaycastHit2D
     {
-        public Vector2 point => default(Vector2);
-        internal Collider2D collider => null;
+        internal Collider2D collider;
+        public Vector2 point { get; internal set; }
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
     {
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => default(RaycastHit2D);
+        /// <summary>The nearest active collider the ray meets (at its origin when it starts inside one).</summary>
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
+        {
+            var hit = new RaycastHit2D();
+            float best = float.MaxValue;
+            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
+            {
+                if (!c.enabled) continue;
+                // the ray in the collider's own space, against the square -0.5..0.5
+                Vector3 o = c.transform.InverseTransformPoint(new Vector3(origin.x, origin.y, c.transform.position.z));
+                Vector3 e = c.transform.InverseTransformPoint(new Vector3(origin.x + direction.x, origin.y + direction.y, c.transform.position.z));
+                var d = new Vector2(e.x - o.x, e.y - o.y);
+                float near = 0f, far = float.MaxValue;
+                foreach ((float p, float v) in new[] { (o.x, d.x), (o.y, d.y) })
+                {
+                    if (Mathf.Abs(v) < 1e-6f) { if (Mathf.Abs(p) > 0.5f) far = -1f; continue; }
+                    float t1 = (-0.5f - p) / v, t2 = (0.5f - p) / v;
+                    near = Mathf.Max(near, Mathf.Min(t1, t2));
+                    far = Mathf.Min(far, Mathf.Max(t1, t2));
+                }
+                if (near > far || near >= best) continue;
+                best = near;
+                hit.collider = c;
+                hit.point = origin + direction * near;
+            }
+            return hit;
+        }
     }
 }

@@ -77,9 +77,11 @@ namespace UnityStandIn
         /// Button gets onClick if active and interactable, a Toggle flips; any other object gets
         /// OnMouseEnter and OnMouseDown, a frame later OnMouseUp, OnMouseUpAsButton and
         /// OnMouseExit. Returns whether anything received the click.</summary>
-        public static bool Click(string name)
+        public static bool Click(string name) => Click(World.Find(name));
+
+        /// <summary>Clicks this object (see Click(name)).</summary>
+        public static bool Click(GameObject g)
         {
-            GameObject g = World.Find(name);
             if (g == null) return false;
             EventSystem.current.currentSelectedGameObject = g.Has<Selectable>() != null ? g : null;
             Input.mouseDown = true;
@@ -102,6 +104,26 @@ namespace UnityStandIn
             if (g.destroyed) return hit;
             return World.Send(g, "OnMouseUp", null, false) | World.Send(g, "OnMouseUpAsButton", null, false)
                 | World.Send(g, "OnMouseExit", null, false) | hit;
+        }
+
+        /// <summary>A finger drag: pressed on from (OnMouseEnter, OnMouseDown), moved onto to over four
+        /// frames and released there a frame later (OnMouseUp, OnMouseExit; no OnMouseUpAsButton, as
+        /// the release is not over the pressed object).</summary>
+        public static void Drag(GameObject from, GameObject to)
+        {
+            Vector3 start = Camera.main.WorldToScreenPoint(from.transform.position), end = Camera.main.WorldToScreenPoint(to.transform.position);
+            Input.mouseDown = true;
+            Input.mouse = start;
+            World.Send(from, "OnMouseEnter", null, false);
+            World.Send(from, "OnMouseDown", null, false);
+            for (int i = 1; i <= 5; i++)
+            {
+                World.Frame();
+                Input.mouse = Vector3.Lerp(start, end, Mathf.Min(1f, i / 4f));
+            }
+            if (from.destroyed) return;
+            World.Send(from, "OnMouseUp", null, false);
+            World.Send(from, "OnMouseExit", null, false);
         }
 
         /// <summary>Input.GetKeyDown(key) is true during the next frame.</summary>

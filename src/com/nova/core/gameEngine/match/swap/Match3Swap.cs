@@ -172,7 +172,11 @@ namespace com.nova.core.gameEngine.match.swap
 				((ResultSwapIncorrect)_rs).StatusPoint2= Match3SwapReason.NOT_MOVE;
 				result = false;
 			}
-			result = result && CheckMultiWithCannonBooster();
+			if (result && !CheckMultiWithCannonBooster())
+			{
+				CreateSwapResultIncorrect(null);
+				result = false;
+			}
 			if (!result)
 				return false;
 			

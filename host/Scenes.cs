@@ -163,7 +163,18 @@ namespace GameHost
                 chip.AddComponent<LevelChip>();
             }
             GameObject episodes = Ui("episodes", mapPic);
-            for (int id = 2; id <= 8; id++) Ui("EpisodeUnlock" + id, episodes).AddComponent<EpisodeUnlockItem>();
+            for (int id = 2; id <= 8; id++)
+            {
+                // a locked gate: the coins (shown once it is open) and the friends' avatars hidden
+                GameObject gate = Ui("EpisodeUnlock" + id, episodes);
+                for (int a = 1; a <= 3; a++)
+                {
+                    GameObject avatar = Ui("avatar" + a, gate);
+                    Ui("coin", avatar).SetActive(false);
+                    Ui("avatarHolder", avatar).SetActive(false);
+                }
+                gate.AddComponent<EpisodeUnlockItem>();
+            }
             Player.Seal(chips);
             Player.Seal(episodes);
             Map mapView = map.AddComponent<Map>();
@@ -241,6 +252,10 @@ namespace GameHost
             bank.bankItem = Piece<BankItem>("bankItem", item => item.coins = Art("coins", 5)).gameObject;
             bank.coinsBought = Child(bank.gameObject, "coinsBought").AddComponent<CoinsBought>();
             bank.coinsBought.coins = Enumerable.Range(1, 8).Select(i => Child(bank.coinsBought.gameObject, "coin" + i).GetComponent<Image>()).ToArray();
+            // the free-coins video button and its label sit in go_Ads, hidden when no video may be shown
+            bank.go_Ads = Child(bank.gameObject, "go_Ads");
+            bank.VideoButton.transform.SetParent(bank.go_Ads.transform, false);
+            bank.tf_Ads.transform.SetParent(bank.go_Ads.transform, false);
 
             OfferPopup offer = Dialog<OfferPopup>();
             offer.OfferJson = Data("offers");

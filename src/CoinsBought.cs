@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Plain panel, not a Dialog. It is shown and hidden by toggling its own GameObject and starts
-/// hidden.
+/// Plain panel, not a Dialog. It is shown and hidden by toggling its own GameObject; the Bank
+/// hides it until a purchase. Hidden before it ever woke, it wakes on its first Show.
 /// </summary>
 public class CoinsBought : MonoBehaviour
 {
@@ -20,7 +20,6 @@ public class CoinsBought : MonoBehaviour
         buttonCLose.onClick.AddListener(Hide);
         GameEvents.OnLocanizationChanged += UpdateLocalization;
         UpdateLocalization();
-        Hide();
 	}
 
     private void UpdateLocalization()

@@ -175,7 +175,8 @@ public class LevelStart : Dialog
 		if (id > GameConfig.LEVELS_COUNT)
 			return;
 		// With no lives, the lives dialog opens instead; the goal text, booster reset and tutorial
-		// below still run.
+		// below still run, for this level.
+		GameLevel.Initialize(id);
 		if (Main.user.lives <= 0){
 			GetMoreLives.Instance.InitInfo();
 			
@@ -183,8 +184,6 @@ public class LevelStart : Dialog
 		} else {
 			BoosterBlocked.Instance.Hide();
 
-			GameLevel.Initialize(id);
-			
 			tfLevel.text = Localization.t("level_number_title", id);
 			
 			// levelsHistory is indexed by id-1 and holds the level's score; Count >= id means the

@@ -34,6 +34,9 @@ public class Payments : MonoBehaviour {
 		"com.parrotstory.cons.pack_1000",
 	};
 
+    // Offers are sold under the coin packs' product ids: the purchase under way tells them apart.
+    private bool buyingOffer;
+
     private Dictionary<string, PaymentMarketItem> marketItems = new Dictionary<string, PaymentMarketItem>();
 
     [Space(5f)]
@@ -71,6 +74,7 @@ public class Payments : MonoBehaviour {
 		if(FacebookInterface.Instance.facebookController.IsConnectionToServerOk())
 		{
 	        Debug.LogError(coins[id]);
+			buyingOffer = false;
 			LevelPreloaderAnimation.Instance.ShowLoader();
 			SoomlaStore.BuyMarketItem(coins[id], "access");
 		}
@@ -84,6 +88,7 @@ public class Payments : MonoBehaviour {
 	{
 		if(FacebookInterface.Instance.facebookController.IsConnectionToServerOk())
 		{
+			buyingOffer = true;
 			LevelPreloaderAnimation.Instance.ShowLoader();
 			SoomlaStore.BuyMarketItem(offers[id], "access");
 		}
@@ -124,7 +129,7 @@ public class Payments : MonoBehaviour {
             level = Main.user.levelsHistory.Count;
         }
 
-		if(Array.IndexOf(coins,pvi.Name) != -1)
+		if(!buyingOffer && Array.IndexOf(coins,pvi.Name) != -1)
 		{
 			Bank.Instance.BuyItemFinish(Array.IndexOf(coins,pvi.Name),extra["purchaseToken"]);
 			BankItem item = Bank.Instance.GetBankItem(Array.IndexOf(coins,pvi.Name));
@@ -169,7 +174,7 @@ public class Payments : MonoBehaviour {
     {
         string receipt = string.Format("{{\"productID\":\"{0}\", \"receipt\":\"{1}\"}}", pvi.Name, "stub handler");
 
-        if (Array.IndexOf(coins, pvi.Name) != -1)
+        if (!buyingOffer && Array.IndexOf(coins, pvi.Name) != -1)
         {
             Bank.Instance.CanselBuy(Array.IndexOf(coins, pvi.Name));
         }

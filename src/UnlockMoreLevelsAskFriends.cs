@@ -203,9 +203,11 @@ public class UnlockMoreLevelsAskFriends : Dialog
 	{
 		SimpleTimer.RemoveTimer(unlockMoreLevelsTimer);
 		List <EpisodeUnlockItem> episodes = Map.Instance.episodes;
-		// The completed-level count must be an entry in blockers. Otherwise IndexOf gives -1 and
-		// the episodes lookup throws.
+		// The completed-level count is an entry in blockers at the end of a locked episode. A replayed
+		// episode end (the count past it, or its episode already open) unlocks nothing.
 		currentEpisode = Map.Instance.blockers.IndexOf(Main.user.levelsHistory.Count);
+		if (currentEpisode < 0 || Main.user.unlockedEpisodes.Contains(currentEpisode + 2))
+			return;
 		Map.Instance.currentEpisode = episodes[currentEpisode];
 
 		tf_Ads.text = Localization.t ("free_module_watch") + " " + (PlayerPrefs.GetInt ("open_location_ads", FreeEditionConfig.COUNT_UNLOCK_REVIEW) - Map.Instance.currentEpisode.sids.Count);

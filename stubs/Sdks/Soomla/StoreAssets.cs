@@ -36,7 +36,8 @@ namespace Soomla.Store
         public PurchaseWithMarket(string productId, double price) { MarketItem = new MarketItem(productId, price); }
     }
 
-    // A product as the market lists it; the stand-in market prices in US dollars.
+    // A product as the market lists it; the stand-in market prices in US dollars, the amount written
+    // as the device's locale (the current culture) writes money, as a store localizes its prices.
     public class MarketItem
     {
         public string ProductId;
@@ -46,7 +47,7 @@ namespace Soomla.Store
         public MarketItem(string productId, double price)
         {
             ProductId = productId;
-            MarketPriceAndCurrency = "$" + price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+            MarketPriceAndCurrency = price.ToString("C", System.Globalization.CultureInfo.CurrentCulture);
         }
     }
 

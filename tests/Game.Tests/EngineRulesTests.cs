@@ -65,14 +65,16 @@ namespace Game.Tests
             Assert.False(Engine.Send(new SwapUser(0, 0, 1, 0)));
         }
 
-        [Fact]
-        public void PiecesWithoutSwapCannotBeSwappedEvenIntoALine()
+        [Theory]
+        [InlineData("11 H 345", Below, "H")] // a piece without swap, even into a line
+        [InlineData("45 m5 345", "23 Pd1 523", "m5")] // a rainbow beside a puzzle drop
+        public void RefusedSwapsSendOnlyAnIncompleteSwap(string row3, string row4, string id)
         {
-            Event[] events = SwapInto23(20, "", Even, Odd, Even, "11 H 345", Below, Odd);
+            Event[] events = SwapInto23(20, "", Even, Odd, Even, row3, row4, Odd);
 
             var swap = (ResultSwap)((SwapEventData)events.Single().EventData).Result;
             Assert.False(swap.Complete);
-            Assert.Equal("H", Engine.Field.GetCell(2, 3).GetMainElement().BaseProperties.Id);
+            Assert.Equal(id, Engine.Field.GetCell(2, 3).GetMainElement().BaseProperties.Id);
         }
 
         [Theory]

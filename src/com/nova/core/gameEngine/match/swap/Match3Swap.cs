@@ -174,7 +174,12 @@ namespace com.nova.core.gameEngine.match.swap
 			}
 			result = result && CheckMultiWithCannonBooster();
 			if (!result)
+			{
+				// A multi refused beside a cannon booster or puzzle piece has no result yet.
+				if (_rs == null)
+					CreateSwapResultIncorrect(null);
 				return false;
+			}
 			
 			return result;
 		}

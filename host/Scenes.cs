@@ -216,6 +216,9 @@ namespace GameHost
             config.blockerStatic = Piece<BlockerHard>("blockerStatic", b => b.stateSprites = Art("wrapper", 5)).gameObject;
             config.blockerMove = Piece<BlockerMove>("blockerMove", b => b.stateSprites = Art("mover", 5)).gameObject;
             config.puzzleDropUI = Art("puzzleDropUI", 8);
+            // the fans fly at their speed (world units a second) across the screen
+            config.boosterFanVertical = Piece<SpeedCustomAnimation>("boosterFanVertical", f => f.speed = 10f).gameObject;
+            config.boosterFanHorizontal = Piece<SpeedCustomAnimation>("boosterFanHorizontal", f => f.speed = 10f).gameObject;
             // Booster.SetIcon picks the icon by name: "booster" + id, "booster11" (jackpot), fan_v, fan_h
             config.boostersIcons = new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 11, 13, 101, 111 }.Select(id => Art("booster" + id)).Concat(new[] { Art("fan_v"), Art("fan_h") }).ToArray();
         }
@@ -229,6 +232,7 @@ namespace GameHost
             Dialog<MainGame>().items = Art("task", 4);
             Dialog<MainGameVertical>().items = Art("task", 4);
             Dialog<LevelStart>().targetsView = Targets(Dialog<LevelStart>(), false);
+            Dialog<LevelStart>().boosters = Child(Dialog<LevelStart>().gameObject, "boosters");
             Dialog<LevelStartAnimation>().targetView = Targets(Dialog<LevelStartAnimation>(), false);
             Dialog<LevelFailedIngame>().targetView = Targets(Dialog<LevelFailedIngame>(), false);
             Dialog<MainGame>().targetView = Targets(Dialog<MainGame>(), true);

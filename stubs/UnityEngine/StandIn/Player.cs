@@ -77,10 +77,12 @@ namespace UnityStandIn
         /// Button gets onClick if active and interactable, a Toggle flips; any other object gets
         /// OnMouseEnter and OnMouseDown, a frame later OnMouseUp, OnMouseUpAsButton and
         /// OnMouseExit. Returns whether anything received the click.</summary>
-        public static bool Click(string name)
+        public static bool Click(string name) => Click(World.Find(name));
+
+        /// <summary>Clicks this object (one of several of the same name) as Click(name) does.</summary>
+        public static bool Click(GameObject g)
         {
-            GameObject g = World.Find(name);
-            if (g == null) return false;
+            if (g == null || !g.ActiveInHierarchy) return false;
             EventSystem.current.currentSelectedGameObject = g.Has<Selectable>() != null ? g : null;
             Input.mouseDown = true;
             EventSystem.pointerOverUi = g.transform is RectTransform;

@@ -113,7 +113,8 @@ public class EconomyTests : IDisposable
     [Fact]
     public void J34_more_lives_one_for_a_video_a_refill_for_coins()
     {
-        Scenes.Boot(Prefs("\"coins\":100,\"lives\":1,\"lastLivesAdd\":\"" + Now + "\""));
+        string prefs = Prefs("\"coins\":100,\"lives\":1,\"lastLivesAdd\":\"" + Now + "\"");
+        Scenes.Boot(prefs);
 
         Click("livesBlock");
         Assert.True(Shown<GetMoreLives>());
@@ -128,6 +129,11 @@ public class EconomyTests : IDisposable
         Assert.Equal(5, Main.user.lives);
         Assert.Equal(10, Main.user.coins);
         Assert.False(Shown<GetMoreLives>());
+
+        Scenes.Kill();
+        Scenes.Boot(prefs);
+        Assert.Equal(5, Main.user.lives);
+        Assert.Equal(10, Main.user.coins);
     }
 
     [Fact]
@@ -169,6 +175,13 @@ public class EconomyTests : IDisposable
         Assert.Equal(8, Bank.Instance.bankItems.Count);
         BankItem pack = Bank.Instance.bankItems[0];
         Assert.Equal(Payments.Instance.GetMarketItem(Payments.Instance.coins[7]).marketPriceAndCurrency, pack.tf_price.text);
+
+        // offline: nothing is bought
+        Player.Reachability = NetworkReachability.NotReachable;
+        Click("bankItem(Clone)/buttonBuy");
+        Assert.True(Shown<Alert>());
+        Click("Alert(Clone)/buttonClose");
+        Player.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         // the billing service answers unpaid
         Click("bankItem(Clone)/buttonBuy");

@@ -227,6 +227,7 @@ public class BoostersTests : IDisposable
         Assert.Equal("3 Lollipop", bought.tf_hint.text);
         Assert.Equal(440, Main.user.coins);
         Assert.Equal(3, BoosterLolipop.instance.count);
+        Assert.Equal("3", BoosterLolipop.instance.item2.tf_count.text);
         Click("BoosterBought(Clone)/buttonClose");
         Tap(BoosterLolipop.instance);
         Assert.True(Booster.activatedOne);

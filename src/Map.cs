@@ -213,7 +213,7 @@ public class Map : MonoBehaviour
 			EpisodeUnlockItem item;
 			// unlockedEpisodes.Count indexes both the pending episode and its end level, since
 			// episodes[0] (id 2) ends at episodeEndLevels[1].
-			if (episodeEndLevels[currentEpisode + 1] == Main.user.levelsHistory.Count && Main.user.levelsHistory.Count != 10 && Main.user.levelsHistory.Count != GameConfig.LEVELS_COUNT)
+			if (Main.user.levelsHistory.Count != GameConfig.LEVELS_COUNT && episodeEndLevels[currentEpisode + 1] == Main.user.levelsHistory.Count && Main.user.levelsHistory.Count != 10)
 			{
 				item = episodes[currentEpisode];
 				item.mapIconGrey1.gameObject.SetActive(false);

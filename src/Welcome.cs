@@ -175,7 +175,7 @@ public class Welcome : Dialog
 		{
 			Map.Instance.episodes[0].InitInfo();
 		}
-		else if(Main.user.unlockedEpisodes.Count != 0 && Main.user.levelsHistory.Count == Map.Instance.episodeEndLevels[Main.user.unlockedEpisodes[Main.user.unlockedEpisodes.Count - 1]] && Main.user.levelsHistory.Count != GameConfig.LEVELS_COUNT)
+		else if(Main.user.unlockedEpisodes.Count != 0 && Main.user.levelsHistory.Count != GameConfig.LEVELS_COUNT && Main.user.levelsHistory.Count == Map.Instance.episodeEndLevels[Main.user.unlockedEpisodes[Main.user.unlockedEpisodes.Count - 1]])
 		{
 			Debug.LogError(Map.Instance.episodeEndLevels[Main.user.unlockedEpisodes[Main.user.unlockedEpisodes.Count - 1]]);
 			Map.Instance.episodes[Main.user.unlockedEpisodes.Count].InitInfo();

@@ -447,4 +447,13 @@ public class EconomyTests : IDisposable
         Assert.Equal(new List<int> { 2 }, Main.user.unlockedEpisodes);
         Assert.Equal(36, GameLevel.current.id);
     }
+
+    [Fact]
+    public void The_last_episode_opening_a_day_after_level_160_leaves_the_game_startable()
+    {
+        Scenes.Boot(Prefs("\"UnlockLocationTime\":" + (Now - 86400 - 600) + ",\"unlockedEpisodes\":[2,3,4,5,6,7]", levels: 160));
+        Assert.Equal(new List<int> { 2, 3, 4, 5, 6, 7, 8 }, Main.user.unlockedEpisodes);
+        Assert.True(Shown<LevelStart>());
+        Assert.Equal(160, GameLevel.current.id);
+    }
 }

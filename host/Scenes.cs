@@ -100,6 +100,13 @@ namespace GameHost
             void Awake() => Fresh(t => t.IsSubclassOf(typeof(Booster)));
         }
 
+        // The "booster locked" panel is woken with the scene (LevelStart's Awake reads
+        // BoosterBlocked.Instance) and off the screen until a locked booster is tapped (InitInfo).
+        class HiddenOnceAwake : MonoBehaviour
+        {
+            void Awake() => gameObject.SetActive(false);
+        }
+
         // The clips of the game's animation assets that the code waits on or that send an
         // animation event (see Player.Clip); other triggers are states of one frame.
         static void Clips()
@@ -178,7 +185,9 @@ namespace GameHost
             statusBar.width = 1280;
             statusBar.height = 720;
 
-            Ui("BoosterBlocked", canvas).AddComponent<BoosterBlocked>();
+            GameObject blocked = Ui("BoosterBlocked", canvas);
+            blocked.AddComponent<BoosterBlocked>();
+            blocked.AddComponent<HiddenOnceAwake>();
             Ui("LevelPreloaderAnimation", canvas).AddComponent<LevelPreloaderAnimation>();
             Ui("Welcome", canvas).AddComponent<Welcome>();
 
@@ -225,6 +234,13 @@ namespace GameHost
         static void Prefabs()
         {
             Dialog<LevelStart>().icons = Art("task", 4);
+            // the stars and the pre-game boosters' row are in the popup
+            LevelStart start = Dialog<LevelStart>();
+            start.boosters = Child(start.gameObject, "boosters");
+            start.boosterPrefab = Piece<LevelStartBoosterIcon>("boosterPrefab", null).gameObject;
+            (start.star1, start.star2, start.star3) = (Child(start.gameObject, "star1"), Child(start.gameObject, "star2"), Child(start.gameObject, "star3"));
+            LevelCompleted completed = Dialog<LevelCompleted>();
+            (completed.star1, completed.star2, completed.star3) = (Child(completed.gameObject, "star1"), Child(completed.gameObject, "star2"), Child(completed.gameObject, "star3"));
             Dialog<LevelStartAnimation>().icons = Art("task", 4);
             Dialog<MainGame>().items = Art("task", 4);
             Dialog<MainGameVertical>().items = Art("task", 4);

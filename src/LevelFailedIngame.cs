@@ -439,7 +439,7 @@ public class LevelFailedIngame : Dialog
             events.Add(GameLevel.current.id.ToString());
             events.Add("number");
             events.Add(GameLevel.current.playOnShowNumber.ToString());
-            events.AddRange(taskParams);
+            if (taskParams != null) events.AddRange(taskParams);
             events.Add("play_count");
             events.Add(numPlays.ToString());
             events.Add("scenario");

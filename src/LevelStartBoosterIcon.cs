@@ -26,7 +26,8 @@ public class LevelStartBoosterIcon : BoosterIcon
 
     public override void Initialize(bool baseClass = false)
     {
-        base.Initialize();
+        // false: this icon wires its own click (OnBoosterSelect), not the in-game Activate
+        base.Initialize(false);
 
         tf_count.text = booster.count.ToString();
         button = GetComponent<Button>();

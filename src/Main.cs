@@ -82,6 +82,8 @@ public class Main : MonoBehaviour
                 Globals.gameType = GameType.InGame;
                 GameLevel.Initialize(1);
                 LevelPreloaderAnimation.Instance.ShowLoader();
+                // As LevelStart's Play does: the HUDs are there before the level sets its moves.
+                Globals.field.DestroyObject();
                 Globals.field.Initialize(1);
                 // HideMain unsubscribes itself, so it runs only once.
                 GameEvents.OnGameInitialized += HideMain;

@@ -276,7 +276,7 @@ public class NovaManager
             value = value + item.Key + "," + item.Value;
         }
 
-        string[] text = TaskManager.currentTask.GetAnalyticParameters();
+        string[] text = TaskManager.currentTask.GetAnalyticParameters() ?? new string[0];
         for (int i = 0; i < text.Length;i++)
         {
             value = value + "," + text[i];

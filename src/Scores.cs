@@ -78,7 +78,7 @@ public class Scores
         moveScores += _scores;
         
         // The animation path needs a non-null fieldObject.
-        if (showAnimation && combination)
+        if (showAnimation && combination && fieldObject != null)
         {
             // For blockers, the popup is lowered by half a cell.
             ScoreAnimation scoreAnimationInstance = ScoreAnimation.Create(fieldObject.x, fieldObject.y -(isBlocker ? GameConfig.CELL_SIZE_Y/2:0), _scores + bonus, 1);

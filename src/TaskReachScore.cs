@@ -1,4 +1,5 @@
 using UnityEngine;
+using com.nova.core.gameEngine.events.field.endGame;
 
 public class TaskReachScore : Task
 {
@@ -17,6 +18,21 @@ public class TaskReachScore : Task
 		{
 			Globals.endGameInitialized = true;
 		}
+	}
+	
+	// The engine ends a score level when the moves run out: the score reached decides it, as
+	// CheckField does for the collect task.
+	internal override void CheckLevelFinished (EndGameEventData data)
+	{
+		base.CheckLevelFinished (data);
+		if (data.Status == "continue")
+			return;
+		Globals.endGameInitialized = true;
+		CheckTaskDone();
+		if (isDone)
+			TaskManager.OnGameWin();
+		else
+			TaskManager.OnGameLoose();
 	}
 	
 	internal void Initialize(long scores)

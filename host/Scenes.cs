@@ -175,12 +175,15 @@ namespace GameHost
             GameObject bar = Ui("StatusBar", canvas);
             Ui("settingsOn", Ui("settings", bar)).AddComponent<SoundSettings>().isIngame = false;
             StatusBar statusBar = bar.AddComponent<StatusBar>();
+            statusBar.buttonMoreGame = Ui("buttonMoreGame", bar);
+            statusBar.buttonMoreGame.AddComponent<Button>();
             statusBar.width = 1280;
             statusBar.height = 720;
 
             Ui("BoosterBlocked", canvas).AddComponent<BoosterBlocked>();
             Ui("LevelPreloaderAnimation", canvas).AddComponent<LevelPreloaderAnimation>();
             Ui("Welcome", canvas).AddComponent<Welcome>();
+            Tutorials(canvas);
 
             main = Add<Main>();
             main.shopData = Data("shop");
@@ -188,6 +191,52 @@ namespace GameHost
             main.matchesData = Data("matches");
             Add<GameMain>();
         }
+
+        // The tutorial overlay and its steps, grouped by Tutorial by levelKey: on level 1 the swap
+        // of (5,7) and (5,8), that makes three of b1 on the bottom row of level 1's board, then a
+        // tap; on level 5 the lollipop in game; on level 13 the special booster on LevelStart. The
+        // steps are made first so that they wake before Tutorial hides them.
+        static void Tutorials(GameObject canvas)
+        {
+            TutorialStep[] steps =
+            {
+                Step<TutorialStep>(1, s => s.InitializeSwapEnd(Cells(3, 8, 4, 8, 5, 8, 5, 7), Cells(5, 7, 5, 8))),
+                Step<TutorialStep>(1, s => s.InitializeSwapEnd(null, null, true)),
+                Step<TutorialStepBoosterActive>(5, s => s.Initialize<BoosterLolipop>(null, null)),
+                Step<TutorialStepPreGame>(13, s => s.InitializeBooster<BoosterSpecial>()),
+            };
+            GameObject tutorial = Ui("Tutorial", canvas);
+            foreach (TutorialStep step in steps) step.transform.SetParent(tutorial.transform, false);
+            tutorial.AddComponent<Tutorial>();
+        }
+
+        static TutorialStep Step<T>(int level, Action<T> init) where T : TutorialStep
+        {
+            T step = Ui("step" + level, null).AddComponent<T>();
+            step.levelKey = level;
+            step.Horiz = Ui("popupHoriz", step.gameObject);
+            step.Vertical = Ui("popupVertical", step.gameObject);
+            step.gameObject.AddComponent<StepContent>().init = () => init(step);
+            return step;
+        }
+
+        // What a step waits for, set when it wakes (after the scene's fields are filled) through
+        // the step's own Initialize methods, as code would: a booster's type is no data a scene
+        // keeps, and the cells it does not set are none (null), not the empty lists of a scene.
+        class StepContent : MonoBehaviour
+        {
+            internal Action init;
+
+            void Awake()
+            {
+                TutorialStep step = GetComponent<TutorialStep>();
+                step.highlightCells = step.allowedSwitch = step.clickCells = null;
+                init();
+            }
+        }
+
+        static System.Collections.Generic.List<Vector2> Cells(params int[] xy) =>
+            Enumerable.Range(0, xy.Length / 2).Select(i => new Vector2(xy[2 * i], xy[2 * i + 1])).ToList();
 
         // GameConfig's prefabs and sprites, as the scene's inspector holds them: pieces whose
         // code indexes an array by colour or state get their component and array here; the other
@@ -253,6 +302,14 @@ namespace GameHost
                 item.boosterIcons = Enumerable.Range(1, 3).Select(i => Child(item.gameObject, "booster" + i).GetComponent<Image>()).ToArray();
                 item.Counters = Enumerable.Range(1, 3).Select(i => Child(item.gameObject, "booster" + i + "/count").GetComponent<Text>()).ToArray();
             }
+            // a friend row: unticked, its plus shown
+            Dialog<AskForHelp>().friendItem = Piece<FriendItem>("friendItem", f =>
+            {
+                Child(f.gameObject, "buttonPlusIdle").AddComponent<Toggle>().isOn = true;
+                Child(f.gameObject, "buttonTickIdle").SetActive(false);
+            }).gameObject;
+            Help help = Dialog<Help>();
+            help.steps = Enumerable.Range(1, 3).Select(i => Child(help.gameObject, "container/content/page" + i).GetComponent<Image>()).ToArray();
             Dialog<LevelDescription>().levelTypeIcons = Enumerable.Range(1, 4).Select(i => Child(Dialog<LevelDescription>().gameObject, "task" + i).GetComponent<Image>()).ToArray();
         }
 

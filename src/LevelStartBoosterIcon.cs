@@ -26,7 +26,7 @@ public class LevelStartBoosterIcon : BoosterIcon
 
     public override void Initialize(bool baseClass = false)
     {
-        base.Initialize();
+        base.Initialize(false);
 
         tf_count.text = booster.count.ToString();
         button = GetComponent<Button>();

@@ -64,7 +64,10 @@ namespace GameServer
             return url;
         }
 
-        public void Stop() { listener.Close(); }
+        // Stopping ends the serving thread: the wait for a request then fails, and that is no fault.
+        volatile bool stopped;
+
+        public void Stop() { stopped = true; listener.Close(); }
 
         void Serve()
         {
@@ -72,7 +75,7 @@ namespace GameServer
             {
                 HttpListenerContext context;
                 try { context = listener.GetContext(); }
-                catch (Exception) when (!listener.IsListening) { return; }
+                catch (Exception) when (stopped) { return; }
                 // The client posts a url-encoded form: its template (token, SID, sns) and the method's fields.
                 NameValueCollection form = HttpUtility.ParseQueryString(new StreamReader(context.Request.InputStream).ReadToEnd());
                 JObject answer;

@@ -76,7 +76,8 @@ namespace UnityStandIn
         /// <summary>Clicks the active object found by name (or "a/b" path) as Unity's input would: a
         /// Button gets onClick if active and interactable, a Toggle flips; any other object gets
         /// OnMouseEnter and OnMouseDown, a frame later OnMouseUp, OnMouseUpAsButton and
-        /// OnMouseExit. Returns whether anything received the click.</summary>
+        /// OnMouseExit, unless its Collider2D is disabled (the tap then hits nothing). Returns
+        /// whether anything received the click.</summary>
         public static bool Click(string name)
         {
             GameObject g = World.Find(name);
@@ -97,6 +98,7 @@ namespace UnityStandIn
                 t.isOn = !t.isOn;
                 return true;
             }
+            if (g.Has<Collider2D>() is Collider2D collider && !collider.enabled) return false;
             bool hit = World.Send(g, "OnMouseEnter", null, false) | World.Send(g, "OnMouseDown", null, false);
             World.Frame();
             if (g.destroyed) return hit;

@@ -163,7 +163,18 @@ namespace GameHost
                 chip.AddComponent<LevelChip>();
             }
             GameObject episodes = Ui("episodes", mapPic);
-            for (int id = 2; id <= 8; id++) Ui("EpisodeUnlock" + id, episodes).AddComponent<EpisodeUnlockItem>();
+            for (int id = 2; id <= 8; id++)
+            {
+                // a locked gate: the coins (shown once it is open) and the friends' avatars hidden
+                GameObject gate = Ui("EpisodeUnlock" + id, episodes);
+                for (int a = 1; a <= 3; a++)
+                {
+                    GameObject avatar = Ui("avatar" + a, gate);
+                    Ui("coin", avatar).SetActive(false);
+                    Ui("avatarHolder", avatar).SetActive(false);
+                }
+                gate.AddComponent<EpisodeUnlockItem>();
+            }
             Player.Seal(chips);
             Player.Seal(episodes);
             Map mapView = map.AddComponent<Map>();
@@ -265,6 +276,9 @@ namespace GameHost
             config.blockerStatic = Piece<BlockerHard>("blockerStatic", b => b.stateSprites = Art("wrapper", 5)).gameObject;
             config.blockerMove = Piece<BlockerMove>("blockerMove", b => b.stateSprites = Art("mover", 5)).gameObject;
             config.puzzleDropUI = Art("puzzleDropUI", 8);
+            // the fans fly at their speed (world units a second) across the screen
+            config.boosterFanVertical = Piece<SpeedCustomAnimation>("boosterFanVertical", f => f.speed = 10f).gameObject;
+            config.boosterFanHorizontal = Piece<SpeedCustomAnimation>("boosterFanHorizontal", f => f.speed = 10f).gameObject;
             // Booster.SetIcon picks the icon by name: "booster" + id, "booster11" (jackpot), fan_v, fan_h
             config.boostersIcons = new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 11, 13, 101, 111 }.Select(id => Art("booster" + id)).Concat(new[] { Art("fan_v"), Art("fan_h") }).ToArray();
         }
@@ -278,6 +292,7 @@ namespace GameHost
             Dialog<MainGame>().items = Art("task", 4);
             Dialog<MainGameVertical>().items = Art("task", 4);
             Dialog<LevelStart>().targetsView = Targets(Dialog<LevelStart>(), false);
+            Dialog<LevelStart>().boosters = Child(Dialog<LevelStart>().gameObject, "boosters");
             Dialog<LevelStartAnimation>().targetView = Targets(Dialog<LevelStartAnimation>(), false);
             Dialog<LevelFailedIngame>().targetView = Targets(Dialog<LevelFailedIngame>(), false);
             Dialog<MainGame>().targetView = Targets(Dialog<MainGame>(), true);
@@ -290,6 +305,10 @@ namespace GameHost
             bank.bankItem = Piece<BankItem>("bankItem", item => item.coins = Art("coins", 5)).gameObject;
             bank.coinsBought = Child(bank.gameObject, "coinsBought").AddComponent<CoinsBought>();
             bank.coinsBought.coins = Enumerable.Range(1, 8).Select(i => Child(bank.coinsBought.gameObject, "coin" + i).GetComponent<Image>()).ToArray();
+            // the free-coins video button and its label sit in go_Ads, hidden when no video may be shown
+            bank.go_Ads = Child(bank.gameObject, "go_Ads");
+            bank.VideoButton.transform.SetParent(bank.go_Ads.transform, false);
+            bank.tf_Ads.transform.SetParent(bank.go_Ads.transform, false);
 
             OfferPopup offer = Dialog<OfferPopup>();
             offer.OfferJson = Data("offers");

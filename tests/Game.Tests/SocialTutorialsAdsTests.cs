@@ -256,10 +256,14 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void Tutorial_skip_ends_it_as_done_and_frees_the_board()
+    public void Tutorial_back_asks_to_leave_and_skip_ends_it_as_done_and_frees_the_board()
     {
         Scenes.Boot(NewPrefs());
         Player.Seconds(8);
+        Player.PressKey(KeyCode.Escape);
+        Player.Frames(1);
+        Assert.True(Player.Click("btnNo"));
+        Assert.Equal(Tutorial.Instance, DialogManager.showList.Last());
 
         Assert.True(Player.Click("popupVertical/buttonSkip"));
 
@@ -326,11 +330,11 @@ public class SocialTutorialsAdsTests : IDisposable
 
         // the bank's coins take two videos: the counter keeps the one still to watch
         Player.Click("coinsBlock");
-        Player.Click("Bank(Clone)/VideoButton");
+        Player.Click("Bank(Clone)/go_Ads/VideoButton");
         Player.Frames(2);
         Assert.Equal((30, 1), (Main.user.coins, PlayerPrefs.GetInt("bank_ads")));
         Player.Click("Alert(Clone)/buttonClose");
-        Player.Click("Bank(Clone)/VideoButton");
+        Player.Click("Bank(Clone)/go_Ads/VideoButton");
         Player.Frames(2);
         Assert.Equal((50, 2), (Main.user.coins, PlayerPrefs.GetInt("bank_ads")));
         Assert.Equal(3, AppLovin.RewardedVideosShown);

@@ -100,6 +100,13 @@ namespace GameHost
             void Awake() => Fresh(t => t.IsSubclassOf(typeof(Booster)));
         }
 
+        // The "booster locked" panel is woken with the scene (LevelStart's Awake reads
+        // BoosterBlocked.Instance) and off the screen until a locked booster is tapped (InitInfo).
+        class HiddenOnceAwake : MonoBehaviour
+        {
+            void Awake() => gameObject.SetActive(false);
+        }
+
         // The clips of the game's animation assets that the code waits on or that send an
         // animation event (see Player.Clip); other triggers are states of one frame.
         static void Clips()
@@ -163,7 +170,18 @@ namespace GameHost
                 chip.AddComponent<LevelChip>();
             }
             GameObject episodes = Ui("episodes", mapPic);
-            for (int id = 2; id <= 8; id++) Ui("EpisodeUnlock" + id, episodes).AddComponent<EpisodeUnlockItem>();
+            for (int id = 2; id <= 8; id++)
+            {
+                // a locked gate: the coins (shown once it is open) and the friends' avatars hidden
+                GameObject gate = Ui("EpisodeUnlock" + id, episodes);
+                for (int a = 1; a <= 3; a++)
+                {
+                    GameObject avatar = Ui("avatar" + a, gate);
+                    Ui("coin", avatar).SetActive(false);
+                    Ui("avatarHolder", avatar).SetActive(false);
+                }
+                gate.AddComponent<EpisodeUnlockItem>();
+            }
             Player.Seal(chips);
             Player.Seal(episodes);
             Map mapView = map.AddComponent<Map>();
@@ -175,12 +193,17 @@ namespace GameHost
             GameObject bar = Ui("StatusBar", canvas);
             Ui("settingsOn", Ui("settings", bar)).AddComponent<SoundSettings>().isIngame = false;
             StatusBar statusBar = bar.AddComponent<StatusBar>();
+            statusBar.buttonMoreGame = Ui("buttonMoreGame", bar);
+            statusBar.buttonMoreGame.AddComponent<Button>();
             statusBar.width = 1280;
             statusBar.height = 720;
 
-            Ui("BoosterBlocked", canvas).AddComponent<BoosterBlocked>();
+            GameObject blocked = Ui("BoosterBlocked", canvas);
+            blocked.AddComponent<BoosterBlocked>();
+            blocked.AddComponent<HiddenOnceAwake>();
             Ui("LevelPreloaderAnimation", canvas).AddComponent<LevelPreloaderAnimation>();
             Ui("Welcome", canvas).AddComponent<Welcome>();
+            Tutorials(canvas);
 
             main = Add<Main>();
             main.shopData = Data("shop");
@@ -188,6 +211,52 @@ namespace GameHost
             main.matchesData = Data("matches");
             Add<GameMain>();
         }
+
+        // The tutorial overlay and its steps, grouped by Tutorial by levelKey: on level 1 the swap
+        // of (5,7) and (5,8), that makes three of b1 on the bottom row of level 1's board, then a
+        // tap; on level 5 the lollipop in game; on level 13 the special booster on LevelStart. The
+        // steps are made first so that they wake before Tutorial hides them.
+        static void Tutorials(GameObject canvas)
+        {
+            TutorialStep[] steps =
+            {
+                Step<TutorialStep>(1, s => s.InitializeSwapEnd(Cells(3, 8, 4, 8, 5, 8, 5, 7), Cells(5, 7, 5, 8))),
+                Step<TutorialStep>(1, s => s.InitializeSwapEnd(null, null, true)),
+                Step<TutorialStepBoosterActive>(5, s => s.Initialize<BoosterLolipop>(null, null)),
+                Step<TutorialStepPreGame>(13, s => s.InitializeBooster<BoosterSpecial>()),
+            };
+            GameObject tutorial = Ui("Tutorial", canvas);
+            foreach (TutorialStep step in steps) step.transform.SetParent(tutorial.transform, false);
+            tutorial.AddComponent<Tutorial>();
+        }
+
+        static TutorialStep Step<T>(int level, Action<T> init) where T : TutorialStep
+        {
+            T step = Ui("step" + level, null).AddComponent<T>();
+            step.levelKey = level;
+            step.Horiz = Ui("popupHoriz", step.gameObject);
+            step.Vertical = Ui("popupVertical", step.gameObject);
+            step.gameObject.AddComponent<StepContent>().init = () => init(step);
+            return step;
+        }
+
+        // What a step waits for, set when it wakes (after the scene's fields are filled) through
+        // the step's own Initialize methods, as code would: a booster's type is no data a scene
+        // keeps, and the cells it does not set are none (null), not the empty lists of a scene.
+        class StepContent : MonoBehaviour
+        {
+            internal Action init;
+
+            void Awake()
+            {
+                TutorialStep step = GetComponent<TutorialStep>();
+                step.highlightCells = step.allowedSwitch = step.clickCells = null;
+                init();
+            }
+        }
+
+        static System.Collections.Generic.List<Vector2> Cells(params int[] xy) =>
+            Enumerable.Range(0, xy.Length / 2).Select(i => new Vector2(xy[2 * i], xy[2 * i + 1])).ToList();
 
         // GameConfig's prefabs and sprites, as the scene's inspector holds them: pieces whose
         // code indexes an array by colour or state get their component and array here; the other
@@ -224,6 +293,9 @@ namespace GameHost
             config.blockerStatic = Piece<BlockerHard>("blockerStatic", b => b.stateSprites = Art("wrapper", 5)).gameObject;
             config.blockerMove = Piece<BlockerMove>("blockerMove", b => b.stateSprites = Art("mover", 5)).gameObject;
             config.puzzleDropUI = Art("puzzleDropUI", 8);
+            // the fans fly at their speed (world units a second) across the screen
+            config.boosterFanVertical = Piece<SpeedCustomAnimation>("boosterFanVertical", f => f.speed = 10f).gameObject;
+            config.boosterFanHorizontal = Piece<SpeedCustomAnimation>("boosterFanHorizontal", f => f.speed = 10f).gameObject;
             // Booster.SetIcon picks the icon by name: "booster" + id, "booster11" (jackpot), fan_v, fan_h
             config.boostersIcons = new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 11, 13, 101, 111 }.Select(id => Art("booster" + id)).Concat(new[] { Art("fan_v"), Art("fan_h") }).ToArray();
         }
@@ -233,10 +305,18 @@ namespace GameHost
         static void Prefabs()
         {
             Dialog<LevelStart>().icons = Art("task", 4);
+            // the stars and the pre-game boosters' row are in the popup
+            LevelStart start = Dialog<LevelStart>();
+            start.boosters = Child(start.gameObject, "boosters");
+            start.boosterPrefab = Piece<LevelStartBoosterIcon>("boosterPrefab", null).gameObject;
+            (start.star1, start.star2, start.star3) = (Child(start.gameObject, "star1"), Child(start.gameObject, "star2"), Child(start.gameObject, "star3"));
+            LevelCompleted completed = Dialog<LevelCompleted>();
+            (completed.star1, completed.star2, completed.star3) = (Child(completed.gameObject, "star1"), Child(completed.gameObject, "star2"), Child(completed.gameObject, "star3"));
             Dialog<LevelStartAnimation>().icons = Art("task", 4);
             Dialog<MainGame>().items = Art("task", 4);
             Dialog<MainGameVertical>().items = Art("task", 4);
             Dialog<LevelStart>().targetsView = Targets(Dialog<LevelStart>(), false);
+            Dialog<LevelStart>().boosters = Child(Dialog<LevelStart>().gameObject, "boosters");
             Dialog<LevelStartAnimation>().targetView = Targets(Dialog<LevelStartAnimation>(), false);
             Dialog<LevelFailedIngame>().targetView = Targets(Dialog<LevelFailedIngame>(), false);
             Dialog<MainGame>().targetView = Targets(Dialog<MainGame>(), true);
@@ -249,6 +329,10 @@ namespace GameHost
             bank.bankItem = Piece<BankItem>("bankItem", item => item.coins = Art("coins", 5)).gameObject;
             bank.coinsBought = Child(bank.gameObject, "coinsBought").AddComponent<CoinsBought>();
             bank.coinsBought.coins = Enumerable.Range(1, 8).Select(i => Child(bank.coinsBought.gameObject, "coin" + i).GetComponent<Image>()).ToArray();
+            // the free-coins video button and its label sit in go_Ads, hidden when no video may be shown
+            bank.go_Ads = Child(bank.gameObject, "go_Ads");
+            bank.VideoButton.transform.SetParent(bank.go_Ads.transform, false);
+            bank.tf_Ads.transform.SetParent(bank.go_Ads.transform, false);
 
             OfferPopup offer = Dialog<OfferPopup>();
             offer.OfferJson = Data("offers");
@@ -261,6 +345,14 @@ namespace GameHost
                 item.boosterIcons = Enumerable.Range(1, 3).Select(i => Child(item.gameObject, "booster" + i).GetComponent<Image>()).ToArray();
                 item.Counters = Enumerable.Range(1, 3).Select(i => Child(item.gameObject, "booster" + i + "/count").GetComponent<Text>()).ToArray();
             }
+            // a friend row: unticked, its plus shown
+            Dialog<AskForHelp>().friendItem = Piece<FriendItem>("friendItem", f =>
+            {
+                Child(f.gameObject, "buttonPlusIdle").AddComponent<Toggle>().isOn = true;
+                Child(f.gameObject, "buttonTickIdle").SetActive(false);
+            }).gameObject;
+            Help help = Dialog<Help>();
+            help.steps = Enumerable.Range(1, 3).Select(i => Child(help.gameObject, "container/content/page" + i).GetComponent<Image>()).ToArray();
             Dialog<LevelDescription>().levelTypeIcons = Enumerable.Range(1, 4).Select(i => Child(Dialog<LevelDescription>().gameObject, "task" + i).GetComponent<Image>()).ToArray();
         }
 

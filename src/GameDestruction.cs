@@ -121,7 +121,7 @@ public class GameDestruction
 
         // The popup shows over the cell of the first destroyed piece.
         GameCell scoreCell = destructionInfo.destructAllBall.Count > 0 ? ClientTypeGameField.GameObjectPositionToCell(destructionInfo.destructAllBall[0]) : null;
-        Scores.ShowScore(destructionInfo.score, scoreCell != null, true, scoreCell);
+        Scores.ShowScore(destructionInfo.score, true, true, scoreCell);
 
         Globals.state = GameState.DESTRACTION;
         Globals.field.DeselectFieldObject();

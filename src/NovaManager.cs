@@ -276,8 +276,8 @@ public class NovaManager
             value = value + item.Key + "," + item.Value;
         }
 
-        string[] text = TaskManager.currentTask.GetAnalyticParameters();
-        for (int i = 0; text != null && i < text.Length;i++)
+        string[] text = TaskManager.currentTask.GetAnalyticParameters() ?? new string[0];
+        for (int i = 0; i < text.Length;i++)
         {
             value = value + "," + text[i];
         }

@@ -10,6 +10,7 @@ using UnityStandIn;
 using Xunit;
 using Match3 = com.nova.core.gameEngine.Game;
 using SwapWork = ValviVik.com.nova.core.gameEngine.match.swap.SwapWork;
+using LevelScenarioWork = com.nova.core.gameEngine.pour.control.scenario.LevelScenarioWork;
 
 // Playing the board (J11-J15): the game started as the start starts it, its pieces tapped and
 // dragged; each move plays all the engine's events to their end and leaves the board the engine has.
@@ -28,13 +29,20 @@ public class BoardTests : IDisposable
         + string.Join("|", rows.Select(r => string.Join(";", r.Split(' ').Select(c => char.IsDigit(c[0]) ? "b" + c : c))))
         + "\",\"buildStrategy\":true,\"m\":\"20\",\"cif\":[\"2\",\"3\",\"4\",\"5\"],\"s\":[50,100,150]" + keys + "}";
 
-    // The test's board is given to the engine as level id before the game loads the shipped levels
-    // (the first one given wins); a first start plays level 1 at once.
-    static void Start(string prefs, string id, string keys, params string[] rows)
+    // A returning player's start (a save with the levels before it done, written as the game
+    // keeps it) and the level's Play on its level-start popup. The test's board, if any, is given
+    // to the engine as that level before the game loads the shipped levels: the first one wins.
+    static void Start(string prefs, int level, string keys = null, params string[] rows)
     {
+        if (!File.Exists(prefs))
+            File.WriteAllText(prefs, "{\"FirstInstallGame\":0,\"save\":\"{\\\"lives\\\":5,\\\"boostersData\\\":[],\\\"levelsHistory\\\":["
+                + string.Join(",", Enumerable.Repeat("1000", level - 1)) + "]}\"}");
         Scenes.Prepare(prefs);
-        CoreEngineAddLoadData.AddLevel(new[] { Level(id, keys, rows) });
+        if (rows.Length > 0) CoreEngineAddLoadData.AddLevel(new[] { Level(level.ToString(), keys, rows) });
         Player.LoadScene("Loader");
+        Assert.True(Until(() => DialogManager.showList.Any(d => d is LevelStart)));
+        LevelStart.Instance.InitInfo(level);
+        Assert.True(Player.Click(LevelStart.Instance.buttonPlay.gameObject));
         Assert.True(Until(Settled, 60f));
     }
 
@@ -80,7 +88,7 @@ public class BoardTests : IDisposable
     [Fact]
     public void J11_TappingTwoNeighboursSwapsThemAndPlaysTheMatch()
     {
-        Start(NewPrefs(), "1", "", Board);
+        Start(NewPrefs(), 2, "", Board);
         Ball three = GameCell.GetBall(2, 3), one = GameCell.GetBall(2, 4);
 
         Tap(2, 3, 2, 4);
@@ -98,7 +106,7 @@ public class BoardTests : IDisposable
     [Fact]
     public void J11_DraggingAPieceOntoItsNeighbourSwapsThem()
     {
-        Start(NewPrefs(), "1", "", Board);
+        Start(NewPrefs(), 2, "", Board);
         Ball one = GameCell.GetBall(2, 4);
 
         Player.Drag(one.gameObject, Piece(2, 3));
@@ -112,7 +120,7 @@ public class BoardTests : IDisposable
     [Fact]
     public void J11_RefusedSwapsBounceBackAndPiecesApartSwapNothing()
     {
-        Start(NewPrefs(), "1", "", "H H H H H", "2 3 4 m5 Pd1", "4 5 2 3 4", "1 1 3 4 5", "3 2 1 5 2");
+        Start(NewPrefs(), 2, "", "H H H H H", "2 3 4 m5 Pd1", "4 5 2 3 4", "1 1 3 4 5", "3 2 1 5 2");
         Ball two = GameCell.GetBall(0, 1), three = GameCell.GetBall(1, 1), rainbow = GameCell.GetBall(3, 1);
 
         // a rainbow does not take a puzzle drop
@@ -136,7 +144,7 @@ public class BoardTests : IDisposable
     [InlineData("4 1 2 1 4 5", typeof(BallTCombo), "4 5 1 3 4 5", "2 3 1 5 2 3")] // T
     public void J11_LinesOfFourAndFiveAndLAndTMakeTheirSpecialPieces(string row3, Type special, string row1 = "4 5 2 3 4 5", string row2 = "2 3 4 5 2 3")
     {
-        Start(NewPrefs(), "1", "", "H H H H H H", "2 3 4 5 2 3", row1, row2, row3, "2 3 1 5 2 3", "4 5 2 3 4 5");
+        Start(NewPrefs(), 2, "", "H H H H H H", "2 3 4 5 2 3", row1, row2, row3, "2 3 1 5 2 3", "4 5 2 3 4 5");
 
         Tap(2, 4, 2, 5);
 
@@ -158,7 +166,7 @@ public class BoardTests : IDisposable
     [InlineData("m5", "m5")]
     public void J11_SpecialPiecesExplodeAsTheEngineSays(string at23, string at24)
     {
-        Start(NewPrefs(), "1", "", "H H H H H", "2 3 4 5 2", "4 5 2 3 4", "1 1 " + at23 + " 4 5", "3 2 " + at24 + " 4 2");
+        Start(NewPrefs(), 2, "", "H H H H H", "2 3 4 5 2", "4 5 2 3 4", "1 1 " + at23 + " 4 5", "3 2 " + at24 + " 4 2");
 
         Tap(2, 3, 2, 4);
 
@@ -171,7 +179,7 @@ public class BoardTests : IDisposable
     [Fact]
     public void J11_ClearingTenPiecesInOneMoveShowsAComboText()
     {
-        Start(NewPrefs(), "1", "", "H H H H H", "2 3 4 5 2", "4 5 2 3 4", "1 1 m5 4 5", "3 2 m5 4 2");
+        Start(NewPrefs(), 2, "", "H H H H H", "2 3 4 5 2", "4 5 2 3 4", "1 1 m5 4 5", "3 2 m5 4 2");
 
         Tap(2, 3, 2, 4);
 
@@ -181,7 +189,7 @@ public class BoardTests : IDisposable
     [Fact]
     public void J12_AfterSevenIdleSecondsThePiecesOfThePossibleMovePulse()
     {
-        Start(NewPrefs(), "1", "", Board);
+        Start(NewPrefs(), 2, "", Board);
         var timer = (System.Timers.Timer)typeof(SwapWork).GetField("_timer", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(SwapWork.Instance);
         Assert.Equal(7000, timer.Interval);
         // the engine's idle clock runs in real time: it is wound on to its end
@@ -213,7 +221,7 @@ public class BoardTests : IDisposable
     [InlineData("tpd1", 1, ",\"lE\":{\"tpd\":[1]},\"c\":\"00000\"", "4 5 2 3 4", "Pd1 5 1 4 5", "b1,r 1 3 4 2")] // puzzle drop reaching the bottom
     public void J13_EachTargetCountsDownOnTheHudAndTheLevelIsWon(string target, int count, string keys, string row2, string row3, string row4)
     {
-        Start(NewPrefs(), "1", keys, "H H H H H", "2 3 4 5 2", row2, row3, row4);
+        Start(NewPrefs(), 2, keys, "H H H H H", "2 3 4 5 2", row2, row3, row4);
         // a puzzle drop has a nest on the HUD, its bird shown once the drop is in; the others a counter
         TargetItemUIView item = MainGameVertical.Instance.targetView.GetItem(target);
         Func<string> shown = item is IngradientPuzzleDropItem
@@ -233,7 +241,7 @@ public class BoardTests : IDisposable
     [Fact]
     public void J14_WhenNoMoveIsLeftTheBoardIsReshuffled()
     {
-        Start(NewPrefs(), "1", "", "H H H H H", "3 4 5 5 4", "2 5 3 2 2", "1 1 3 3 5", "3 4 1 4 2");
+        Start(NewPrefs(), 2, "", "H H H H H", "3 4 5 5 4", "2 5 3 2 2", "1 1 3 3 5", "3 4 1 4 2");
         Ball corner = GameCell.GetBall(4, 4);
 
         // the match leaves no move: the engine reshuffles, the client lays out its new board
@@ -248,7 +256,7 @@ public class BoardTests : IDisposable
     [Fact]
     public void J14_AMovingRootStepsAlongItsSubstrateAfterAMove()
     {
-        Start(NewPrefs(), "1", ",\"levelTargets\":{\"tsrm\":1}", "I,sp1 I,sp1,srm1 I,sp1,srm1 I,sp1 I,sp1 I", "4 5 2 3 4 5", "2 3 4 5 2 3", "1 1 2 3 4 5", "2 3 1 5 2 3", "4 5 2 3 4 5");
+        Start(NewPrefs(), 2, ",\"levelTargets\":{\"tsrm\":1}", "I,sp1 I,sp1,srm1 I,sp1,srm1 I,sp1 I,sp1 I", "4 5 2 3 4 5", "2 3 4 5 2 3", "1 1 2 3 4 5", "2 3 1 5 2 3", "4 5 2 3 4 5");
         Assert.NotNull(GameCell.GetRootElement(2, 0));
 
         Tap(2, 3, 2, 4);
@@ -265,20 +273,14 @@ public class BoardTests : IDisposable
     [InlineData(14)]
     public void J14_BoardsWithHolesSpawnCellsCannonsAndRespawningBlockersPlayEachMoveToItsEnd(int level)
     {
-        string prefs = NewPrefs();
-        Scenes.Boot(prefs);
-        Main.user.levelsHistory = Enumerable.Repeat(1000L, level - 1).ToList();
-        Player.Quit();
-        Scenes.Boot(prefs);
-        LevelStart.Instance.InitInfo(level);
-        Assert.True(Player.Click(LevelStart.Instance.buttonPlay.gameObject));
-        Assert.True(Until(Settled, 60f));
+        Start(NewPrefs(), level);
 
-        for (int move = 0; move < 4; move++)
+        // (a move may win the level: the game's ending then plays on the client alone)
+        for (int move = 0; move < 4 && !TaskManager.currentTask.isDone; move++)
         {
             TapAMove();
-            Assert.True(Until(Settled));
-            AssertBoardIsTheEngines();
+            Assert.True(Until(() => Settled() || TaskManager.currentTask.isDone));
+            if (!TaskManager.currentTask.isDone) AssertBoardIsTheEngines();
         }
         Assert.DoesNotContain(Player.Errors, e => e.Contains("Exception"));
     }
@@ -304,41 +306,27 @@ public class BoardTests : IDisposable
     [Fact]
     public void J15_ThePlayHistoryIsKeptAcrossStartsAndTheNextAttemptGetsItsScenario()
     {
+        // level 15 plays "lh" first, then "df" (configs/map.json); the test's level 15 is won at once
         string prefs = NewPrefs();
-        Scenes.Boot(prefs);
-        Main.user.levelsHistory = Enumerable.Repeat(1000L, 4).ToList();
-        Player.Quit();
-
-        // level 5 plays "lh" first, then "df" (configs/map.json); the test's level 5 is won at once
-        PlayLevelFive(prefs);
-        Assert.Equal("lh", com.nova.core.gameEngine.pour.control.scenario.LevelScenarioWork.Instance.CurLevelScenario.Name);
+        Start(prefs, 15, ",\"levelTargets\":{\"b1\":3}", Board);
+        Assert.Equal("lh", LevelScenarioWork.Instance.CurLevelScenario.Name);
         Tap(2, 3, 2, 4);
         Assert.True(Until(() => DialogManager.showList.Any(d => d is LevelCompleted)));
-        Assert.Equal("5,1", PlayerPrefs.GetString("scenario"));
+        Assert.Equal("15,1", PlayerPrefs.GetString("scenario"));
         Scenes.Kill();
 
-        PlayLevelFive(prefs);
-        Assert.Equal("df", com.nova.core.gameEngine.pour.control.scenario.LevelScenarioWork.Instance.CurLevelScenario.Name);
+        Start(prefs, 15, ",\"levelTargets\":{\"b1\":3}", Board);
+
+        Assert.Equal("df", LevelScenarioWork.Instance.CurLevelScenario.Name);
         var played = DevToDev.Analytics.Buffered.Concat(DevToDev.Analytics.Sent).Last(e => e.Name == "Play_Level").Params;
         Assert.Equal(("2", "df"), (played["play_count"].ToString(), played["scenario"].ToString()));
-    }
-
-    static void PlayLevelFive(string prefs)
-    {
-        Scenes.Prepare(prefs);
-        CoreEngineAddLoadData.AddLevel(new[] { Level("5", ",\"levelTargets\":{\"b1\":3}", Board) });
-        Player.LoadScene("Loader");
-        Assert.True(Until(() => DialogManager.showList.Any(d => d is LevelStart)));
-        LevelStart.Instance.InitInfo(5);
-        Assert.True(Player.Click(LevelStart.Instance.buttonPlay.gameObject));
-        Assert.True(Until(Settled, 60f));
     }
 
     [Fact]
     public void J15_TheLastPourOfAScoreLevelIsReportedAndEveryMovePlaysToTheEnd()
     {
         // no holes on top and no targets: the engine pours, the last time for the last move
-        Start(NewPrefs(), "1", "", "2 3 4 5 2", "4 5 2 3 4", "1 1 3 4 5", "3 2 1 5 2");
+        Start(NewPrefs(), 2, "", "2 3 4 5 2", "4 5 2 3 4", "1 1 3 4 5", "3 2 1 5 2");
 
         for (int move = 0; move < 20 && GameLevel.moves > 0; move++)
         {

@@ -172,13 +172,14 @@ namespace com.nova.core.gameEngine.match.swap
 				((ResultSwapIncorrect)_rs).StatusPoint2= Match3SwapReason.NOT_MOVE;
 				result = false;
 			}
-			if (result && !CheckMultiWithCannonBooster())
-			{
-				CreateSwapResultIncorrect(null);
-				result = false;
-			}
+			result = result && CheckMultiWithCannonBooster();
 			if (!result)
+			{
+				// A multi refused beside a cannon booster or puzzle piece has no result yet.
+				if (_rs == null)
+					CreateSwapResultIncorrect(null);
 				return false;
+			}
 			
 			return result;
 		}

@@ -51,6 +51,9 @@ public class LevelFlowTests : IDisposable
     public void NextLevelBehindALockedEpisodeIsGreyWithTheArrowAtItsGateUntilTheEpisodeOpens()
     {
         Start(Enumerable.Repeat(1500L, 35).ToArray());
+        // the start opens the gate at once (Welcome.Play): the map as it stands before that
+        Main.user.unlockedEpisodes.Clear();
+        Map.Instance.UpdateLevelChips();
 
         Assert.True(Map.Instance.arrowAnimEpisodes.gameObject.activeSelf);
         Assert.False(Map.Instance.arrowAnim.gameObject.activeSelf);
@@ -464,6 +467,8 @@ public class LevelFlowTests : IDisposable
         string prefs = NewPrefs();
         Scenes.Boot(prefs);
         Main.user.levelsHistory = history.ToList();
+        // the tutorials (tested with J50) are done up to the next level
+        Main.user.tutorial = Enumerable.Range(1, history.Length + 1).ToList();
         seed?.Invoke(Main.user);
         Player.Quit();
         Scenes.Boot(prefs);
@@ -477,12 +482,12 @@ public class LevelFlowTests : IDisposable
 
     static void CloseDialogs()
     {
-        while (DialogManager.showList.Count > 0) Tap(DialogManager.showList.Last().name + "/buttonClose");
+        for (int i = 0; i < 10 && DialogManager.showList.Count > 0; i++) Tap(DialogManager.showList.Last().name + "/buttonClose");
     }
 
     static void ToLevelStart()
     {
-        while (!(DialogManager.showList.Last() is LevelStart)) Tap(DialogManager.showList.Last().name + "/buttonClose");
+        for (int i = 0; i < 10 && !(DialogManager.showList.Last() is LevelStart); i++) Tap(DialogManager.showList.Last().name + "/buttonClose");
     }
 
     static void Play()

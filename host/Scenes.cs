@@ -214,7 +214,7 @@ namespace GameHost
 
         // The tutorial overlay and its steps, grouped by Tutorial by levelKey: on level 1 the swap
         // of (5,7) and (5,8), that makes three of b1 on the bottom row of level 1's board, then a
-        // tap; on level 5 the lollipop in game; on level 13 the special booster on LevelStart. The
+        // tap; on level 5 the lollipop in game; on level 18 the colour bomb on LevelStart. The
         // steps are made first so that they wake before Tutorial hides them.
         static void Tutorials(GameObject canvas)
         {
@@ -223,7 +223,7 @@ namespace GameHost
                 Step<TutorialStep>(1, s => s.InitializeSwapEnd(Cells(3, 8, 4, 8, 5, 8, 5, 7), Cells(5, 7, 5, 8))),
                 Step<TutorialStep>(1, s => s.InitializeSwapEnd(null, null, true)),
                 Step<TutorialStepBoosterActive>(5, s => s.Initialize<BoosterLolipop>(null, null)),
-                Step<TutorialStepPreGame>(13, s => s.InitializeBooster<BoosterSpecial>()),
+                Step<TutorialStepPreGame>(18, s => s.InitializeBooster<BoosterBomb>()),
             };
             GameObject tutorial = Ui("Tutorial", canvas);
             foreach (TutorialStep step in steps) step.transform.SetParent(tutorial.transform, false);

@@ -277,12 +277,12 @@ public class SocialTutorialsAdsTests : IDisposable
     [Fact]
     public void Tutorial_booster_steps_wait_for_their_booster_on_level_start_and_in_game()
     {
-        // level 13: the special booster, unlocked at 12, on LevelStart (under the start's offers)
-        string prefs = Start(12, u => BoosterSpecial.instance.count = 2);
+        // level 18: the colour bomb, unlocked at 17, on LevelStart (under the start's offers)
+        string prefs = Start(17, u => BoosterBomb.instance.count = 2);
         Assert.Contains(Tutorial.Instance, DialogManager.showList);
         Assert.True(LevelStart.Instance.gameObject.activeSelf);
         Assert.True(Player.Click("shadow/Booster"));
-        Assert.Contains(BoosterSpecial.instance, LevelStart.Instance.selectedBoosters);
+        Assert.Contains(BoosterBomb.instance, LevelStart.Instance.selectedBoosters);
         Assert.DoesNotContain(Tutorial.Instance, DialogManager.showList);
         Scenes.Boot(prefs);
         Assert.DoesNotContain(Tutorial.Instance, DialogManager.showList);   // done: not again

@@ -84,6 +84,7 @@ namespace UnityStandIn
         public static bool Click(GameObject g)
         {
             if (g == null || !g.ActiveInHierarchy) return false;
+            World.StartNew(World.behaviours.ToArray());
             EventSystem.current.currentSelectedGameObject = g.Has<Selectable>() != null ? g : null;
             Input.mouseDown = true;
             EventSystem.pointerOverUi = g.transform is RectTransform;

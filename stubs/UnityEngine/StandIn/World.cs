@@ -444,6 +444,18 @@ namespace UnityStandIn
 
         static bool Live(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.go.ActiveInHierarchy;
 
+        // Start of the behaviours live and not started yet (also before input is handled: a frame
+        // starts them before its Updates)
+        internal static void StartNew(MonoBehaviour[] now)
+        {
+            foreach (MonoBehaviour mb in now)
+                if (!mb.started && mb.awoken && Live(mb))
+                {
+                    mb.started = true;
+                    if (Call(mb, "Start") is IEnumerator e) mb.StartCoroutine(e);
+                }
+        }
+
         internal static void Frame()
         {
             frame++;
@@ -451,12 +463,7 @@ namespace UnityStandIn
             behaviours.RemoveAll(b => b.destroyed);
             animators.RemoveAll(a => a.destroyed);
             MonoBehaviour[] now = behaviours.ToArray();
-            foreach (MonoBehaviour mb in now)
-                if (!mb.started && mb.awoken && Live(mb))
-                {
-                    mb.started = true;
-                    if (Call(mb, "Start") is IEnumerator e) mb.StartCoroutine(e);
-                }
+            StartNew(now);
             foreach (MonoBehaviour mb in now) if (mb.started && Live(mb)) Call(mb, "Update");
             TickCoroutines();
             TickAnimators();

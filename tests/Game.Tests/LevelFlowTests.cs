@@ -512,6 +512,8 @@ public class LevelFlowTests : IDisposable
     static void LastMove()
     {
         Settle();
+        // the engine's board is random: its goal is put out of the move's reach
+        foreach (var target in Match3.Instance.Match3.FieldLevel.Targets.Targets) target.AddTarget(-1000);
         IncludeDll.instance.novaManager.AddMove(1, 0);
         Player.Frames(2);
         for (int i = 0; i < 5 && GameLevel.moves > 0; i++)

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Piece made by a T-shaped match ("mt").
 /// </summary>

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Wrapped piece ("w"): blows the cells around it with the ball blow animation.
 /// </summary>

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// In-game puzzle-drop panel: nests on branches (PuzzleDropPanelView, found under this object's
 /// "puzleDrropTargetPanel" child), one nest per puzzle-drop goal. A nest's bird shows once its goal

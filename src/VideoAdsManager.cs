@@ -42,7 +42,6 @@ public class VideoAdsManager
     /// </summary>
     public void ShowRewardVideo(string placement, int reviewCount, Action onReward, float progress, TypeAds type = TypeAds.Test, int helped = 0)
     {
-        currentAds = TypeAds.Applovin;
         EventAnalysis.AL_Callback = delegate { Watched(placement, reviewCount, onReward, progress, helped); };
         AppLovin.ShowRewardedInterstitial();
     }

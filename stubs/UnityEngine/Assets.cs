@@ -155,7 +155,7 @@ namespace UnityEngine
 
     public class AnimationClip : Object
     {
-        public float length => 0f;
+        public float length => Player.clips.TryGetValue(name, out Player.ClipInfo clip) ? clip.length : 0f;
     }
 
     public class Animation : Behaviour

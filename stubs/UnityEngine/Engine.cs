@@ -40,7 +40,7 @@ namespace UnityEngine
 
         public static Camera main => World.SceneSingle(ref current, "Main Camera", g => g.transform.position = new Vector3(0f, 0f, -10f));
 
-        public float orthographicSize { get { return m_Size; } set { m_Size = value; } }
+        public float orthographicSize => m_Size;
         public float nearClipPlane => 0.3f;
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
@@ -118,11 +118,10 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
+    public enum DeviceType { Desktop }
 
     public static class SystemInfo
     {
@@ -133,7 +132,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string identifier => Player.Identifier;
+        public static string identifier => System.Reflection.Assembly.GetEntryAssembly().GetName().Name;
         public static NetworkReachability internetReachability => Player.Reachability;
         public static int targetFrameRate { get; set; }
         public static string dataPath => AppContext.BaseDirectory;

@@ -8,6 +8,7 @@ using UnityStandIn;
 
 namespace UnityEngine
 {
+#pragma warning disable CS0660, CS0661 // == treats a destroyed object as null, as in Unity; Equals stays the default
     public class Object
     {
         internal bool destroyed;
@@ -157,7 +158,6 @@ namespace UnityEngine
         public T GetComponent<T>() => go.GetComponent<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
         public void SendMessage(string methodName) => go.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -184,15 +184,13 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class SpaceAttribute : Attribute
     {
-        public readonly float height;
-        public SpaceAttribute(float height) { this.height = height; }
+        public SpaceAttribute(float height) { }
     }
 
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]

@@ -68,7 +68,7 @@ namespace UnityEngine
             Quaternion q = new Quaternion(a.x + (s * b.x - a.x) * t, a.y + (s * b.y - a.y) * t,
                 a.z + (s * b.z - a.z) * t, a.w + (s * b.w - a.w) * t);
             float n = MathF.Sqrt(Dot(q, q));
-            return n < 1e-12f ? identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
+            return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
         }
 
         static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;

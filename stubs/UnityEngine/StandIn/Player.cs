@@ -29,12 +29,6 @@ namespace UnityStandIn
         /// <summary>What Application.internetReachability reports.</summary>
         public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-        /// <summary>What Application.identifier reports (the app's package id).</summary>
-        public static string Identifier { get; set; } = "";
-
-        /// <summary>The fixed Time.deltaTime (default 1/30 s).</summary>
-        public static float DeltaTime { get { return World.dt; } set { World.dt = value; } }
-
         /// <summary>Game seconds played since the start (or the last Reset).</summary>
         public static float Time => World.time;
 
@@ -47,9 +41,10 @@ namespace UnityStandIn
         public static void LoadScene(string name) => World.LoadScene(name);
 
         /// <summary>An animation clip as the game's assets hold it. name is a trigger, a state given
-        /// to Play, a bool set true, or a RuntimeAnimatorController's name (its entry clip). While
-        /// it plays the animator is in state (default: name); after length game seconds it leaves it
-        /// and sends animationEvent (if any) to the animator's object or its nearest parent.</summary>
+        /// to Play, a bool set true, a RuntimeAnimatorController's name (its entry clip) or an
+        /// AnimationClip's name (its length). While it plays the animator is in state (default:
+        /// name); after length game seconds it leaves it and sends animationEvent (if any) to the
+        /// animator's object or its nearest parent.</summary>
         public static void Clip(string name, float length, string state = null, string animationEvent = null)
             => clips[name] = new ClipInfo { state = state, length = length, animationEvent = animationEvent };
 
@@ -60,9 +55,7 @@ namespace UnityStandIn
         /// <summary>The object's children are all there: no blank child is made up for it.</summary>
         public static void Seal(GameObject go) => go.seal = true;
 
-        public static void Seed(int seed) => UnityEngine.Random.rng = new System.Random(seed);
-
-        public static void Frames(int count = 1)
+        public static void Frames(int count)
         {
             for (int i = 0; i < count; i++) World.Frame();
         }
@@ -203,7 +196,7 @@ namespace UnityStandIn
             Camera.Reset();
             EventSystem.Reset();
             Resources.Reset();
-            Seed(1);
+            UnityEngine.Random.rng = new System.Random(1);
             PlayerPrefs.Load(prefsFile);
         }
     }

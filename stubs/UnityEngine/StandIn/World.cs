@@ -36,7 +36,8 @@ namespace UnityStandIn
         internal static List<GameObject> built = new List<GameObject>();
         internal static bool building;
         static bool inEnd;
-        internal static float dt = 1f / 30f, time;
+        internal const float dt = 1f / 30f;
+        internal static float time;
         internal static int frame, screenWidth = 1080, screenHeight = 1920;
 
         const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -51,7 +52,7 @@ namespace UnityStandIn
             behaviours.Clear(); animators.Clear(); loads.Clear(); scenes.Clear(); coroutines.Clear(); doomed.Clear();
             built = new List<GameObject>();
             building = inEnd = false;
-            dt = 1f / 30f; time = 0f; frame = 0; screenWidth = 1080; screenHeight = 1920;
+            time = 0f; frame = 0; screenWidth = 1080; screenHeight = 1920;
         }
 
         internal static void Fail(Exception e)

@@ -17,7 +17,6 @@ namespace GameServer
     public class Player
     {
         public string Sid;
-        public string Device;
         // Best score of each level, in level order.
         public List<long> Scores = new List<long>();
         public int Coins;
@@ -81,7 +80,7 @@ namespace GameServer
                 JObject answer;
                 try
                 {
-                    lock (Players) answer = Answer(form);
+                    answer = Answer(form);
                 }
                 catch (Exception)
                 {
@@ -115,8 +114,7 @@ namespace GameServer
         // Keeps the best score of each level and, when coin is not negative, takes it as the balance.
         JObject MobileSync(Player me, NameValueCollection form)
         {
-            me.Device = form["android"];
-            long[] scores = (form["scores"] ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToArray();
+            long[] scores = form["scores"].Split(',', StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToArray();
             for (int i = 0; i < scores.Length; i++)
             {
                 if (i == me.Scores.Count) me.Scores.Add(scores[i]);
@@ -158,7 +156,7 @@ namespace GameServer
             {
                 Notifications.Add(new Notification { Id = ++lastId, From = me.Sid, To = to, Type = int.Parse(form["type"]), Item = int.Parse(form["item"]), Message = form["message"] });
             }
-            int answered = int.Parse(form["id"] ?? "0");
+            int answered = int.Parse(form["id"]);
             Notifications.RemoveAll(n => n.Id == answered && n.To == me.Sid);
             return new JObject { ["success"] = true };
         }

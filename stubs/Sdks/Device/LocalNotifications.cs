@@ -17,12 +17,8 @@ namespace Device
         /// <summary>What is scheduled now, in the order it was scheduled.</summary>
         public static IReadOnlyList<Scheduled> List { get { return scheduled; } }
 
-        /// <summary>Whether the game has asked the player to allow notifications.</summary>
-        public static bool PermissionRequested { get; private set; }
-
         public static void RequestPermission()
         {
-            PermissionRequested = true;
         }
 
         /// <summary>A notification scheduled again under the same id replaces the pending one.</summary>

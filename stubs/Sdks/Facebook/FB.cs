@@ -27,11 +27,9 @@ public static class FB
     public static bool IsLoggedIn { get; private set; }
     public static string UserId { get; private set; } = string.Empty;
 
-    // What the game sent, for tests: ActivateApp calls and app requests.
-    public static int ActivateAppCount { get; private set; }
-    public static readonly List<(string Message, string[] To, string Data, string Title)> AppRequests = new List<(string, string[], string, string)>();
+    static int requests;
 
-    public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
+    public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
     {
         onInitComplete();
     }
@@ -53,10 +51,11 @@ public static class FB
         UserId = string.Empty;
     }
 
-    public static void ActivateApp() { ActivateAppCount++; }
+    // There are no app analytics on this machine: activations and app events go nowhere.
+    public static void ActivateApp() { }
 
     // Answers the Graph query /me?fields=... for the signed-in user.
-    public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData = null)
+    public static void API(string query, HttpMethod method, FacebookDelegate callback)
     {
         Match me = Regex.Match(query, @"^(/v[\d.]+)?/me(\?fields=(.*))?$");
         if (!IsLoggedIn || !me.Success)
@@ -70,19 +69,12 @@ public static class FB
 
     public static void AppRequest(string message, OGActionType actionType, string objectId, string[] to, string data, string title, FacebookDelegate callback)
     {
-        AppRequests.Add((message, to, data, title));
-        callback(new FBResult(new JObject { ["request"] = AppRequests.Count.ToString(), ["to"] = new JArray(to) }.ToString(Formatting.None)));
+        callback(new FBResult(new JObject { ["request"] = (++requests).ToString(), ["to"] = new JArray(to) }.ToString(Formatting.None)));
     }
 
     public static class AppEvents
     {
-        // Every event logged, for tests.
-        public static readonly List<(string Name, float? ValueToSum, Dictionary<string, object> Parameters)> Logged = new List<(string, float?, Dictionary<string, object>)>();
-
-        public static void LogEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
-        {
-            Logged.Add((logEvent, valueToSum, parameters));
-        }
+        public static void LogEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null) { }
     }
 
     static string Setting(string name, string otherwise)
@@ -103,7 +95,7 @@ public static class FB
             else if (key == "picture")
             {
                 string size = string.Concat(Regex.Matches(field, @"\.(width|height)\((\d+)\)").Select(m => "&" + m.Groups[1].Value + "=" + m.Groups[2].Value));
-                node["picture"] = new JObject { ["data"] = new JObject { ["url"] = "https://graph.facebook.example/" + id + "/picture?type=square" + size, ["is_silhouette"] = true } };
+                node["picture"] = new JObject { ["data"] = new JObject { ["url"] = "https://graph.facebook.example/" + id + "/picture?type=square" + size } };
             }
             else if (key == "friends" && friendList != null)
             {
@@ -111,7 +103,7 @@ public static class FB
                 Match sub = Regex.Match(field, @"\.fields\((.*)\)");
                 IEnumerable<JObject> data = friendList.Take(limit.Success ? int.Parse(limit.Groups[1].Value) : friendList.Count)
                     .Select(f => Node(f[0], f.Length > 1 ? f[1] : string.Empty, sub.Success ? sub.Groups[1].Value : "id,name", null));
-                node["friends"] = new JObject { ["data"] = new JArray(data), ["summary"] = new JObject { ["total_count"] = friendList.Count } };
+                node["friends"] = new JObject { ["data"] = new JArray(data) };
             }
         }
         return node;

@@ -36,8 +36,6 @@ namespace Facebook.MiniJSON
             }
         }
 
-        public static string Serialize(object obj) { return JsonConvert.SerializeObject(obj); }
-
         static object Plain(JToken token)
         {
             if (token is JObject o) return o.Properties().ToDictionary(p => p.Name, p => Plain(p.Value));

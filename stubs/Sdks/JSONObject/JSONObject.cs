@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 
 public class JSONObject
 {
-    public enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY, BOOL, BAKED }
+    public enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY, BOOL }
 
     public Type type = Type.NULL;
     // Array items, or an object's values in the order of keys.

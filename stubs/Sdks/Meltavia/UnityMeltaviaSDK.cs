@@ -1,4 +1,4 @@
-// Stand-in for the publisher's tracking SDK (UnityMeltaviaSDK): the device's MAC address and the tracking events it is sent.
+// Stand-in for the publisher's tracking SDK (UnityMeltaviaSDK): the device's MAC address; there is no tracking server on this machine, so events go nowhere.
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.NetworkInformation;
@@ -13,7 +13,5 @@ public class UnityMeltaviaSDK
     public string mac_adress = NetworkInterface.GetAllNetworkInterfaces().Select(i => i.GetPhysicalAddress().GetAddressBytes())
         .Where(a => a.Any(x => x != 0)).Select(a => string.Join(":", a.Select(x => x.ToString("x2")))).FirstOrDefault() ?? string.Empty;
 
-    public readonly List<(string Name, Dictionary<string, string> Data)> Sent = new List<(string, Dictionary<string, string>)>();
-
-    public void SendEvent(string name, Dictionary<string, string> data) { Sent.Add((name, data)); }
+    public void SendEvent(string name, Dictionary<string, string> data) { }
 }

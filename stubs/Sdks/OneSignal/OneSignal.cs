@@ -1,9 +1,5 @@
-// Stand-in for the OneSignal push SDK: keeps the tags it is sent.
-using System.Collections.Generic;
-
+// Stand-in for the OneSignal push SDK: there is no push service on this machine, so tags go nowhere.
 public class OneSignal
 {
-    public static readonly Dictionary<string, string> Tags = new Dictionary<string, string>();
-
-    public static void SendTag(string key, string value) { Tags[key] = value; }
+    public static void SendTag(string key, string value) { }
 }

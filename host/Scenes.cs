@@ -304,9 +304,9 @@ namespace GameHost
 
         static void Prefabs()
         {
-            Dialog<LevelStart>().icons = Art("task", 4);
             // the stars and the pre-game boosters' row are in the popup
             LevelStart start = Dialog<LevelStart>();
+            start.icons = Art("task", 4);
             start.boosters = Child(start.gameObject, "boosters");
             start.boosterPrefab = Piece<LevelStartBoosterIcon>("boosterPrefab", null).gameObject;
             (start.star1, start.star2, start.star3) = (Child(start.gameObject, "star1"), Child(start.gameObject, "star2"), Child(start.gameObject, "star3"));
@@ -316,7 +316,6 @@ namespace GameHost
             Dialog<MainGame>().items = Art("task", 4);
             Dialog<MainGameVertical>().items = Art("task", 4);
             Dialog<LevelStart>().targetsView = Targets(Dialog<LevelStart>(), false);
-            Dialog<LevelStart>().boosters = Child(Dialog<LevelStart>().gameObject, "boosters");
             Dialog<LevelStartAnimation>().targetView = Targets(Dialog<LevelStartAnimation>(), false);
             Dialog<LevelFailedIngame>().targetView = Targets(Dialog<LevelFailedIngame>(), false);
             Dialog<MainGame>().targetView = Targets(Dialog<MainGame>(), true);

@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
+using static TempPrefs;
 using Match3 = com.nova.core.gameEngine.Game;
 using SwapWork = ValviVik.com.nova.core.gameEngine.match.swap.SwapWork;
 using LevelScenarioWork = com.nova.core.gameEngine.pour.control.scenario.LevelScenarioWork;
@@ -22,8 +23,6 @@ public class BoardTests : IDisposable
     // A five-wide board: tapping (2,3) and (2,4) puts a 1 between the two at (0,3) and (1,3); the
     // row of static holes on top keeps the pour out, so nothing on it is random.
     static readonly string[] Board = { "H H H H H", "2 3 4 5 2", "4 5 2 3 4", "1 1 3 4 5", "3 2 1 5 2" };
-
-    static string NewPrefs() => Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName() + ".json");
 
     static string Level(string id, string keys, string[] rows) => "{\"id\":\"" + id + "\",\"M\":\""
         + string.Join("|", rows.Select(r => string.Join(";", r.Split(' ').Select(c => char.IsDigit(c[0]) ? "b" + c : c))))

@@ -9,6 +9,7 @@ using GameHost;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
+using static TempPrefs;
 using LplusT = Assets.Source.Game.Boosters.BoosterLplusT;
 
 // Boosters (J8, J16-J26, J32): bought, chosen, armed and used the way a player does, from the start.
@@ -26,7 +27,7 @@ public class BoostersTests : IDisposable
             ["lastLoginTime"] = "0", ["levelsHistory"] = Enumerable.Repeat(1000, levelsDone), ["unlockedEpisodes"] = Enumerable.Range(2, 6),
             ["boostersData"] = Enumerable.Repeat(boosters, 8)
         });
-        string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName() + ".json");
+        string prefs = NewPrefs();
         File.WriteAllText(prefs, JsonSerializer.Serialize(new Dictionary<string, object> { ["save"] = save, ["FirstInstallGame"] = 0 }));
         Scenes.Boot(prefs);
     }

@@ -9,6 +9,7 @@ using Soomla.Store;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
+using static TempPrefs;
 
 // Lives, coins, bank, shop, offers, no-ads, daily bonus, notification gifts and episodes (J33-J41):
 // a returning player's saved game, started as the start starts it, played by clicks.
@@ -24,7 +25,7 @@ public class EconomyTests : IDisposable
     {
         string save = "{" + fields + (fields == "" ? "" : ",") + "\"dateInstall\":" + (dayInstall < 0 ? DateTime.Now.DayOfYear : dayInstall)
             + ",\"levelsHistory\":[" + string.Join(",", Enumerable.Repeat(1000, levels)) + "],\"boostersData\":[]}";
-        string file = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName() + ".json");
+        string file = NewPrefs();
         File.WriteAllText(file, System.Text.Json.JsonSerializer.Serialize(new Dictionary<string, object> { { "FirstInstallGame", 0 }, { "save", save } }));
         return file;
     }
@@ -100,7 +101,7 @@ public class EconomyTests : IDisposable
         Assert.Equal("Full", StatusBar.Instance.textFieldTimer.text);
 
         // the first start plays level 1; the player leaves it through the Back key
-        Scenes.Boot(Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName() + ".json"));
+        Scenes.Boot(NewPrefs());
         Player.Seconds(10f);
         Player.PressKey(KeyCode.Escape);
         Player.Frames(2);

@@ -1,7 +1,6 @@
 using System.Linq;
 using com.nova.core.events;
 using com.nova.core.gameEngine.boosters.concrete;
-using com.nova.core.gameEngine.events.field;
 using com.nova.core.gameEngine.events.field.boost;
 using com.nova.core.gameEngine.events.field.destruction;
 using com.nova.core.gameEngine.events.field.endGame;

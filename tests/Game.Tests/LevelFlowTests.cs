@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using GameHost;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
 using com.nova.core.gameEngine.gameObjects.properties;
+using static TempPrefs;
 using Match3 = com.nova.core.gameEngine.Game;
 
 // Loading, map, level start, level end (J1, J5-J7, J9, J10, J27-J31, J51, J56) and the score
@@ -458,8 +458,6 @@ public class LevelFlowTests : IDisposable
     }
 
     // ---- helpers -------------------------------------------------------------------------------
-
-    static string NewPrefs() => Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName() + ".json");
 
     // A returning player with this history (best score per level) and what seed sets on the user.
     static void Start(long[] history, Action<AppUser> seed = null)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -9,6 +8,7 @@ using GameHost;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
+using static TempPrefs;
 
 // Facebook, friends and the game server (J42-J47); settings, help, tutorials, level description,
 // more games (J48-J53); ads, analytics and the debug tools (J54, J55, J57).
@@ -422,8 +422,6 @@ public class SocialTutorialsAdsTests : IDisposable
 
     // A Facebook id no other test uses (the game server's players outlive a test).
     static string Id() => "9" + Interlocked.Increment(ref ids).ToString("D7");
-
-    static string NewPrefs() => Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName() + ".json");
 
     static void Facebook(string me, string friends)
     {

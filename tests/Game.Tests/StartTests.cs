@@ -1,16 +1,14 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using GameHost;
 using UnityStandIn;
 using Xunit;
+using static TempPrefs;
 
 // The start (J2, J3, J4): the game booted as the start boots it, on a PlayerPrefs file of its own.
 public class StartTests : IDisposable
 {
     public void Dispose() => Scenes.Kill();
-
-    static string NewPrefs() => Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName() + ".json");
 
     [Fact]
     public void FirstStartPlaysLevelOneAtOnceWithThirtyFreeCoins()

@@ -5,14 +5,14 @@ using Xunit;
 public class AnalyticsAndTextsTests
 {
     [Fact]
-    public void A_text_gets_its_arguments_and_an_unknown_key_comes_back_as_it_is()
+    public void ATextGetsItsArgumentsAndAnUnknownKeyComesBackAsItIs()
     {
         Assert.Equal("Score 1200 points in 60 seconds", Localization.t("level_start_task_scoreInTime", 1200, 60));
         Assert.Equal("no_such_text", Localization.t("no_such_text"));
     }
 
     [Fact]
-    public void An_event_reaches_devtodev_with_its_values()
+    public void AnEventReachesDevtodevWithItsValues()
     {
         EventAnalysis.Events("Play_Level", "level", "12", "balance", "300", "play_count", "2", "scenario", "A");
 

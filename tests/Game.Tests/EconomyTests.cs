@@ -70,7 +70,7 @@ public class EconomyTests : IDisposable
     // ---- lives -----------------------------------------------------------------------------------
 
     [Fact]
-    public void J33_lives_come_back_every_half_hour_the_bar_counts_down_and_pause_or_quit_schedule_the_notifications()
+    public void J33_LivesComeBackEveryHalfHourTheBarCountsDownAndPauseOrQuitScheduleTheNotifications()
     {
         // one life left 1 h 1 min 40 s ago: two have come back, the third is due in 28 min 20 s
         Scenes.Boot(Prefs("\"lives\":1,\"lastLivesAdd\":\"" + (Now - 3700) + "\""));
@@ -92,7 +92,7 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void Lives_stop_at_five_and_a_give_up_costs_one_and_starts_the_clock()
+    public void LivesStopAtFiveAndAGiveUpCostsOneAndStartsTheClock()
     {
         Scenes.Boot(Prefs("\"lives\":3,\"lastLivesAdd\":\"" + (Now - 5 * 1800) + "\""));
         Player.Frames(1);
@@ -112,7 +112,7 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void J34_more_lives_one_for_a_video_a_refill_for_coins()
+    public void J34_MoreLivesOneForAVideoARefillForCoins()
     {
         string prefs = Prefs("\"coins\":100,\"lives\":1,\"lastLivesAdd\":\"" + Now + "\"");
         Scenes.Boot(prefs);
@@ -138,7 +138,7 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void More_lives_asks_friends_only_when_logged_in_short_of_coins_opens_the_bank_and_closing_at_no_lives_shows_an_ad()
+    public void MoreLivesAsksFriendsOnlyWhenLoggedInShortOfCoinsOpensTheBankAndClosingAtNoLivesShowsAnAd()
     {
         Scenes.Boot(Prefs("\"coins\":50,\"lives\":0,\"lastLivesAdd\":\"" + Now + "\"", levels: 5));
         // no lives: the level start opens the lives popup (under the no-ads offer)
@@ -167,7 +167,7 @@ public class EconomyTests : IDisposable
     // ---- coins -----------------------------------------------------------------------------------
 
     [Fact]
-    public void J35_a_bank_pack_the_store_completes_adds_its_coins_shows_coins_bought_and_marks_a_payer()
+    public void J35_ABankPackTheStoreCompletesAddsItsCoinsShowsCoinsBoughtAndMarksAPayer()
     {
         string prefs = Prefs("\"coins\":40");
         Scenes.Boot(prefs);
@@ -205,7 +205,7 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void The_bank_video_pays_free_coins_after_two_videos_and_is_hidden_before_level_three()
+    public void TheBankVideoPaysFreeCoinsAfterTwoVideosAndIsHiddenBeforeLevelThree()
     {
         Scenes.Boot(Prefs("\"coins\":40", levels: 1));
         Click("coinsBlock");
@@ -223,7 +223,7 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void J36_a_shop_bundle_bought_with_coins_adds_its_boosters_and_short_of_coins_the_bank_opens()
+    public void J36_AShopBundleBoughtWithCoinsAddsItsBoostersAndShortOfCoinsTheBankOpens()
     {
         string prefs = Prefs("\"coins\":500");
         Scenes.Boot(prefs);
@@ -253,7 +253,7 @@ public class EconomyTests : IDisposable
     static int DaysAgo(int days) => DateTime.Now.DayOfYear > days ? DateTime.Now.DayOfYear - days : DateTime.Now.DayOfYear + days;
 
     [Fact]
-    public void J37_the_sale_offer_of_the_day_bought_in_the_store_grants_the_offers_coins()
+    public void J37_TheSaleOfferOfTheDayBoughtInTheStoreGrantsTheOffersCoins()
     {
         // installed three days ago: the first coins offer, 100 coins sold under the 30-coin pack's id
         Scenes.Boot(Prefs("\"coins\":50", dayInstall: DaysAgo(3)));
@@ -275,7 +275,7 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void Offers_are_picked_by_days_since_install_or_first_pay_and_a_boosters_offer_grants_its_boosters()
+    public void OffersArePickedByDaysSinceInstallOrFirstPayAndABoostersOfferGrantsItsBoosters()
     {
         Scenes.Boot(Prefs("\"coins\":0"));
         // installed today: no offer
@@ -302,7 +302,7 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void J38_no_ads_bought_in_the_store_marks_a_payer_and_is_not_offered_again()
+    public void J38_NoAdsBoughtInTheStoreMarksAPayerAndIsNotOfferedAgain()
     {
         string prefs = Prefs();
         Scenes.Boot(prefs);
@@ -324,7 +324,7 @@ public class EconomyTests : IDisposable
     // ---- daily bonus and gifts -------------------------------------------------------------------
 
     [Fact]
-    public void J39_the_daily_wheel_once_a_day_adds_the_prize_it_stops_on()
+    public void J39_TheDailyWheelOnceADayAddsThePrizeItStopsOn()
     {
         string prefs = Prefs("\"lastBonusAddedTime\":\"" + (Now - 86401) + "\"");
         Scenes.Boot(prefs);
@@ -348,7 +348,7 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void The_wheel_weighs_its_prizes_and_the_jackpot_gives_three_of_six_boosters()
+    public void TheWheelWeighsItsPrizesAndTheJackpotGivesThreeOfSixBoosters()
     {
         Scenes.Boot(Prefs());
         MethodInfo prize = typeof(DailyBonus).GetMethod("GetIdPrize", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -366,7 +366,7 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void J40_a_notification_gift_adds_its_coins_or_boosters()
+    public void J40_ANotificationGiftAddsItsCoinsOrBoosters()
     {
         // no push handler sets a gift: the start shows none
         Scenes.Boot(Prefs("\"coins\":10"));
@@ -389,7 +389,7 @@ public class EconomyTests : IDisposable
     // ---- episodes --------------------------------------------------------------------------------
 
     [Fact]
-    public void J41_winning_an_episodes_last_level_opens_the_next_episode()
+    public void J41_WinningAnEpisodesLastLevelOpensTheNextEpisode()
     {
         string prefs = Prefs("\"coins\":100", levels: 34);
         Scenes.Boot(prefs);
@@ -409,7 +409,7 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void Three_friends_open_an_episode_and_a_replayed_episode_end_opens_nothing_more()
+    public void ThreeFriendsOpenAnEpisodeAndAReplayedEpisodeEndOpensNothingMore()
     {
         Scenes.Boot(Prefs(levels: 34));
         Click("NoAds(Clone)/buttonClose");
@@ -435,7 +435,7 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void An_episode_left_locked_at_its_last_level_opens_at_the_next_start()
+    public void AnEpisodeLeftLockedAtItsLastLevelOpensAtTheNextStart()
     {
         // through its gate at once
         Scenes.Boot(Prefs("\"UnlockLocationTime\":" + (Now - 60), levels: 35));
@@ -450,7 +450,7 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void The_last_episode_opening_a_day_after_level_160_leaves_the_game_startable()
+    public void TheLastEpisodeOpeningADayAfterLevel160LeavesTheGameStartable()
     {
         Scenes.Boot(Prefs("\"UnlockLocationTime\":" + (Now - 86400 - 600) + ",\"unlockedEpisodes\":[2,3,4,5,6,7]", levels: 160));
         Assert.Equal(new List<int> { 2, 3, 4, 5, 6, 7, 8 }, Main.user.unlockedEpisodes);

@@ -24,7 +24,7 @@ public class SocialTutorialsAdsTests : IDisposable
     // ---- Facebook, friends, game server ----------------------------------------------------------
 
     [Fact]
-    public void J42_connecting_to_Facebook_loads_friends_and_the_server_gives_the_gift_and_shows_avatars()
+    public void J42_ConnectingToFacebookLoadsFriendsAndTheServerGivesTheGiftAndShowsAvatars()
     {
         string me = Id(), ann = Id();
         Facebook(me, ann + ":Ann Lee");
@@ -45,7 +45,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J42_offline_the_connect_shows_no_internet_and_stays_logged_out()
+    public void J42_OfflineTheConnectShowsNoInternetAndStaysLoggedOut()
     {
         Start(4);
         Player.Reachability = NetworkReachability.NotReachable;
@@ -58,7 +58,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J43_logging_out_forgets_friends_messages_and_avatars()
+    public void J43_LoggingOutForgetsFriendsMessagesAndAvatars()
     {
         string me = Id(), ann = Id();
         Facebook(me, ann + ":Ann Lee");
@@ -78,7 +78,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J44_the_inbox_accepts_a_life_and_an_unlock_and_accept_all_answers_an_ask()
+    public void J44_TheInboxAcceptsALifeAndAnUnlockAndAcceptAllAnswersAnAsk()
     {
         string me = Id(), ann = Id(), bob = Id();
         Facebook(me, ann + ":Ann Lee," + bob + ":Bob Ray");
@@ -103,7 +103,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J45_asking_friends_for_lives_sends_the_ask_to_the_ticked_friends()
+    public void J45_AskingFriendsForLivesSendsTheAskToTheTickedFriends()
     {
         string me = Id(), ann = Id(), bob = Id();
         Facebook(me, ann + ":Ann Lee," + bob + ":Bob Ray");
@@ -123,7 +123,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J46_friends_high_scores_stay_hidden_after_a_win_the_code_only_hides_them()
+    public void J46_FriendsHighScoresStayHiddenAfterAWinTheCodeOnlyHidesThem()
     {
         string me = Id(), ann = Id();
         Facebook(me, ann + ":Ann Lee");
@@ -142,7 +142,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J47_connecting_syncs_progress_and_coins_with_the_game_server()
+    public void J47_ConnectingSyncsProgressAndCoinsWithTheGameServer()
     {
         string me = Id(), ann = Id();
         Facebook(me, ann + ":Ann Lee");
@@ -166,7 +166,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J47_a_server_that_does_not_answer_shows_no_internet()
+    public void J47_AServerThatDoesNotAnswerShowsNoInternet()
     {
         var server = new GameServer.Server();
         string url = server.Start(0);
@@ -191,7 +191,7 @@ public class SocialTutorialsAdsTests : IDisposable
     // ---- settings, help, tutorials, level description, more games -------------------------------
 
     [Fact]
-    public void J48_music_and_sound_switch_off_and_on_from_the_settings_panel_and_in_game()
+    public void J48_MusicAndSoundSwitchOffAndOnFromTheSettingsPanelAndInGame()
     {
         string prefs = Start(4);
         Settings("buttonMusicOn");
@@ -212,7 +212,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J49_help_pages_go_next_and_previous_round_the_three_pages()
+    public void J49_HelpPagesGoNextAndPreviousRoundTheThreePages()
     {
         Start(4);
         Settings("buttonHelp");
@@ -231,7 +231,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J50_level_one_tutorial_allows_only_its_swap_then_a_tap_and_is_remembered()
+    public void J50_LevelOneTutorialAllowsOnlyItsSwapThenATapAndIsRemembered()
     {
         string prefs = NewPrefs();
         Scenes.Boot(prefs);
@@ -256,7 +256,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void Tutorial_back_asks_to_leave_and_skip_ends_it_as_done_and_frees_the_board()
+    public void TutorialBackAsksToLeaveAndSkipEndsItAsDoneAndFreesTheBoard()
     {
         Scenes.Boot(NewPrefs());
         Player.Seconds(8);
@@ -275,7 +275,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void Tutorial_booster_steps_wait_for_their_booster_on_level_start_and_in_game()
+    public void TutorialBoosterStepsWaitForTheirBoosterOnLevelStartAndInGame()
     {
         // level 18: the colour bomb, unlocked at 17, on LevelStart (under the start's offers)
         string prefs = Start(17, u => BoosterBomb.instance.count = 2);
@@ -297,7 +297,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J52_no_level_description_opens_the_code_has_no_caller()
+    public void J52_NoLevelDescriptionOpensTheCodeHasNoCaller()
     {
         Start(5);
         Play();
@@ -306,7 +306,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J53_the_more_games_button_shows_once_chartboost_announces_more_games()
+    public void J53_TheMoreGamesButtonShowsOnceChartboostAnnouncesMoreGames()
     {
         Start(4);
         Assert.DoesNotContain("buttonMoreGame", Player.Show());
@@ -319,7 +319,7 @@ public class SocialTutorialsAdsTests : IDisposable
     // ---- ads, analytics, debug tools -------------------------------------------------------------
 
     [Fact]
-    public void J54_rewarded_videos_pay_through_the_ad_network_and_counters_and_a_win_shows_an_interstitial()
+    public void J54_RewardedVideosPayThroughTheAdNetworkAndCountersAndAWinShowsAnInterstitial()
     {
         Start(5, u => u.lives = 2);
 
@@ -348,7 +348,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void Ads_no_interstitial_before_level_five_or_for_a_payer_and_no_free_lives_video_before_level_three()
+    public void AdsNoInterstitialBeforeLevelFiveOrForAPayerAndNoFreeLivesVideoBeforeLevelThree()
     {
         Start(1, u => u.lives = 2);
         Player.Click("livesBlock");
@@ -367,7 +367,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J55_the_events_of_a_played_level_reach_devtodev()
+    public void J55_TheEventsOfAPlayedLevelReachDevtodev()
     {
         Start(5);
         Play();
@@ -384,7 +384,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void Analytics_an_event_with_a_level_that_is_no_number_is_not_sent()
+    public void AnalyticsAnEventWithALevelThatIsNoNumberIsNotSent()
     {
         EventAnalysis.Events("Match", "level", "12", "count_match", "1");
         int sent = Events("Match").Count;
@@ -395,7 +395,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J57_debug_panel_sets_progress_win_button_wins_and_context_menus_reset_and_open_all()
+    public void J57_DebugPanelSetsProgressWinButtonWinsAndContextMenusResetAndOpenAll()
     {
         Start(5);
         Play();

@@ -9,7 +9,8 @@ namespace GameHost
 {
     static class Program
     {
-        const string Help = "commands: click NAME (or a/b path) | wait SECONDS | show | back | screen WIDTH HEIGHT | hold ctrl | release ctrl | quit";
+        const string Help = "commands: click NAME (or a/b path) | tap X Y | type NAME TEXT | wait SECONDS | sleep SECONDS | show | back | "
+            + "screen WIDTH HEIGHT | hold ctrl | release ctrl | pause | resume | network off | network on | quit";
 
         static void Main()
         {
@@ -28,8 +29,21 @@ namespace GameHost
                         Console.WriteLine(Player.Click(rest) ? "clicked " + rest : "nothing to click: " + rest);
                         Player.Frames(1);
                         break;
+                    case "tap":
+                        // the piece now in cell (X,Y), as the game finds it
+                        FieldObject piece = Globals.field == null ? null : GameCell.GetCell(int.Parse(words[1]), int.Parse(words[2]))?.GetMain();
+                        Console.WriteLine(piece != null && Player.Click(piece.gameObject) ? "tapped " + rest : "nothing to tap: " + rest);
+                        Player.Frames(1);
+                        break;
+                    case "type":
+                        string text = rest.Substring(words[1].Length).Trim();
+                        Console.WriteLine(Player.Type(words[1], text) ? "typed " + text : "no input field: " + words[1]);
+                        break;
                     case "wait":
                         Player.Seconds(float.Parse(rest, CultureInfo.InvariantCulture));
+                        break;
+                    case "sleep":
+                        Player.Sleep(float.Parse(rest, CultureInfo.InvariantCulture));
                         break;
                     case "show":
                         Console.Write(Player.Show());
@@ -39,10 +53,16 @@ namespace GameHost
                         Player.Frames(1);
                         break;
                     case "screen":
-                        // the device turned or resized: what the camera's resize check would report
                         Player.SetScreen(int.Parse(words[1]), int.Parse(words[2]));
-                        GameEvents.OnScreenSizeChanged();
                         Player.Frames(1);
+                        break;
+                    case "pause":
+                    case "resume":
+                        Player.Pause(words[0] == "pause");
+                        Player.Frames(1);
+                        break;
+                    case "network":
+                        Player.Reachability = rest == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
                         break;
                     case "hold":
                     case "release":

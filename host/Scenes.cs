@@ -140,6 +140,7 @@ namespace GameHost
         // GameField, ChartboostManager before Welcome; Main and GameMain start last.
         static void MainScene()
         {
+            Camera.main.gameObject.AddComponent<CameraControls>();
             GameObject canvas = Ui("Canvas", null);
             Ui("Panel", Ui("DialogShadow", canvas));
             Add<ChartboostManager>();
@@ -212,51 +213,25 @@ namespace GameHost
             Add<GameMain>();
         }
 
-        // The tutorial overlay and its steps, grouped by Tutorial by levelKey: on level 1 the swap
-        // of (5,7) and (5,8), that makes three of b1 on the bottom row of level 1's board, then a
-        // tap; on level 5 the lollipop in game; on level 18 the colour bomb on LevelStart. The
-        // steps are made first so that they wake before Tutorial hides them.
+        // The tutorial overlay and its steps, as the scene holds them: a step per object, of its
+        // kind, with its level and its two layouts (what each step asks is the game's, Tutorial
+        // sets it up). The steps are made first so that they wake before Tutorial hides them.
         static void Tutorials(GameObject canvas)
         {
-            TutorialStep[] steps =
-            {
-                Step<TutorialStep>(1, s => s.InitializeSwapEnd(Cells(3, 8, 4, 8, 5, 8, 5, 7), Cells(5, 7, 5, 8))),
-                Step<TutorialStep>(1, s => s.InitializeSwapEnd(null, null, true)),
-                Step<TutorialStepBoosterActive>(5, s => s.Initialize<BoosterLolipop>(null, null)),
-                Step<TutorialStepPreGame>(18, s => s.InitializeBooster<BoosterBomb>()),
-            };
+            TutorialStep[] steps = { Step<TutorialStep>(1), Step<TutorialStep>(1), Step<TutorialStepBoosterActive>(5), Step<TutorialStepPreGame>(18) };
             GameObject tutorial = Ui("Tutorial", canvas);
             foreach (TutorialStep step in steps) step.transform.SetParent(tutorial.transform, false);
             tutorial.AddComponent<Tutorial>();
         }
 
-        static TutorialStep Step<T>(int level, Action<T> init) where T : TutorialStep
+        static TutorialStep Step<T>(int level) where T : TutorialStep
         {
             T step = Ui("step" + level, null).AddComponent<T>();
             step.levelKey = level;
             step.Horiz = Ui("popupHoriz", step.gameObject);
             step.Vertical = Ui("popupVertical", step.gameObject);
-            step.gameObject.AddComponent<StepContent>().init = () => init(step);
             return step;
         }
-
-        // What a step waits for, set when it wakes (after the scene's fields are filled) through
-        // the step's own Initialize methods, as code would: a booster's type is no data a scene
-        // keeps, and the cells it does not set are none (null), not the empty lists of a scene.
-        class StepContent : MonoBehaviour
-        {
-            internal Action init;
-
-            void Awake()
-            {
-                TutorialStep step = GetComponent<TutorialStep>();
-                step.highlightCells = step.allowedSwitch = step.clickCells = null;
-                init();
-            }
-        }
-
-        static System.Collections.Generic.List<Vector2> Cells(params int[] xy) =>
-            Enumerable.Range(0, xy.Length / 2).Select(i => new Vector2(xy[2 * i], xy[2 * i + 1])).ToList();
 
         // GameConfig's prefabs and sprites, as the scene's inspector holds them: pieces whose
         // code indexes an array by colour or state get their component and array here; the other
@@ -325,7 +300,13 @@ namespace GameHost
 
             Bank bank = Dialog<Bank>();
             bank.jsonData = Data("bank");
-            bank.bankItem = Piece<BankItem>("bankItem", item => item.coins = Art("coins", 5)).gameObject;
+            // a pack's bonus badge is hidden unless the pack has a bonus
+            bank.bankItem = Piece<BankItem>("bankItem", item =>
+            {
+                item.coins = Art("coins", 5);
+                item.FreeGold = Child(item.gameObject, "FreeGold");
+                item.FreeGold.SetActive(false);
+            }).gameObject;
             bank.coinsBought = Child(bank.gameObject, "coinsBought").AddComponent<CoinsBought>();
             bank.coinsBought.coins = Enumerable.Range(1, 8).Select(i => Child(bank.coinsBought.gameObject, "coin" + i).GetComponent<Image>()).ToArray();
             // the free-coins video button and its label sit in go_Ads, hidden when no video may be shown
@@ -335,7 +316,14 @@ namespace GameHost
 
             OfferPopup offer = Dialog<OfferPopup>();
             offer.OfferJson = Data("offers");
-            offer.boosts = Enumerable.Range(1, 3).Select(i => Child(offer.gameObject, "boost" + i)).ToArray();
+            // each offer's own texts (and the boosters offer's boosters) are in its object
+            (offer.coinsOffer, offer.boosterOffer) = (Child(offer.gameObject, "coinsOffer"), Child(offer.gameObject, "boosterOffer"));
+            foreach (Text text in new[] { offer.text_old_priceCoins, offer.text_count_coins }) text.transform.SetParent(offer.coinsOffer.transform, false);
+            foreach (Text text in new[] { offer.text_old_priceBooster, offer.text_count_boosterCoins }) text.transform.SetParent(offer.boosterOffer.transform, false);
+            offer.boosts = Enumerable.Range(1, 3).Select(i => Child(offer.boosterOffer, "boost" + i)).ToArray();
+            // the out-of-moves "Free Moves" label is on its video button
+            LevelFailedIngame failed = Dialog<LevelFailedIngame>();
+            failed.tf_Ads.transform.SetParent(failed.buttonAds.transform, false);
 
             Shop shop = Dialog<Shop>();
             shop.items = Enumerable.Range(1, 3).Select(i => Child(shop.gameObject, "popupBG/item" + i).AddComponent<ShopItem>()).ToArray();

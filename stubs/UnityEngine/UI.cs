@@ -1,5 +1,6 @@
 // Stands in for Unity's UI (UnityEngine.UI), UnityEvent (UnityEngine.Events) and the event system
-// (UnityEngine.EventSystems). Events keep and invoke their listeners; a click reaches a Button only
+// (UnityEngine.EventSystems). Events keep and invoke their listeners (a listener's exception is
+// logged, as the player logs it, and the next listener runs); a click reaches a Button only
 // when it is active and interactable; graphics only keep their values. Adding any of these
 // components makes the object's transform a RectTransform.
 using System.Collections.Generic;
@@ -26,7 +27,11 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
-            foreach (UnityAction a in listeners.ToArray()) a();
+            foreach (UnityAction a in listeners.ToArray())
+            {
+                try { a(); }
+                catch (System.Exception e) { World.Fail(e); }
+            }
         }
     }
 
@@ -36,7 +41,11 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
-            foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0);
+            foreach (UnityAction<T0> a in listeners.ToArray())
+            {
+                try { a(arg0); }
+                catch (System.Exception e) { World.Fail(e); }
+            }
         }
     }
 }

@@ -175,7 +175,9 @@ public class EconomyTests : IDisposable
         Assert.True(Shown<Bank>());
         Assert.Equal(8, Bank.Instance.bankItems.Count);
         BankItem pack = Bank.Instance.bankItems[0];
-        Assert.Equal(Payments.Instance.GetMarketItem(Payments.Instance.coins[7]).marketPriceAndCurrency, pack.tf_price.text);
+        // the store holds no prices: the pack's own, and its bonus
+        Assert.Equal("$19.99", pack.tf_price.text);
+        Assert.Contains("freeGoldField \"250\"", Player.Show());
 
         // offline: nothing is bought
         Player.Reachability = NetworkReachability.NotReachable;
@@ -260,6 +262,7 @@ public class EconomyTests : IDisposable
         Click("NoAds(Clone)/buttonClose");
         Assert.True(Shown<OfferPopup>());
         Assert.Equal("100\nCoins", OfferPopup.Instance.text_count_coins.text);
+        Assert.DoesNotContain("text_count_boosterCoins", Player.Show());
 
         Click("OfferPopup(Clone)/btnBuy");
         Assert.Equal(50, Main.user.coins);

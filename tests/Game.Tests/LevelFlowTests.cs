@@ -234,6 +234,7 @@ public class LevelFlowTests : IDisposable
         Assert.Empty(DialogManager.showList);
         LastMove();
         Assert.False(GameObject.Find("LevelFailedIngame(Clone)").transform.Find("buttonAds").gameObject.activeSelf);
+        Assert.DoesNotContain("tf_Ads", Player.Show());
     }
 
     [Fact]
@@ -535,7 +536,6 @@ public class LevelFlowTests : IDisposable
     static void Turn(int width, int height)
     {
         Player.SetScreen(width, height);
-        GameEvents.OnScreenSizeChanged();
         Player.Frames(1);
     }
 

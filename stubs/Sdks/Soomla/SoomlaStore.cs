@@ -18,21 +18,17 @@ namespace Soomla.Store
         static readonly Dictionary<string, PurchasableVirtualItem> products = new Dictionary<string, PurchasableVirtualItem>();
         static bool completeNext;
 
-        // Lists the market products of the assets (packs and goods sold for money) and raises the initialized and refresh-finished events.
+        // Takes the market products of the assets (packs and goods sold for money) and raises the initialized and refresh-finished events.
+        // The refresh lists the products the market holds prices for: this market holds none, so it lists none.
         public static void Initialize(IStoreAssets storeAssets)
         {
             products.Clear();
-            List<MarketItem> marketItems = new List<MarketItem>();
             foreach (PurchasableVirtualItem item in storeAssets.GetCurrencyPacks().Concat<PurchasableVirtualItem>(storeAssets.GetGoods()))
             {
-                if (item.PurchaseType is PurchaseWithMarket market)
-                {
-                    products[market.MarketItem.ProductId] = item;
-                    marketItems.Add(market.MarketItem);
-                }
+                if (item.PurchaseType is PurchaseWithMarket market) products[market.MarketItem.ProductId] = item;
             }
             StoreEvents.OnSoomlaStoreInitialized();
-            StoreEvents.OnMarketItemsRefreshFinished(marketItems);
+            StoreEvents.OnMarketItemsRefreshFinished(new List<MarketItem>());
         }
 
         // Test switch: the next purchase is paid. Nothing else completes a purchase.

@@ -30,22 +30,16 @@ namespace Soomla.Store
     {
         public MarketItem MarketItem;
 
-        public PurchaseWithMarket(string productId, double price) { MarketItem = new MarketItem(productId, price); }
+        // price: what the app declares; the market keeps its own prices
+        public PurchaseWithMarket(string productId, double price) { MarketItem = new MarketItem { ProductId = productId }; }
     }
 
-    // A product as the market lists it; the stand-in market prices in US dollars, the amount written
-    // as the device's locale (the current culture) writes money, as a store localizes its prices.
+    // A product as the market lists it, at the price and currency the market holds for it.
     public class MarketItem
     {
         public string ProductId;
         public string MarketPriceAndCurrency;
-        public string MarketCurrencyCode = "USD";
-
-        public MarketItem(string productId, double price)
-        {
-            ProductId = productId;
-            MarketPriceAndCurrency = price.ToString("C", System.Globalization.CultureInfo.CurrentCulture);
-        }
+        public string MarketCurrencyCode;
     }
 
     public abstract class PurchasableVirtualItem : SoomlaEntity

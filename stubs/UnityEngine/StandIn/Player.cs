@@ -66,6 +66,18 @@ namespace UnityStandIn
             while (World.time < end - 1e-4f) World.Frame();
         }
 
+        /// <summary>Real time passes: frames run at their rate until the seconds have gone by on the
+        /// clock (timers of real time, such as System.Timers, go off meanwhile).</summary>
+        public static void Sleep(float seconds)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (clock.Elapsed.TotalSeconds < seconds)
+            {
+                World.Frame();
+                System.Threading.Thread.Sleep((int)(World.dt * 1000f));
+            }
+        }
+
         /// <summary>Clicks the active object found by name (or "a/b" path) as Unity's input would: a
         /// Button gets onClick if active and interactable, a Toggle flips; any other object gets
         /// OnMouseEnter and OnMouseDown, a frame later OnMouseUp, OnMouseUpAsButton and
@@ -120,6 +132,15 @@ namespace UnityStandIn
             if (from.destroyed) return;
             World.Send(from, "OnMouseUp", null, false);
             World.Send(from, "OnMouseExit", null, false);
+        }
+
+        /// <summary>Text typed into the active InputField found by name (or "a/b" path). Returns
+        /// whether there was one.</summary>
+        public static bool Type(string name, string text)
+        {
+            if (!(World.Find(name)?.Has<InputField>() is InputField field)) return false;
+            field.text = text;
+            return true;
         }
 
         /// <summary>Input.GetKeyDown(key) is true during the next frame.</summary>

@@ -142,7 +142,7 @@ namespace GameHost
         {
             GameObject canvas = Ui("Canvas", null);
             Ui("Panel", Ui("DialogShadow", canvas));
-            Add<ChartboostManager>();
+            ChartboostManager chartboost = Add<ChartboostManager>();
             Add<Framework>();
             GameConfig config = Add<GameConfig>();
             Config(config);
@@ -193,8 +193,7 @@ namespace GameHost
             GameObject bar = Ui("StatusBar", canvas);
             Ui("settingsOn", Ui("settings", bar)).AddComponent<SoundSettings>().isIngame = false;
             StatusBar statusBar = bar.AddComponent<StatusBar>();
-            statusBar.buttonMoreGame = Ui("buttonMoreGame", bar);
-            statusBar.buttonMoreGame.AddComponent<Button>();
+            statusBar.buttonMoreGame = MoreGames(Ui("buttonMoreGame", bar), chartboost);
             statusBar.width = 1280;
             statusBar.height = 720;
 
@@ -202,7 +201,9 @@ namespace GameHost
             blocked.AddComponent<BoosterBlocked>();
             blocked.AddComponent<HiddenOnceAwake>();
             Ui("LevelPreloaderAnimation", canvas).AddComponent<LevelPreloaderAnimation>();
-            Ui("Welcome", canvas).AddComponent<Welcome>();
+            Welcome welcome = Ui("Welcome", canvas).AddComponent<Welcome>();
+            welcome.btnMoreHoriz = MoreGames(Ui("btnMoreHoriz", welcome.gameObject), chartboost);
+            welcome.btnMoreVertical = MoreGames(Ui("btnMoreVertical", welcome.gameObject), chartboost);
             Tutorials(canvas);
 
             main = Add<Main>();
@@ -370,6 +371,13 @@ namespace GameHost
         // ---- helpers -----------------------------------------------------------------------------
 
         static T Add<T>() where T : Component => new GameObject(typeof(T).Name).AddComponent<T>();
+
+        // A more-games button: its click, wired in the scene, shows the page through the manager.
+        static GameObject MoreGames(GameObject button, ChartboostManager manager)
+        {
+            button.AddComponent<Button>().onClick.AddListener(manager.ShowMoreGames);
+            return button;
+        }
 
         static GameObject Ui(string name, GameObject parent)
         {

@@ -2,8 +2,9 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Chartboost "more games" ads. CM is the scene's manager, null when the scene has none;
-/// eventLoadMoreGames is raised when more-games content has loaded.
+/// Chartboost "more games" ads. CM is the scene's manager, null when the scene has none. At start
+/// it asks Chartboost for the more-games page; eventLoadMoreGames is raised when the page has
+/// loaded, and ShowMoreGames (the more-games buttons' click) shows it.
 /// </summary>
 public class ChartboostManager : MonoBehaviour
 {
@@ -14,5 +15,21 @@ public class ChartboostManager : MonoBehaviour
     void Awake()
     {
         CM = this;
+    }
+
+    void Start()
+    {
+        Chartboost.MoreGamesLoaded += OnMoreGamesLoaded;
+        Chartboost.LoadMoreGames();
+    }
+
+    void OnMoreGamesLoaded()
+    {
+        if (eventLoadMoreGames != null) eventLoadMoreGames();
+    }
+
+    public void ShowMoreGames()
+    {
+        Chartboost.ShowMoreGames();
     }
 }

@@ -306,14 +306,13 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J53_TheMoreGamesButtonShowsOnceChartboostAnnouncesMoreGames()
+    public void J53_TheMoreGamesButtonShowsOnceChartboostHasLoadedThePageAndItsClickShowsIt()
     {
         Start(4);
-        Assert.DoesNotContain("buttonMoreGame", Player.Show());
-
-        ChartboostManager.CM.eventLoadMoreGames();
 
         Assert.Contains("buttonMoreGame [button]", Player.Show());
+        Assert.True(Player.Click("buttonMoreGame"));
+        Assert.Equal(1, Chartboost.MoreGamesShown);
     }
 
     // ---- ads, analytics, debug tools -------------------------------------------------------------

@@ -352,7 +352,6 @@ namespace GameHost
             }).gameObject;
             Help help = Dialog<Help>();
             help.steps = Enumerable.Range(1, 3).Select(i => Child(help.gameObject, "container/content/page" + i).GetComponent<Image>()).ToArray();
-            Dialog<LevelDescription>().levelTypeIcons = Enumerable.Range(1, 4).Select(i => Child(Dialog<LevelDescription>().gameObject, "task" + i).GetComponent<Image>()).ToArray();
         }
 
         // A goals view: the goals panel with four slots, and the puzzle-drop panel (its nests in

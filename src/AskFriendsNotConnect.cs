@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Newtonsoft.Json.Linq;
 
 public class AskFriendsNotConnect : Dialog {
     private static AskFriendsNotConnect _instance;

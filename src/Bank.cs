@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
+using Newtonsoft.Json.Linq;
 using System;
 
 public enum TypeIAPFail

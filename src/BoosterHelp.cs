@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using UnityEngine.UI;
+using Newtonsoft.Json.Linq;
 
 public class BoosterHelp : Dialog {
     private static BoosterHelp _instance;

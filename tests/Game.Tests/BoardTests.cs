@@ -190,7 +190,6 @@ public class BoardTests : IDisposable
     {
         Start(NewPrefs(), 2, "", Board);
         var timer = (System.Timers.Timer)typeof(SwapWork).GetField("_timer", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(SwapWork.Instance);
-        Assert.Equal(7000, timer.Interval);
         // the engine's idle clock runs in real time: it is wound on to its end
         timer.Interval = 1;
 

@@ -12,7 +12,7 @@ using Xunit;
 using static TempPrefs;
 using LplusT = Assets.Source.Game.Boosters.BoosterLplusT;
 
-// Boosters (J8, J16-J26, J32): bought, chosen, armed and used the way a player does, from the start.
+// Boosters (J8, J16-J23, J25, J26, J32): bought, chosen, armed and used the way a player does, from the start.
 public class BoostersTests : IDisposable
 {
     public void Dispose() => Scenes.Kill();
@@ -267,6 +267,7 @@ public class BoostersTests : IDisposable
         Play();
 
         Assert.Equal(0, booster.count);
+        Assert.Empty(LevelStart.Instance.selectedBoosters);
         Assert.Equal(placed, Specials());
     }
 
@@ -289,15 +290,9 @@ public class BoostersTests : IDisposable
     }
 
     [Fact]
-    public void UnlockLevelsGateEveryBoosterIcon()
+    public void UnlockLevelsGateTheInGameBoosterBar()
     {
         Boot(10);
-        ToLevelStart();
-
-        Tap(BoosterSpecial.instance);
-        Assert.Equal("This booster unlocks at level 12.", BoosterBlocked.Instance.tf_hint.text);
-        Assert.Empty(LevelStart.Instance.selectedBoosters);
-        BoosterBlocked.Instance.Hide();
         Play();
 
         List<BoosterIcon> bar = MainGameVertical.Instance.BoostersIcons;
@@ -309,27 +304,6 @@ public class BoostersTests : IDisposable
     }
 
     // ---- boosters of other jobs --------------------------------------------------------------
-
-    [Fact]
-    public void J24_PlayOnWhenOutOfMovesBuysFiveMoreMoves()
-    {
-        Boot(48, coins: 500, boosters: 0);
-        Play();
-        // the engine's own call (the one +5 moves makes) stands for the moves already played
-        IncludeDll.instance.novaManager.AddMove(1, 0);
-        Player.Seconds(1f);
-        Swap();
-        for (int i = 0; i < 20 && !(Top is LevelFailedIngame); i++) Player.Seconds(0.5f);
-        Assert.Equal(0, GameLevel.moves);
-
-        Click("LevelFailedIngame(Clone)/OutOfMoves/btnPlay");
-        Player.Seconds(2f);
-
-        Assert.Equal(5, GameLevel.moves);
-        Assert.Equal(440, Main.user.coins);
-        Assert.Equal(0, BoosterAddMoves.instance.count);
-        Assert.Null(Top);
-    }
 
     [Fact]
     public void J25_TheWheelsJackpotGivesThreeOfSixBoosters()

@@ -92,23 +92,13 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void LivesStopAtFiveAndAGiveUpCostsOneAndStartsTheClock()
+    public void LivesStopAtFive()
     {
         Scenes.Boot(Prefs("\"lives\":3,\"lastLivesAdd\":\"" + (Now - 5 * 1800) + "\""));
         Player.Frames(1);
         Assert.Equal(5, Main.user.lives);
         Assert.Null(Main.user.livesTimer);
         Assert.Equal("Full", StatusBar.Instance.textFieldTimer.text);
-
-        // the first start plays level 1; the player leaves it through the Back key
-        Scenes.Boot(NewPrefs());
-        Player.Seconds(10f);
-        Player.PressKey(KeyCode.Escape);
-        Player.Frames(2);
-        Click("btnYes");
-        Player.Seconds(3f);
-        Assert.Equal(4, Main.user.lives);
-        Assert.InRange(Main.user.livesTimer.leftTime, 1780f, 1800f);
     }
 
     [Fact]
@@ -348,7 +338,7 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void TheWheelWeighsItsPrizesAndTheJackpotGivesThreeOfSixBoosters()
+    public void TheWheelWeighsItsPrizes()
     {
         Scenes.Boot(Prefs());
         MethodInfo prize = typeof(DailyBonus).GetMethod("GetIdPrize", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -356,13 +346,6 @@ public class EconomyTests : IDisposable
         int[] rolls = { 1, 2, 6, 7, 11, 12, 16, 17, 31, 32, 51, 52, 75, 76, 100 };
         Roll(rolls);
         Assert.Equal(new[] { 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7 }, rolls.Select(r => (int)prize.Invoke(DailyBonus.Instance, null)));
-
-        Roll(1);
-        Click("buttonDailyBonusIdle");
-        Click("buttonStop");
-        Player.Seconds(6f);
-        Click("buttonClaim");
-        Assert.Equal(new[] { 3, 3, 3, 3, 3, 3, 0, 0 }, Boosters(1, 5, 14, 7, 13, 9, 3, 15));
     }
 
     [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>What the client hears from the engine when it starts level 1 and swaps (issue 2, item 6).</summary>
+    /// <summary>What the client hears from the engine when it starts level 1 and swaps.</summary>
     public class EngineProtocolTests
     {
         [Fact]

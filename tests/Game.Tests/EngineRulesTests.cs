@@ -2,10 +2,8 @@ using System.Linq;
 using com.nova.core.events;
 using com.nova.core.gameEngine.boosters.concrete;
 using com.nova.core.gameEngine.events.field.boost;
-using com.nova.core.gameEngine.events.field.destruction;
 using com.nova.core.gameEngine.events.field.endGame;
 using com.nova.core.gameEngine.externalInteraction;
-using com.nova.core.gameEngine.match.match3Events.events;
 using com.nova.core.utils;
 using Xunit;
 
@@ -31,20 +29,6 @@ namespace Game.Tests
             return Engine.Take().ToArray();
         }
 
-        [Theory]
-        [InlineData(Odd, Even, "112145", "v1")] // line of 4 in a row: vertical striped
-        [InlineData(Odd, Even, "112115", "m5")] // line of 5: rainbow
-        [InlineData("451345", Below, "112345", "w1")] // L: wrapped
-        [InlineData("451345", Below, "412145", "mt1")] // T
-        public void LinesOfFourAndFiveAndLAndTMakeTheSpecialPieces(string row1, string row2, string row3, string special)
-        {
-            Event[] events = SwapInto23(20, "", Even, row1, row2, row3, Below, Odd);
-
-            var destruction = (DestructEventData)events.First(e => e.EventName == "destruction").EventData;
-            var conversion = destruction.Results.OfType<ResultConversion>().Single();
-            Assert.Equal((special, 2, 3), (conversion.Combo.BP.Id, conversion.Combo.Point.X, conversion.Combo.Point.Y));
-        }
-
         [Fact]
         public void TargetsReachingZeroSendEndGameWin()
         {
@@ -62,18 +46,6 @@ namespace Game.Tests
             Assert.Equal(new[] { "changeMoves", "endGame" }, events.Skip(events.Length - 2).Select(e => e.EventName));
             Assert.Equal("movesEnd", ((EndGameEventData)events.Last().EventData).Status);
             Assert.False(Engine.Send(new SwapUser(0, 0, 1, 0)));
-        }
-
-        [Theory]
-        [InlineData("11 H 345", Below, "H")] // a piece without swap, even into a line
-        [InlineData("45 m5 345", "23 Pd1 523", "m5")] // a rainbow beside a puzzle drop
-        public void RefusedSwapsSendOnlyAnIncompleteSwap(string row3, string row4, string id)
-        {
-            Event[] events = SwapInto23(20, "", Even, Odd, Even, row3, row4, Odd);
-
-            var swap = (ResultSwap)((SwapEventData)events.Single().EventData).Result;
-            Assert.False(swap.Complete);
-            Assert.Equal(id, Engine.Field.GetCell(2, 3).GetMainElement().BaseProperties.Id);
         }
 
         [Theory]

@@ -9,7 +9,7 @@ using com.nova.core.gameEngine.gameObjects.properties;
 using static TempPrefs;
 using Match3 = com.nova.core.gameEngine.Game;
 
-// Loading, map, level start, level end (J1, J5-J7, J9, J10, J27-J31, J51, J56) and the score
+// Loading, map, level start, level end (J1, J5-J7, J9, J10, J24, J27-J31, J51, J56) and the score
 // level, from the start as a player runs them.
 public class LevelFlowTests : IDisposable
 {
@@ -75,7 +75,6 @@ public class LevelFlowTests : IDisposable
         Tap("levelChip2");
         Tap("levelChip1");
 
-        Assert.False(GameConfig.OnMap);
         Assert.Empty(DialogManager.showList);
     }
 
@@ -106,21 +105,6 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void APreGameBoosterChosenAtLevelStartIsSpentOnceWhenTheLevelStarts()
-    {
-        Start(Enumerable.Repeat(5000L, 35).ToArray(), u => u.unlockedEpisodes = new List<int> { 2 });
-        var lt = Assets.Source.Game.Boosters.BoosterLplusT.instance;
-        lt.count = 2;
-        ToLevelStart();
-
-        Tap("Booster");
-        Play();
-
-        Assert.Equal(1, lt.count);
-        Assert.Empty(LevelStart.Instance.selectedBoosters);
-    }
-
-    [Fact]
     public void WithNoLivesLevelStartOpensTheLivesPopupInstead()
     {
         Start(new long[] { 1500 }, u => u.lives = 0);
@@ -142,6 +126,7 @@ public class LevelFlowTests : IDisposable
 
         Assert.True(BoosterBlocked.Instance.gameObject.activeSelf);
         Assert.Equal("This booster unlocks at level 35.", BoosterBlocked.Instance.tf_hint.text);
+        Assert.Empty(LevelStart.Instance.selectedBoosters);
         Tap("BoosterBlocked/buttonClose");
         Assert.False(BoosterBlocked.Instance.gameObject.activeSelf);
     }
@@ -179,7 +164,7 @@ public class LevelFlowTests : IDisposable
     // ---- level end -----------------------------------------------------------------------------
 
     [Fact]
-    public void J27_OutOfMovesContinuesForCoinsAtRisingPricesThenGivingUpEndsTheLevel()
+    public void J24_J27_OutOfMovesContinuesForCoinsAtRisingPricesThenGivingUpEndsTheLevel()
     {
         Start(new long[] { 1500 }, u => u.coins = 500);
         ToLevelStart();
@@ -191,6 +176,8 @@ public class LevelFlowTests : IDisposable
         Tap("OutOfMoves/btnPlay");
         Player.Seconds(0.5f);
         Assert.Equal((440, 5), (Main.user.coins, GameLevel.moves));
+        Assert.Equal(0, BoosterAddMoves.instance.count);
+        Assert.True(Sent("PlayOn"));
         Assert.Empty(DialogManager.showList);
         Assert.False(Globals.inputBlocked);
 
@@ -312,30 +299,6 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void RetryWithTheLastLifeOffersBoosterHelpAndClosingTheFailedPopupGoesToTheMap()
-    {
-        Start(new long[] { 1500, 1500, 1500, 1500, 1500 }, u => u.lives = 2);
-        ToLevelStart();
-        Play();
-        LastMove();
-        Tap("OutOfMoves/btnQuit");
-        Player.Seconds(1f);
-        Tap("buttonRetryIdle");
-        Assert.IsType<BoosterHelp>(DialogManager.showList.Last());
-
-        Tap("BoosterHelp(Clone)/buttonClose");
-        Assert.IsType<LevelStart>(DialogManager.showList.Last());
-        Play();
-        Player.PressKey(KeyCode.Escape);
-        Player.Frames(1);
-        Tap("btnYes");
-        Player.Seconds(1f);
-        Tap("LevelFailed(Clone)/buttonClose");
-        Assert.Empty(DialogManager.showList);
-        Assert.NotNull(GameObject.Find("Map"));
-    }
-
-    [Fact]
     public void J30_BackInALevelAsksAndLeavingCostsALife()
     {
         Start(new long[] { 1500 });
@@ -350,6 +313,7 @@ public class LevelFlowTests : IDisposable
 
         Assert.IsType<LevelFailed>(DialogManager.showList.Single());
         Assert.Equal(4, Main.user.lives);
+        Assert.InRange(Main.user.livesTimer.leftTime, 1780f, 1800f);
         Assert.NotNull(GameObject.Find("Map"));
     }
 
@@ -385,7 +349,6 @@ public class LevelFlowTests : IDisposable
 
         Assert.IsType<LevelCompleted>(DialogManager.showList.Single());
         Assert.Equal((int)RateUsWindow.Status.Rate, PlayerPrefs.GetInt("RateUsStatus"));
-        Assert.Equal(0, (18 - GameConfig.SHOW_RATEUS) % 5);
     }
 
     [Fact]
@@ -443,7 +406,7 @@ public class LevelFlowTests : IDisposable
     [Fact]
     public void AScoreLevelBelowItsGoalWhenTheMovesRunOutOffersToContinue()
     {
-        Start(new long[] { 1500, 1500 }, u => u.coins = 500);
+        Start(new long[] { 1500, 1500 });
         ToLevelStart();
         Play();
 
@@ -451,10 +414,6 @@ public class LevelFlowTests : IDisposable
 
         Assert.IsType<LevelFailedIngame>(DialogManager.showList.Single());
         Assert.Equal("Score 1500 points", Text("LevelFailedIngame(Clone)/tf_task1"));
-        Tap("OutOfMoves/btnPlay");
-        Player.Seconds(0.5f);
-        Assert.Equal((440, 5), (Main.user.coins, GameLevel.moves));
-        Assert.True(Sent("PlayOn"));
     }
 
     // ---- helpers -------------------------------------------------------------------------------

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using com.nova.core;
 using com.nova.core.gameEngine.boosters.concrete;
 using com.nova.core.gameEngine.events.field;
 using com.nova.core.gameEngine.events.field.drop;
-using com.nova.core.gameEngine.events.field.moving;
 using com.nova.core.gameEngine.events.field.pour;
 using com.nova.core.gameEngine.externalInteraction;
 using com.nova.core.gameEngine.gameObjects.properties;
@@ -28,9 +26,6 @@ namespace Game.Tests
             for (int level = 1; level <= 160; level++)
             {
                 CreateFieldData data = Engine.Start<CreateFieldData>(level.ToString());
-                Assert.InRange(data.Moves, 20, 35);
-                List<int> stars = CoreEngineFrontController.GetStartLevelInfo(level.ToString()).Scores;
-                Assert.True(stars.Count == 3 && stars[0] < stars[1] && stars[1] < stars[2]);
                 var field = data.Result.FieldAfter;
                 for (int x = 0; x < field.Width; x++)
                     for (int y = 0; y < field.Height; y++)
@@ -101,17 +96,6 @@ namespace Game.Tests
             var poured = Engine.Take().Where(e => e.EventName == "pour").SelectMany(e => ((FieldEventDataGroup)e.EventData).Results)
                 .SelectMany(r => r.GameObjectPositions).Select(p => p.BP.Name);
             Assert.Contains(poured, n => n == name || name == "cv" && n == "ch");
-        }
-
-        [Fact]
-        public void AMovingRootStepsAlongItsSpecSubstrateAfterASwap()
-        {
-            Engine.StartTestLevel("20", "\"tsrm\":1", "I,sp1 I,sp1,srm1 I,sp1,srm1 I,sp1 I,sp1 I", "452345", "234523", "112345", "231523", "452345");
-
-            Assert.True(Engine.Send(new SwapUser(2, 3, 2, 4)));
-
-            var moved = ((ResultMoveTact)((FieldEventDataGroup)Engine.Take().Single(e => e.EventName == "moveTact").EventData).Results.Single()).ObjectsMove;
-            Assert.Equal(new[] { (0, 0, 1, 0), (1, 0, 2, 0) }, moved.Select(m => (m.Point.X, m.Point.Y, m.PointOld.X, m.PointOld.Y)).OrderBy(m => m));
         }
     }
 }

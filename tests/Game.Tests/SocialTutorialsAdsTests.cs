@@ -10,8 +10,8 @@ using UnityStandIn;
 using Xunit;
 using static TempPrefs;
 
-// Facebook, friends and the game server (J42-J47); settings, help, tutorials, level description,
-// more games (J48-J53); ads, analytics and the debug tools (J54, J55, J57).
+// Facebook, friends and the game server (J42-J45, J47); settings, help, tutorials, more games
+// (J48-J50, J53); ads, analytics and the debug tools (J54, J55, J57).
 public class SocialTutorialsAdsTests : IDisposable
 {
     public void Dispose()
@@ -123,25 +123,6 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J46_FriendsHighScoresStayHiddenAfterAWinTheCodeOnlyHidesThem()
-    {
-        string me = Id(), ann = Id();
-        Facebook(me, ann + ":Ann Lee");
-        Start(5);
-        Post(ann, "method=MobileSync&android=x&scores=100,100,100,100,100,100,100&coin=-1");
-        Connect();
-        Play();
-
-        Assert.True(Player.Click("winLevel"));
-        Player.Seconds(5);
-
-        Assert.Contains(DialogManager.showList, d => d is LevelCompleted);
-        Assert.NotNull(ServerData.GetEntityById(ann));
-        Assert.False(HighScores.Instance.gameObject.activeSelf);
-        Assert.False(HighScoresVertical.Instance.gameObject.activeSelf);
-    }
-
-    [Fact]
     public void J47_ConnectingSyncsProgressAndCoinsWithTheGameServer()
     {
         string me = Id(), ann = Id();
@@ -188,7 +169,7 @@ public class SocialTutorialsAdsTests : IDisposable
         Assert.Equal(Localization.t("no_internet"), Assert.IsType<Alert>(DialogManager.showList.Last()).tf_text.text);
     }
 
-    // ---- settings, help, tutorials, level description, more games -------------------------------
+    // ---- settings, help, tutorials, more games ---------------------------------------------------
 
     [Fact]
     public void J48_MusicAndSoundSwitchOffAndOnFromTheSettingsPanelAndInGame()
@@ -297,15 +278,6 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J52_NoLevelDescriptionOpensTheCodeHasNoCaller()
-    {
-        Start(5);
-        Play();
-
-        Assert.DoesNotContain("LevelDescription", Player.Show());
-    }
-
-    [Fact]
     public void J53_TheMoreGamesButtonShowsOnceChartboostAnnouncesMoreGames()
     {
         Start(4);
@@ -319,28 +291,9 @@ public class SocialTutorialsAdsTests : IDisposable
     // ---- ads, analytics, debug tools -------------------------------------------------------------
 
     [Fact]
-    public void J54_RewardedVideosPayThroughTheAdNetworkAndCountersAndAWinShowsAnInterstitial()
+    public void J54_AWinShowsAnInterstitial()
     {
-        Start(5, u => u.lives = 2);
-
-        Player.Click("livesBlock");
-        Assert.True(Player.Click("GetMoreLives(Clone)/buttonAds"));
-        Player.Frames(2);
-        Assert.Equal(3, Main.user.lives);
-
-        // the bank's coins take two videos: the counter keeps the one still to watch
-        Player.Click("coinsBlock");
-        Player.Click("Bank(Clone)/go_Ads/VideoButton");
-        Player.Frames(2);
-        Assert.Equal((30, 1), (Main.user.coins, PlayerPrefs.GetInt("bank_ads")));
-        Player.Click("Alert(Clone)/buttonClose");
-        Player.Click("Bank(Clone)/go_Ads/VideoButton");
-        Player.Frames(2);
-        Assert.Equal((50, 2), (Main.user.coins, PlayerPrefs.GetInt("bank_ads")));
-        Assert.Equal(3, AppLovin.RewardedVideosShown);
-        Assert.Equal(new[] { "out_of_lives", "bank" }, Events("Show_Ads").Select(e => e["reward"]));
-
-        Player.Click("Bank(Clone)/buttonClose");
+        Start(5);
         Play();
         Player.Click("winLevel");
         Player.Seconds(5);

@@ -1,3 +1,4 @@
+using UnityEngine;
 using com.nova.core.events;
 using com.nova.core.gameEngine.gameEngineEvents;
 using com.nova.core.gameEngine.events.@field;

@@ -1,3 +1,4 @@
+using UnityEngine;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1,4 +1,5 @@
 using com.nova.core.gameEngine.match;
+using UnityEngine;
 
 namespace com.nova.core.gameEngine.events.field
 {

@@ -5,6 +5,7 @@ using com.nova.core.gameEngine.pour.control.calculate;
 using com.nova.core.gameEngine.pour.control.data;
 using com.nova.core.gameEngine.pour.control.pool;
 using com.nova.core.utils;
+using UnityEngine;
 
 namespace com.nova.core.gameEngine.pour.control
 {

@@ -1,3 +1,4 @@
+using UnityEngine;
 using com.nova.core.gameEngine.pour.control.calculate.data;
 using com.nova.core.gameEngine.pour.control.data;
 using com.nova.core.gameEngine.pour.control.scenario;

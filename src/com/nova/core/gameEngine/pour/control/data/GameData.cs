@@ -14,6 +14,7 @@ using com.nova.core.gameEngine.events.@field;
 using com.nova.core.gameEngine.pour.control.fun;
 using com.nova.core.gameEngine.pour.control.calculate;
 
+using UnityEngine;
 using com.nova.core.utils;
 using com.nova.core.debug;
 

@@ -5,10 +5,12 @@ using com.nova.core.gameEngine.gameObjects.individuals.composite;
 using System.Collections.Generic;
 using com.nova.core.gameEngine.commonEngine.combinations;
 using com.nova.core.utils;
+using UnityEngine;
 using com.nova.core.gameEngine.commonEngine;
 using com.nova.core.gameEngine.gameEngineEvents;
 using com.nova.core.gameEngine.events;
 using com.nova.core.gameEngine.@field;
+using UnityEngine.UI;
 using com.nova.core.gameEngine.events.@field;
 using com.nova.core.gameEngine.events.@field.moving;
 

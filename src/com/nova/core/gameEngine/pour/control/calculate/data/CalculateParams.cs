@@ -1,5 +1,6 @@
 using System;
 
+using UnityEngine;
 
 using com.nova.core.gameEngine.pour.control.data;
 using com.nova.core.gameEngine.pour.control.scenario;

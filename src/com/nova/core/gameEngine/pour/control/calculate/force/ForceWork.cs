@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+using UnityEngine;
 
 using com.nova.core.gameEngine.pour.control.data;
 using com.nova.core.gameEngine.@field;

@@ -215,6 +215,8 @@ public class Ball : FieldObject
 
   public override void DestroyObject()
   {
+    GameEvents.OnMoveEnd -= OnMoveEndHandler;
+    GameEvents.OnAllBallsFelldown -= OnAllBallsFelldownHandler;
     if (!destroyed) {
       try {
         base.DestroyObject();
@@ -279,6 +281,10 @@ public class Ball : FieldObject
       case Ball.Type.COCONUT:
         ball = BallCoconut.CreateBallCoconut(position.x, position.y, colorId);
         break;
+    }
+    if (ball == null)
+    {
+      return null;
     }
     type = newType;
     ball.type = newType;

@@ -26,6 +26,11 @@ public class Blocker : FieldObjectState
         GameEvents.OnBallBlowed += OnBallBlow;
 	}
 
+	void OnDestroy()
+	{
+		GameEvents.OnBallBlowed -= OnBallBlow;
+	}
+
 	public override void Update()
 	{
 

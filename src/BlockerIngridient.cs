@@ -11,7 +11,13 @@ public class BlockerIngridient : MonoBehaviour
 		counter.enabled = true;
 		check.enabled = false;
 		counter.text = CheckTaskDone().ToString();
+		GameEvents.OnMoveEnd -= EndStep;
 		GameEvents.OnMoveEnd += EndStep;
+	}
+
+	private void OnDestroy()
+	{
+		GameEvents.OnMoveEnd -= EndStep;
 	}
 
 	private void EndStep()

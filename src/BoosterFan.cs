@@ -101,6 +101,7 @@ public class BoosterFan : Booster
     protected virtual void FinishActivation(FieldObject sender)
     {
         GameEvents.OnFieldObjectSelected -= OnFieldObjectSelectedHandler;
+        isActivated = false;
         count--;
         UpdateCount();
 

@@ -123,8 +123,11 @@ public class BoosterIcon : MonoBehaviour
                 button.interactable = false;
                 DisplayUtils.DesaturateImage(boosterIcon);
             }
-            animIcon.sprite = boosterIcon.sprite;
-            tf_animCount.text = tf_count.text;
+            if (animIcon != null)
+            {
+                animIcon.sprite = boosterIcon.sprite;
+                tf_animCount.text = tf_count.text;
+            }
             booster.activate();
 
         }

@@ -80,6 +80,11 @@ public class BoosterOffer : Dialog
     private void Close()
     {
         SoundCollection.PlaySound("sound_click_button");
+        if (needShowHighScores)
+        {
+            needShowHighScores = false;
+            HighScores.Instance.gameObject.SetActive(true);
+        }
     }
 
     private void ClickVideoAds()

@@ -112,6 +112,7 @@ public class CandyAnimation : FieldObject
                     }
 					destroy = true;
 				} 
+				destroy = true;
 				break;
             case Ball.Type.BOMB:
 				if (ball != null) 
@@ -127,6 +128,7 @@ public class CandyAnimation : FieldObject
                     }
 					destroy = true;
 				} 
+				destroy = true;
 				break;
 			case Ball.Type.RAINBOW:	
 				if(ball!=null) {
@@ -156,12 +158,12 @@ public class CandyAnimation : FieldObject
 				activeCandies--;
 				Scores.ShowScore(100, true, true, this);
 				
-				// Only the last candy to land removes its own cell from busyCells and, except for
-				// RAINBOW, clears the animation flag.
+				// Each candy removes its own cell from busyCells. Only the last candy to land
+				// clears the animation flag, except for RAINBOW.
+				if(busyCells.Contains(cell)) {
+					busyCells.Remove(cell);
+				}
 				if (activeCandies == 0){
-					if(busyCells.Contains(cell)) {
-						busyCells.Remove(cell);
-					}
 					if(type!=Ball.Type.RAINBOW)
 						BallFish.animationPlaying = false;
 				}
@@ -197,7 +199,7 @@ public class CandyAnimation : FieldObject
             SoundCollection.PlaySound("sound_candies_roll");
 		}
        // If the target has no glass or is already taken, and the first blowable ball sits on
-       // glass, the target becomes the first blowable ball whose cell is in busyCells.
+       // glass, the target becomes the first blowable ball whose cell is not in busyCells.
        if(GameCell.GetGlass(target.position) == null || busyCells.Contains(target))
         {
             List<FieldObject> balls = BallFish.getBlowableBalls();
@@ -209,7 +211,7 @@ public class CandyAnimation : FieldObject
                     foreach(FieldObject ball in balls)
                     {
                         var newCell = GameCell.GetCell(ball.position);
-                        if(busyCells.Contains(newCell))
+                        if(!busyCells.Contains(newCell))
                         {
                             target = newCell;
                             break;

@@ -50,4 +50,9 @@ public class CoinsBought : MonoBehaviour
     {
 	
 	}
+
+    private void OnDestroy()
+    {
+        GameEvents.OnLocanizationChanged -= UpdateLocalization;
+    }
 }

@@ -54,7 +54,9 @@ public class CustomAnimation : FieldObject
 		if (simpleAnimation == null)
 			simpleAnimation = simpleObject.AddComponent<CustomAnimation> ();
 		simpleAnimation.animator = simpleAnimation.GetComponent<Animator> ();
-		simpleAnimation.spriteRenderer = simpleObject.AddComponent<SpriteRenderer> ();
+		simpleAnimation.spriteRenderer = simpleObject.GetComponent<SpriteRenderer> ();
+		if (simpleAnimation.spriteRenderer == null)
+			simpleAnimation.spriteRenderer = simpleObject.AddComponent<SpriteRenderer> ();
 
 		simpleAnimation.destroyType = destroyType;
 		// Reparenting through transform.parent keeps world scale, so the local scale is reset

@@ -715,7 +715,7 @@ public class D2DController {
 
         for(int i = 0; i < arrData.Length -1; i++)
         {
-            if(arrData[i].Equals(parameter))
+            if(parameter.Equals(arrData[i]))
             {
                 return arrData[i];
             }

@@ -248,6 +248,7 @@ public class DailyBonus : Dialog
     public override void DestroyDialog()
     {
         GameEvents.OnLocanizationChanged -= UpdateLocalization;
+        GameEvents.ChangePay -= DisableFreeAds;
         _instance = null;
         base.DestroyDialog();
     }

@@ -13,9 +13,18 @@ public class DoOnMainThread : MonoBehaviour
     public virtual void Update()
     {
         // dispatch stuff on main thread
-        while (ExecuteOnMainThread.Count > 0)
+        while (true)
         {
-            ExecuteOnMainThread.Dequeue().Invoke();
+            Action action;
+            lock (ExecuteOnMainThread)
+            {
+                if (ExecuteOnMainThread.Count == 0)
+                {
+                    break;
+                }
+                action = ExecuteOnMainThread.Dequeue();
+            }
+            action.Invoke();
         }
     }
 }

@@ -424,7 +424,7 @@ public class PuzzleDropPanelView {
 			
 			int activeCount = 0;
 			for(int i = 0; i < ingradients.Length; i++) {
-				if(ingradients[i].ingradientIsActive) {
+				if(ingradients[i] != null && ingradients[i].ingradientIsActive) {
 					activeCount++;
 				}
 			}

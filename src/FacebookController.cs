@@ -247,8 +247,10 @@ public partial class FacebookController {
 		string fullName = (string) friendData["name"];
 		FacebookEntity entity = new FacebookEntity();
 		entity.Id = friendData["id"].ToString();
-		entity.LastName = fullName.Substring(0, fullName.IndexOf(' '));
-		entity.FirstName = fullName.Substring(fullName.IndexOf(' ') + 1, fullName.Length - fullName.IndexOf(' ') - 1);
+		int spaceIndex = fullName.IndexOf(' ');
+		if (spaceIndex < 0) spaceIndex = fullName.Length;
+		entity.LastName = fullName.Substring(0, spaceIndex);
+		entity.FirstName = fullName.Substring(Math.Min(spaceIndex + 1, fullName.Length));
 		Dictionary<string, object> pictureData = (Dictionary<string, object>)friendData["picture"];
 		Dictionary<string, object> data = (Dictionary<string, object>)pictureData["data"];
 		entity.ImageUrl = (string) data["url"];

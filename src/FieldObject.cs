@@ -50,7 +50,7 @@ public class FieldObject : TargetAnimation
         set
         {
             // Negated because field y grows downward while Unity y grows upward.
-            mainTransform.localPosition = new Vector3(mainTransform.localPosition.x, -(value - animationOffset.x - offset.y - GameConfig.FIELD_HEIGHT / 2f - GameConfig.CELL_SIZE_Y / 2f) / CameraControls.PixelsPerUnit , z);
+            mainTransform.localPosition = new Vector3(mainTransform.localPosition.x, -(value - animationOffset.y - offset.y - GameConfig.FIELD_HEIGHT / 2f - GameConfig.CELL_SIZE_Y / 2f) / CameraControls.PixelsPerUnit , z);
             _y = value;
             Y = value;
         }
@@ -152,7 +152,7 @@ public class FieldObject : TargetAnimation
     public void SetXandY(Vector2 vec)
     {		
 		mainTransform.localPosition = new Vector3((vec.x + animationOffset.x + offset.x - GameConfig.FIELD_WIDTH / 2f + GameConfig.CELL_SIZE_X / 2f) / CameraControls.PixelsPerUnit, 
-			-(vec.y - animationOffset.x - offset.y - GameConfig.FIELD_HEIGHT / 2f - GameConfig.CELL_SIZE_Y / 2f) / CameraControls.PixelsPerUnit , z);
+			-(vec.y - animationOffset.y - offset.y - GameConfig.FIELD_HEIGHT / 2f - GameConfig.CELL_SIZE_Y / 2f) / CameraControls.PixelsPerUnit , z);
 
         _y = vec.y;
         Y = vec.y;

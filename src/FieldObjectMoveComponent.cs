@@ -176,7 +176,7 @@ public class FieldObjectMoveComponent : MonoBehaviour
             if (allPretendentMove[i].fieldObject != null && allPretendentMove[i].GetEndPath().position.y > fieldObjectPath.GetEndPath().position.y)
                 return false;
 
-            if (allPretendentMove[i].GetEndPath().position.y == fieldObjectPath.GetEndPath().position.y)
+            if (allPretendentMove[i].fieldObject != null && allPretendentMove[i].GetEndPath().position.y == fieldObjectPath.GetEndPath().position.y)
             {
                 int currentIndex = 0;
                 if (Filler.SourchType(allPretendentMove[i].fieldObject.novaId, GameConfig.puzzleDropArr, out currentIndex) && !Filler.SourchType(fieldObjectPath.fieldObject.novaId, GameConfig.puzzleDropArr, out currentIndex))

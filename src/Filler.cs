@@ -436,7 +436,7 @@ public class Filler : MonoBehaviour
 						// Blocking and spawn holes are marked blocking. A plain hole is not.
 						gameCell.isBlockingWhole = novaId != GameConfig.MAP_WHOLE;
 					}
-					else if(novaId == GameConfig.MAP_WHOLE_SPAWN)
+					if(novaId == GameConfig.MAP_WHOLE_SPAWN)
 					{
 						GameCell.GetCell (_x, _y - 1).isCreationCell = true;
                     }

@@ -493,6 +493,7 @@ public class GameCell : FieldObject
         if (ball != null && ball.novaId == novaId)
         {
             ball = null;
+            return true;
         }
         else if (glass != null && glass.novaId == novaId)
         {
@@ -517,6 +518,7 @@ public class GameCell : FieldObject
         if (ball == fieldObject)
         {
             ball = null;
+            return true;
         }
         else if (glass == fieldObject)
         {

@@ -34,9 +34,11 @@ public class GameConversion
 		List<GameObjectConversion> gopItems = new List<GameObjectConversion>();
 		for (int i = 0; i < ced.Results.Count; i++)
 		{
-			// Direct cast, unlike the as above: any result of another type throws
-			// InvalidCastException and ends the coroutine.
-			ResultConversionComboMulti rccm = (ResultConversionComboMulti)ced.Results[i];
+			// Same as above: results of any other type are skipped.
+			ResultConversionComboMulti rccm = ced.Results[i] as ResultConversionComboMulti;
+			if (rccm == null) {
+				continue;
+			}
 			for (int j = 0; j < rccm.Objects.Count; j++) {
 				if (rccm.Objects[j] != null) {
 					gopItems.Add(rccm.Objects[j]);

@@ -148,6 +148,10 @@ public class GameDestruction
         {
             for (int i = 0; i < desctructInfo.effects.Count; ++i)
             {
+                if (desctructInfo.effects[i] == null)
+                {
+                    continue;
+                }
                 ball = ClientTypeGameField.GameObjectPositionToBall(desctructInfo.effects[i].Initiator);
                 if (ball != null && ball.dropPause)
                 {

@@ -56,7 +56,7 @@ public class GameEffects
     public static IEnumerator PlayEffectSwap(ResultDestructionComboSwap effect, NovaDestructInfo info)
     {
         // Set to 2 before either effect starts, because a plain ball effect calls back at once.
-        // The loop below ends only after two callbacks.
+        // The loop below ends once each effect has called back or failed to start.
         int countWait = 0;
         PlayEffect playEffect = null;
         Action callBack =
@@ -107,7 +107,10 @@ public class GameEffects
         }
 
         countWait = 2;
-        GameEffects.PlayEffect(ballInitiator1, gameCell.x, gameCell.y, effect.DestroyObjects, out playEffect, callBack);
+        if (!GameEffects.PlayEffect(ballInitiator1, gameCell.x, gameCell.y, effect.DestroyObjects, out playEffect, callBack))
+        {
+            countWait--;
+        }
 
         if (mustChange)
         {
@@ -118,7 +121,10 @@ public class GameEffects
             ballInitiator2.isBigHorizontal = true;
         }
 
-       GameEffects.PlayEffect(ballInitiator2, gameCell.x, gameCell.y, effect.DestroyObjects, out playEffect, callBack);
+       if (!GameEffects.PlayEffect(ballInitiator2, gameCell.x, gameCell.y, effect.DestroyObjects, out playEffect, callBack))
+       {
+           countWait--;
+       }
 
 		while (countWait != 0)
         {

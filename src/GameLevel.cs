@@ -138,7 +138,7 @@ internal class GameLevel
 
                 height = GameCell.GetCell(NovaDllData.data.field.Width - 1 - x, y);
 
-                if (!height.isWhole)
+                if (height != null && !height.isWhole)
                 {
                     isLeftColumnRemoved = false;
                 }

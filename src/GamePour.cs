@@ -59,7 +59,7 @@ public class GamePour
 
             for (int i = 0; i < rp.GameObjectPositions.Count; i++)
             {
-                fo = GetFieldObject(rp);
+                fo = Filler.GetFieldObject(rp.GameObjectPositions[i].GameObject, rp.GameObjectPositions[i].Point.X, rp.GameObjectPositions[i].Point.Y);
                 if (fo != null)
                 {
                     fieldObjects.Add(fo);

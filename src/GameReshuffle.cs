@@ -34,7 +34,10 @@ public class GameReshuffle
             for (int j = 0; j < NovaDllData.data.field.Height; j++)
             {
                 ball = GameCell.GetBall(i, j);
-                ball.setViewDestinationCell(cell);
+                if (ball != null)
+                {
+                    ball.setViewDestinationCell(cell);
+                }
             }
         }
     }

@@ -132,7 +132,7 @@ public class GameTargets
             string id = GOPProxy.GetIdWithMarker(goPosition.GameObject);
             if (id != null)
             {
-                GameObject marker = gameCell.ball.marker.gameObject;
+                GameObject marker = gameCell.ball.marker != null ? gameCell.ball.marker.gameObject : null;
                 if (marker != null)
                 {
                     gameCell.ball.marker = null;

@@ -195,6 +195,8 @@ public class HighScoresVertical : MonoBehaviour
 		bool enableSendAllButton = false;
 		foreach (ServerEntity opp in ServerData.GetEntitiesByLevelOver(level))
 		{
+			if (FacebookInterface.Instance.GetEntityById(opp.sid) == null)
+				continue;
 			OpponentItem newItemClass = ((GameObject) Instantiate(opponentItem.gameObject, opponentItem.transform.position, opponentItem.transform.rotation)).GetComponent<OpponentItem>();
 			newItemClass.transform.parent = itemsContainer.transform;
 			newItemClass.transform.localScale = opponentItem.transform.localScale;
@@ -203,7 +205,7 @@ public class HighScoresVertical : MonoBehaviour
 			newItemClass.score = opp.levelsHistory[level - 1].scores;
 			newItemClass.tf_opponentScore.text = newItemClass.score.ToString();
 			FacebookEntity fbEntity = FacebookInterface.Instance.GetEntityById(opp.sid);
-			// The image is requested for every server entity, even ones not listed below.
+			// The image is requested for every server entity that has a friend record.
 			FacebookInterface.Instance.LoadImage(opp.sid, newItemClass.icon);
 
 			if (fbEntity != null)

@@ -77,6 +77,11 @@ public class LevelChip : MonoBehaviour
         UpdateChip();
     }
 
+    void OnDestroy()
+    {
+        FacebookController.onConnectSuccess -= onConnectSuccess;
+    }
+
     void OnMouseEnter()
     {
         pick = true;

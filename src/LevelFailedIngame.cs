@@ -222,6 +222,8 @@ public class LevelFailedIngame : Dialog
             if (fromTimeBomb)
             {
                 currentItem = BoosterAddBombTime.instance;
+                currentProgressiv = ProgressivGoods.GetItemById(Globals.EndLevel);
+                tf_price.text = currentProgressiv.cost.ToString();
             }
             else
             {
@@ -509,6 +511,7 @@ public class LevelFailedIngame : Dialog
     {
         GameEvents.OnLocanizationChanged -= UpdateLocalization;
         GameEvents.OnScreenSizeChanged -= ChangeOrient;
+        GameEvents.ChangePay -= DesableFreeAds;
         _instance = null;
         base.DestroyDialog();
     }

@@ -377,9 +377,10 @@ public class LevelStart : Dialog
 	internal void UnsetActivatedBooster(Booster booster) {
 		if (booster == null)
 			return;
-		booster.item.transform.SetParent (boosters.transform);
-		if (booster.item != null)
+		if (booster.item != null) {
+			booster.item.transform.SetParent (boosters.transform);
 			booster.item.StopOutlineAnimation ();
+		}
 		if (booster.item2 != null)
 			booster.item2.StopOutlineAnimation ();
 		SetShadow (false);

@@ -35,6 +35,8 @@ public class LevelStartAnimation : Dialog {
 
 	private Text tf_task1, tf_task2;
 
+	private int showId;
+
 	public TargetsUIView targetView;
 
 	public override void Awake ()
@@ -112,15 +114,17 @@ public class LevelStartAnimation : Dialog {
 
 		animator.SetTrigger ("playAnimation");
 
-		// Closes after 3 seconds without a tap. The animationPlaying check makes the game-start
-		// steps run once, whichever of the timer or button comes first.
-		SimpleTimer.SetTimeout (AnimationEnd, 3f);
+		// Closes after 3 seconds without a tap; a tap, a later banner or the dialog's destroy
+		// before then cancels this close.
+		int id = ++showId;
+		SimpleTimer.SetTimeout (() => { if (id == showId) AnimationEnd (); }, 3f);
 
 		// Places the banner now rather than on the next frame.
 		Update ();
 	}
 
 	public void AnimationEnd(){
+		showId++;
 		if (animationPlaying){
 			Globals.gameStarted = true;
 			
@@ -163,6 +167,7 @@ public class LevelStartAnimation : Dialog {
 		GameEvents.OnScreenSizeChanged -= this.OnScreenSizeChanged;
 		transform.position = new Vector3 (10000, 0, 0); 
 		_instance = null;
+		showId++;
 		
 		base.DestroyDialog();
 	}

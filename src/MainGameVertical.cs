@@ -185,15 +185,20 @@ public class MainGameVertical : Dialog, IMainGame
 		RectTransform boosterRct = boosters.GetComponent<RectTransform>();
 		boostersOrigY = boosterRct.position.y;
 		
+		GameEvents.OnScoresChange -= SetScore;
 		GameEvents.OnScoresChange += SetScore;
+		GameEvents.OnMovesChanged -= SetMoves;
 		GameEvents.OnMovesChanged += SetMoves;
+		GameEvents.OnGameInitialized -= this.OnGameInitializedHandler;
 		GameEvents.OnGameInitialized += this.OnGameInitializedHandler;
 		
+		GameEvents.OnScreenSizeChanged -= OnScreenSizeChanged;
 		GameEvents.OnScreenSizeChanged += OnScreenSizeChanged;
 		OnScreenSizeChanged();
 		
 		
 		
+		GameEvents.OnLocanizationChanged -= UpdateLocalization;
 		GameEvents.OnLocanizationChanged += UpdateLocalization;
 		UpdateLocalization();
 		

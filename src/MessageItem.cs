@@ -50,6 +50,11 @@ public class MessageItem : MonoBehaviour {
         UpdateLocalization();
     }
 
+    void OnDestroy()
+    {
+        GameEvents.OnLocanizationChanged -= UpdateLocalization;
+    }
+
     void onValueChanged(bool isOn)
     {
         // Keeps a shared count of checked rows, so "accept all" is enabled only while at least one

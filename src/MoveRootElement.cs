@@ -78,7 +78,8 @@ public class MoveRootElement : RootElement, MoveTacktElement {
 		// rotation as its end rotation, so it does not turn back.
 		yield return StartCoroutine (AnimationUp (Quaternion.Euler (new Vector3 (0f, 180f, 0f))));
 
-		animatorFish.SetTrigger ("idle");
+		if (animatorFish != null)
+			animatorFish.SetTrigger ("idle");
 		yield return StartCoroutine (base.StartAnimationToTarget (target, Quaternion.Euler (0f, 180f, 0f)));
 	}
 

@@ -130,8 +130,8 @@ public class SimpleTimer
         lastTime = leftTime;
         if (isGlobal)
         {
-            // A global timer derives leftTime from clock time since creation, e.g. basicTime 60,
-            // started 1000, now 1015 gives 45.
+            // A global timer derives leftTime from clock time since creation or its last interval
+            // firing, e.g. basicTime 60, started 1000, now 1015 gives 45.
             leftTime = startedTime - Main.GetUnixTime() + basicTime;
         }
         else
@@ -155,6 +155,7 @@ public class SimpleTimer
             else
             {
                 leftTime = basicTime;
+                startedTime = Main.GetUnixTime();
             }
         }
         // Fields are recomputed only when the whole-second part changes, e.g. 3725 gives 1 hour, 2

@@ -65,6 +65,11 @@ public class SoundSettings : MonoBehaviour
     {
     }
 
+    void OnDestroy()
+    {
+        GameEvents.OnSoundSettingsChanged -= UpdateSoundButtons;
+    }
+
 
     public void UpdateSoundButtons()
     {

@@ -240,11 +240,11 @@ public class TaskCollectItems : Task
 		{
 			for (int i = 0; i < GameLevel.current.TargetsNova.Count; i ++ )
 			{
-				// With level targets, completed puzzle-drop targets are counted. The fallback
-				// below counts incomplete ones.
+				// With level targets, incomplete puzzle-drop targets are counted, as in the fallback
+				// below.
 				if (Filler.SourchType (GameLevel.current.TargetsNova [i].IdTarget, GameConfig.TargetPuzzleDrop, out resultType))
 				{
-					if (!GameLevel.current.TargetsNova [i].Complete)
+					if (GameLevel.current.TargetsNova [i].Complete)
 					{
 						continue;
 					}

@@ -57,6 +57,11 @@ public class TutorialStep : MonoBehaviour
         OnScreenSizeChanged();
     }
 
+    void OnDestroy()
+    {
+        GameEvents.OnScreenSizeChanged -= OnScreenSizeChanged;
+    }
+
     public void OnScreenSizeChanged()
     {
         // Portrait uses the vertical popup at a fixed 0.8 scale.
@@ -214,8 +219,9 @@ public class TutorialStep : MonoBehaviour
         tf_title.text = Localization.t("tutorial_" + currentLevel + "." + (substep + 1) + "_title");
         tf_titleVertical.text = tf_title.text;
 
-        // The description field is optional; when it is unassigned only the titles are set.
+        // The description fields are optional; an unassigned one is left as it is.
         if (tf_discription) tf_discription.text = Localization.t("tutorial_" + currentLevel + "." + (substep + 1) + "_description");
+        if (tf_discriptionVertical) tf_discriptionVertical.text = Localization.t("tutorial_" + currentLevel + "." + (substep + 1) + "_description");
     }
 
     /// <summary>

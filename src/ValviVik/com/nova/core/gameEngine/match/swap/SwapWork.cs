@@ -22,6 +22,7 @@ namespace ValviVik.com.nova.core.gameEngine.match.swap
 		private FlowSwap _flowSwap;
 
 		private List<Point> retCombs;
+		private System.Threading.SynchronizationContext _mainContext;
 
 		private SwapWork()
 		{
@@ -44,6 +45,7 @@ namespace ValviVik.com.nova.core.gameEngine.match.swap
 
 		public void Init()
 		{
+			_mainContext = System.Threading.SynchronizationContext.Current ?? new System.Threading.SynchronizationContext();
 			StartTimer();
 			retCombs = null;
 		}
@@ -72,8 +74,13 @@ namespace ValviVik.com.nova.core.gameEngine.match.swap
 		/// </summary>
 		private void OnTimedEvent(object source, ElapsedEventArgs e)
 		{
-			SendHelp();
-			StartTimer();
+			_mainContext.Post(_ =>
+			{
+				if (!_timer.Enabled)
+					return;
+				SendHelp();
+				StartTimer();
+			}, null);
 		}
 
 		private void SendHelp()

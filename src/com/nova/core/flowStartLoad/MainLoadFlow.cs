@@ -5,6 +5,7 @@ using com.nova.core.flowStartLoad.coreLoadFlow;
 namespace com.nova.core.flowStartLoad {
 	public class MainLoadFlow : IDisposable{
 		public MainLoadFlow() {
+			_flc = new FlowLoadStart();
 		}
 
 		public void Dispose() {

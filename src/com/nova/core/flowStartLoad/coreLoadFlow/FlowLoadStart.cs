@@ -131,7 +131,8 @@ namespace com.nova.core.flowStartLoad.coreLoadFlow{
 					
 					buildLevels.AddConfig(message);
 				}
-			}catch(Exception){
+			}catch(Exception e){
+				Log.ErrorMsg("FlowLoadStart", "project config processing failed: " + e);
 			}
 			// Removing itself mid-dispatch shifts later LOAD_COMPLETE listeners down, so the next
 			// one is skipped in this pass.

@@ -345,6 +345,8 @@ namespace com.nova.core.gameEngine.@field.destruction
             
             for (int i = 0; i < destroyObject.Count; i++)
             {
+                points = null;
+                rde = null;
                 gobd = destroyObject[i].GameObject.Destroy();
 
                 if (gobd == null)

@@ -121,8 +121,10 @@ namespace com.nova.core.gameEngine.field.dropBalance {
 
 							_dropComplete.Add( rd );							
 							
-							// Any move forces another sweep.
-							b = true;
+							// A move that swapped forces another sweep.
+							if ( !touch ) {
+								b = true;
+							}
 						}
                         else
                         if (IsDropComplete(cell))

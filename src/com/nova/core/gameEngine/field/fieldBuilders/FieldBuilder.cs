@@ -39,6 +39,7 @@ namespace com.nova.core.gameEngine.field.fieldBuilders
 			// second has 1; width 2, height 2.
 			string[] rows = data.Split( new char[]{ '|' } );
             this._height = rows.Length;
+            this._width = 0;
             
 			for ( int i = 0; i < rows.Length; i ++ ) {
 				rowCells = new List<Cell>();

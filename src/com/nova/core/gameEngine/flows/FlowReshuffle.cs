@@ -58,9 +58,9 @@ namespace com.nova.core.gameEngine.flows
         }
       }
       
-      // If no colour occurs three times, no match can ever form, so Start returns false and leaves
-      // the field untouched.
-      if (!this.IsVariants())
+      // If no colour occurs three times with at least one movable cell, or fewer than two cells can
+      // move, no match can be produced, so Start returns false and leaves the field untouched.
+      if (!this.IsVariants() || !IsMovableVariants())
       {
         return false;
       }
@@ -122,6 +122,49 @@ namespace com.nova.core.gameEngine.flows
           {
             colorCount.Add(goColor.Color, 1);
           }
+        }
+      }
+      return false;
+    }
+
+    private bool IsMovableVariants()
+    {
+      Dictionary<string, int> colorCount = new Dictionary<string, int>();
+      HashSet<string> movable = new HashSet<string>();
+      int movableCells = 0;
+      for (int i = 0; i < _field.Width; ++i)
+      {
+        for (int j = 0; j < _field.Height; ++j)
+        {
+          GameObject go = _field.GetCell(i, j).GetMainElement();
+          bool canMove = go.BaseProperties.Reshuffle;
+          if (canMove)
+          {
+            movableCells++;
+          }
+          GOPColor goColor = GOPProxy.GetGOPColor(go);
+          if (goColor == null)
+          {
+            continue;
+          }
+          int count;
+          colorCount.TryGetValue(goColor.Color, out count);
+          colorCount[goColor.Color] = count + 1;
+          if (canMove)
+          {
+            movable.Add(goColor.Color);
+          }
+        }
+      }
+      if (movableCells < 2)
+      {
+        return false;
+      }
+      foreach (KeyValuePair<string, int> pair in colorCount)
+      {
+        if (pair.Value >= 3 && movable.Contains(pair.Key))
+        {
+          return true;
         }
       }
       return false;

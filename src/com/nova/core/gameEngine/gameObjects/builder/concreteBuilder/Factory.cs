@@ -97,6 +97,7 @@ namespace com.nova.core.gameEngine.gameObjects.builder.concreteBuilder
             go = GetCompByNum(itemName, itemNum);
             if (go != null) { return go; }
             // Попытка отделить id и number(2-х значное число)
+            if (itemId.Length < 2) { return null; }
             itemName = itemId.Substring(0, itemId.Length - 2);
             itemNum = itemId.Substring(itemId.Length - 2, 2);
             return GetCompByNum(itemName, itemNum);
@@ -163,9 +164,9 @@ namespace com.nova.core.gameEngine.gameObjects.builder.concreteBuilder
         {
             if (itemName == null)
             {
-                // Returns the stored prototype itself, not a clone.
+                // Returns a clone so the stored prototype is not changed by the caller.
                 int randomItemId = GameObjectBuilder.random.Next(0, _gameObject.Count);
-                return _gameObject[randomItemId];
+                return (GameObject)_gameObject[randomItemId].Clone();
             } else
             {
                 string item = itemName;

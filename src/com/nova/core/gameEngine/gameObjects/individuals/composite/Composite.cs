@@ -66,9 +66,10 @@ namespace com.nova.core.gameEngine.gameObjects.individuals.composite
 
         public object Clone()
         {
-            // Copies id, shape number, object id, layer and cloned points. The movable flag is not
-            // passed to the constructor.
+            // Copies id, shape number, object id, layer, movable flag and cloned points. The movable
+            // flag is not passed to the constructor.
             Composite comp = new Composite(IdComposite, NumIter, IdObject, Layer);
+            comp._isMovable = _isMovable;
             for (int i = 0; i < _parts.Count; i++)
             {
                 comp.AddPart(_parts[i].ClonePoint);

@@ -23,7 +23,7 @@ namespace com.nova.core.gameEngine.gameObjects.properties
 			init (id, name, type, figure, layer, levelLife, reshuffle);
 		}
 
-		public GOBaseProperties( GOBaseProperties gobp ) : base( gobp.Name )
+		public GOBaseProperties( GOBaseProperties gobp ) : base( "baseProperty" )
 		{
 			init (gobp.Id, gobp.Name, gobp.Type, gobp.Figure, gobp.Layer, gobp.LevelLife, gobp.Reshuffle);
 		}

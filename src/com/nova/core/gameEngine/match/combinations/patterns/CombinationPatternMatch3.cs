@@ -31,7 +31,7 @@ namespace com.nova.core.gameEngine.match.combinations.patterns
             {
                 return false;
             }
-            return CreatePreCombination();
+            return _preCombinations.Count > 0 || CreatePreCombination();
         }
         
         /// <summary>

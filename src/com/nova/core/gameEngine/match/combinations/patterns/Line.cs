@@ -245,9 +245,9 @@ namespace com.nova.core.gameEngine.match.combinations.patterns
           subList2 = UnOffsetX(subList2);
 
           OffsetX(temp, callback, ref subList3, true);
-          subList3 = UnOffsetX(subList3);          
 
           OffsetY(temp, callback, ref subList3, true);
+          subList3 = UnOffsetX(subList3);          
           subList3 = UnOffsetY(subList3); 
         }
 

@@ -138,8 +138,12 @@ namespace com.nova.core.gameEngine.pour.control.fun
 				{
 					return -1;
 				}
+				else if (dp1.SequenceInField.Count < dp2.SequenceInField.Count)
+				{
+					return 1;
+				}
 				
-				return 1;
+				return 0;
 			}
 			);
 		}

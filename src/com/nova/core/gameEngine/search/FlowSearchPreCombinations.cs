@@ -163,6 +163,11 @@ namespace com.nova.core.gameEngine.search
             {
             }
 
+            if (GO == null)
+            {
+                return false;
+            }
+
             switch (GO.BaseProperties.Id)
             {
                 case "e":

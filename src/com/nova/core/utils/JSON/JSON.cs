@@ -26,10 +26,10 @@ namespace com.nova.core.utils.JSON
 		public static List<System.Object> GetListContractObjects(System.Type className, string data, string arrName)
 		{
 			List<System.Object> lstResult = new List<System.Object>();
-			JObject parseJSON = JObject.Parse(data); 
+			JToken parseJSON = JToken.Parse(data); 
 			JArray jsonSections = null;
 			if (arrName == null) {
-				 jsonSections = JArray.FromObject(parseJSON);			
+				 jsonSections = (JArray)parseJSON;			
 			} else
 				jsonSections = (JArray)parseJSON[arrName]; 
 			for (int i = 0; i < jsonSections.Count; ++i)  { 

@@ -33,8 +33,6 @@ public class PuzzleDrop: Ball
         wingRenderer.sprite = wings[colorId - 1];
         base.Start();
         animator.SetFloat("colorIdFloat", (float)colorId);
-        GameEvents.OnMoveEnd += OnMoveEndHandler;
-        GameEvents.OnAllBallsFelldown += OnAllBallsFelldownHandler;
         camera = Camera.main;
     }
     #endregion

@@ -78,7 +78,7 @@ public class IncludeDll : MonoBehaviour
     /// </summary>
     void ClientListener(com.nova.core.events.Event eventData)
     {
-        DoOnMainThread.ExecuteOnMainThread.Enqueue(() =>
+        lock (DoOnMainThread.ExecuteOnMainThread) DoOnMainThread.ExecuteOnMainThread.Enqueue(() =>
         {
             StartCoroutine(EventHandling(eventData));
         }

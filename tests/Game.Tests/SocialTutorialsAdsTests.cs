@@ -219,6 +219,8 @@ public class SocialTutorialsAdsTests : IDisposable
         Player.Seconds(8);
 
         Assert.Contains(Tutorial.Instance, DialogManager.showList);
+        Assert.Equal("Matched pieces disappear and new ones fall in.",   // the portrait popup's text
+            GameObject.Find("step1/tf_discriptionVertical").GetComponent<UnityEngine.UI.Text>().text);
         Assert.True(Shadowed(0, 0));
         Assert.False(Shadowed(5, 7));
         Assert.False(Player.Click("ball_0_0"));          // cells outside the step take no tap

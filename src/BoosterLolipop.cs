@@ -67,6 +67,7 @@ public class BoosterLolipop : Booster
     void FinishActivation(FieldObject sender)
     {
         GameEvents.OnFieldObjectSelected -= OnFieldObjectSelectedHandler;
+        isActivated = false;
         count--;
         UpdateCount();
         item.bubble.enabled = true;

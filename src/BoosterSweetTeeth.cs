@@ -109,6 +109,7 @@ public class BoosterSweetTeeth : Booster
     void FinishActivation()
     {
         GameEvents.OnFieldObjectSelected -= OnFieldObjectSelectedHandler;
+        isActivated = false;
         count--;
         UpdateCount();
         item.bubble.enabled = true;

@@ -106,6 +106,7 @@ public class BoosterSwap : Booster
         GameEvents.OnFinishBallsSwapAnimation -= OnFinishedSwapped;
         Framework.OnUpdate -= Update;
         activated = false;
+        isActivated = false;
         activatedOne = false;
         base.activate();
         MainGame.Instance.UnsetActivatedBooster(this);

@@ -207,6 +207,8 @@ public class HighScores : MonoBehaviour
 		bool enableSendAllButton = false;
 		foreach (ServerEntity opp in ServerData.GetEntitiesByLevelOver(level))
 		{
+			if (FacebookInterface.Instance.GetEntityById(opp.sid) == null)
+				continue;
 			OpponentItem newItemClass = ((GameObject) Instantiate(opponentItem.gameObject, opponentItem.transform.position, opponentItem.transform.rotation)).GetComponent<OpponentItem>();
 			newItemClass.transform.parent = itemsContainer.transform;
 			newItemClass.transform.localScale = opponentItem.transform.localScale;

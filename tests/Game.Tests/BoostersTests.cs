@@ -195,6 +195,22 @@ public class BoostersTests : IDisposable
     }
 
     [Fact]
+    public void AnIconTapAfterItsBoosterWasUsedLeavesTheOtherArmedBoosterArmed()
+    {
+        Boot(48, boosters: 2);
+        Play();
+        Tap(BoosterFanVertical.instance);
+        Click("ball_3_3");
+        Player.Seconds(4f);
+
+        Tap(BoosterLolipop.instance);
+        Tap(BoosterFanVertical.instance);
+
+        Assert.True(Booster.activatedOne);
+        Assert.Equal("Tap a piece to smash it.", MainGameVertical.Instance.tf_boosterUseInfo.text);
+    }
+
+    [Fact]
     public void APickTheEngineRefusesLeavesTheBoosterArmedAndUnspent()
     {
         Boot(43);

@@ -243,6 +243,8 @@ public class LevelFlowTests : IDisposable
 
         Until(() => DialogManager.showList.Count > 0);
         Assert.IsType<LevelCompleted>(DialogManager.showList.Single());
+        // every bonus candy has landed and freed its cell
+        Assert.Empty(CandyAnimation.busyCells);
         Assert.Equal(new List<long> { Scores.current }, Main.user.levelsHistory);
         Assert.Equal(Scores.current.ToString(), LevelCompleted.Instance.bestscoreTarget.text);
         Player.Seconds(3f);

@@ -338,6 +338,19 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
+    public void LeavingAPuzzleDropLevelReportsItsPuzzleDropsStillToCollect()
+    {
+        Start(11);
+        Play();
+        Player.PressKey(KeyCode.Escape);
+        Player.Frames(1);
+        Player.Click("btnYes");
+        Player.Seconds(1);
+
+        Assert.Equal("pd:2", Events("Level_Exit").Single()["target1"]);
+    }
+
+    [Fact]
     public void AnalyticsAnEventWithALevelThatIsNoNumberIsNotSent()
     {
         EventAnalysis.Events("Match", "level", "12", "count_match", "1");

@@ -197,10 +197,9 @@ public class MainGame : Dialog, IMainGame
 	/// </summary>
 	internal void SetActivatedBooster(Booster booster)
 	{
-		booster.item.transform.SetParent(boosterShadow.transform);
-
 		if (booster.item != null)
         {
+            booster.item.transform.SetParent(boosterShadow.transform);
             booster.item.PlayOutlineAnimation();
         }
             
@@ -218,10 +217,11 @@ public class MainGame : Dialog, IMainGame
 
 	internal void UnsetActivatedBooster(Booster booster)
 	{
-		booster.item.transform.SetParent (boostersHolder.transform);
-
 		if (booster.item != null)
+		{
+			booster.item.transform.SetParent (boostersHolder.transform);
 			booster.item.StopOutlineAnimation();
+		}
 
 		if (booster.item2 != null)
 			booster.item2.StopOutlineAnimation();

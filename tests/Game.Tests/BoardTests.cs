@@ -252,6 +252,18 @@ public class BoardTests : IDisposable
     }
 
     [Fact]
+    public void J14_WhenNoMoveIsLeftAndOnlyUnshufflablePiecesShareAColourTheBoardStays()
+    {
+        Start(NewPrefs(), 2, "", "H H H H H", "v2 H h2 H v2", "H H 1 H H", "1 1 4 H H");
+
+        // the match leaves three striped 2s, which a reshuffle never moves, and one ball
+        Tap(2, 2, 2, 3);
+
+        Assert.True(Until(Settled));
+        AssertBoardIsTheEngines();
+    }
+
+    [Fact]
     public void J14_AMovingRootStepsAlongItsSubstrateAfterAMove()
     {
         Start(NewPrefs(), 2, ",\"levelTargets\":{\"tsrm\":1}", "I,sp1 I,sp1,srm1 I,sp1,srm1 I,sp1 I,sp1 I", "4 5 2 3 4 5", "2 3 4 5 2 3", "1 1 2 3 4 5", "2 3 1 5 2 3", "4 5 2 3 4 5");

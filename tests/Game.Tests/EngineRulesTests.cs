@@ -2,6 +2,7 @@ using System.Linq;
 using com.nova.core.events;
 using com.nova.core.gameEngine.boosters.concrete;
 using com.nova.core.gameEngine.events.field.boost;
+using com.nova.core.gameEngine.events.field.destruction;
 using com.nova.core.gameEngine.events.field.endGame;
 using com.nova.core.gameEngine.externalInteraction;
 using com.nova.core.utils;
@@ -46,6 +47,17 @@ namespace Game.Tests
             Assert.Equal(new[] { "changeMoves", "endGame" }, events.Skip(events.Length - 2).Select(e => e.EventName));
             Assert.Equal("movesEnd", ((EndGameEventData)events.Last().EventData).Status);
             Assert.False(Engine.Send(new SwapUser(0, 0, 1, 0)));
+        }
+
+        [Fact]
+        public void ALineReachedByADiagonalAndAVerticalShiftIsDestroyedInItsOwnCells()
+        {
+            // The swap makes row 3's 1 1 1 at x 1-3, in a group of six that also holds (0,1), (0,2) and (1,2).
+            Event[] events = SwapInto23(20, "\"b1\":9", Even, "134523", "112345", "214123", "451345", Even);
+
+            var destruction = (DestructEventData)events.First(e => e.EventName == "destruction").EventData;
+            var hit = destruction.Results.OfType<ResultDestruction>().SelectMany(r => r.GameObjectDestruction).Select(d => (d.Point.X, d.Point.Y));
+            Assert.Equal(new[] { (1, 3), (2, 3), (3, 3) }, hit.OrderBy(p => p));
         }
 
         [Theory]

@@ -52,7 +52,7 @@ public class AskForHelp : Dialog
         int i = 0;
         foreach (FacebookEntity friend in FacebookInterface.Instance.friends)
         {
-            FriendItem fi = ((GameObject)Instantiate(friendItem, friendItem.transform.position, friendItem.transform.rotation)).GetComponent<FriendItem>();
+            FriendItem fi = Instantiate(friendItem, friendItem.transform.position, friendItem.transform.rotation).GetComponent<FriendItem>();
             fi.transform.parent = friendsContainer.transform;
             fi.transform.localScale = friendItem.transform.localScale;
             fi.id = friend.Id;

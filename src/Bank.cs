@@ -231,7 +231,7 @@ public class Bank : Dialog {
             int value = (int)itemJSON["value"].n;
             currency.Add(value);
 
-            var newBankItem = (GameObject)Instantiate(bankItem.gameObject, bankItem.transform.position, bankItem.transform.rotation);
+            var newBankItem = Instantiate(bankItem.gameObject, bankItem.transform.position, bankItem.transform.rotation);
             BankItem item = newBankItem.GetComponent<BankItem>();
 
             item.transform.SetParent(itemsContainer.transform);
@@ -246,7 +246,7 @@ public class Bank : Dialog {
             item.discount = (float)itemJSON["discount"].n;
             item.tf_count.text = value.ToString();
             if (itemJSON.HasField("bonus")) {
-                item.SetFreeGold((string)itemJSON["bonus"].ToString());
+                item.SetFreeGold(itemJSON["bonus"].ToString());
                 item.value += (int) itemJSON["bonus"].n;
             }
 

@@ -12,7 +12,7 @@ public class CreateLevelandSetPosition : MonoBehaviour
 	{
         for (int i = 1; i < 126; i++)
         {
-            GameObject g = Instantiate(LevelChip) as GameObject;
+            GameObject g = Instantiate(LevelChip);
             g.name = "levelChip" + i;
         }
 	}

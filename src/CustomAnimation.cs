@@ -22,7 +22,7 @@ public class CustomAnimation : FieldObject
 		if(go == null)
 			return null;
 
-		GameObject simpleObject = Instantiate (go, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject simpleObject = Instantiate (go, Vector3.zero, Quaternion.identity);
 		return GetAnimation (simpleObject, x, y, DestroyType.AnimationEvent, controller);
 	}
 

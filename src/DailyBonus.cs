@@ -222,7 +222,7 @@ public class DailyBonus : Dialog
 
         for (int i = 0; i < boostersList.Length; i++)
         {
-            GameObject booster = (GameObject)Instantiate(boosterPrefab);
+            GameObject booster = Instantiate(boosterPrefab);
             booster.transform.SetParent(sectors.transform);
             RectTransform bRect = booster.GetComponent<RectTransform>();
 

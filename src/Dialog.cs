@@ -125,8 +125,8 @@ public class Dialog : MonoBehaviour
         float needWidth = popupBG.sizeDelta.x + scaleShiftX * 2;
         float needHeight = popupBG.sizeDelta.y + scaleShiftY * 2;
 
-        float k1 = (float)Screen.width / (float)needWidth;
-        float k2 = (float)Screen.height / (float)needHeight;
+        float k1 = (float)Screen.width / needWidth;
+        float k2 = (float)Screen.height / needHeight;
 
         // Fits 90% of the tighter axis. For a 1080x1920 screen and an 800x1000 background, k =
         // min(1.215, 1.728) = 1.215.

@@ -164,7 +164,7 @@ public class FieldObject : TargetAnimation
     /// </summary>
     protected static T Create<T>(float x, float y, GameObject instance, string name, GameObject parentGO) where T : FieldObject
     {
-        GameObject go = (GameObject)Instantiate(instance, Vector3.zero, Quaternion.Euler(Vector3.zero));
+        GameObject go = Instantiate(instance, Vector3.zero, Quaternion.Euler(Vector3.zero));
         
         Vector3 scale =	Globals.field.container.gameObject.transform.localScale;
 		

@@ -22,7 +22,7 @@ public class BoosterFanVertical : BoosterFan
 
         icon = GameConfig.BOOSTER_ICON_LOLIPOP;
         levelNeed = 39;
-        id = 14;
+        id = ITEM_FAN_VERTICAL;
         type = Booster.Type.FAN_VERTICAL;
         chooseOnLevelStart = false;
         title = Localization.t("booster_title_" + id);

@@ -22,7 +22,7 @@ public class BoosterLolipop : Booster
 
         icon = GameConfig.BOOSTER_ICON_LOLIPOP;
         levelNeed = 4;
-        id = 1;
+        id = ITEM_LOLIPOP;
         type = Booster.Type.LOLIPOP;
         chooseOnLevelStart = false;
         title = Localization.t("booster_title_" + id);

@@ -232,7 +232,7 @@ public class BoosterOffer : Dialog
         }
         else
         {
-            if (id == 12)
+            if (id == Booster.ITEM_LIFE)
             {
                 eventName = "RefillLives";
                 reason = "RefillLives";

@@ -19,7 +19,7 @@ public class BoosterSpecial : Booster
 
         icon = GameConfig.BOOSTER_ICON_SPECIAL;
         levelNeed = 12;
-        id = 9;
+        id = ITEM_SPECIAL;
         type = Booster.Type.SPECIAL;
         chooseOnLevelStart = true;
         title = Localization.t("booster_title_" + id);

@@ -17,7 +17,7 @@ public class BoosterSwap : Booster
 
         icon = GameConfig.BOOSTER_ICON_FREE_MOVE;
         levelNeed = 9;
-        id = 7;
+        id = ITEM_FREE_MOVE;
         type = Booster.Type.SWAP;
         chooseOnLevelStart = false;
         title = Localization.t("booster_title_" + id);

@@ -21,7 +21,7 @@ public class BoosterSweetTeeth : Booster
 
         icon = GameConfig.BOOSTER_ICON_SWEET_TEETH;
         levelNeed = 29;
-        id = 3;
+        id = ITEM_SWEET_TEETH;
         type = Booster.Type.SWEET_TEETH;
         chooseOnLevelStart = false;
         title = Localization.t("booster_title_" + id);

@@ -79,7 +79,7 @@ public class DropPath {
 	public IEnumerator MovePour(MonoBehaviour coroutine, bool alphaAnimation = false) {
 		for(int i = 0; i < keyColumn.Length; i++) {
 			coroutine.StartCoroutine(Column(coroutine, columns[keyColumn[i]]));
-			yield return new WaitForSeconds(0.1f);
+			yield return new WaitForSeconds(GameConfig.NEXT_DROP_COLUMN_WAIT_SECONDS);
 		}
 	}
 	
@@ -92,7 +92,7 @@ public class DropPath {
 				items[i].NextCellShortPath();
 			}
 			// Items within a column are released 0.12 s apart.
-			yield return new WaitForSeconds(0.12f);
+			yield return new WaitForSeconds(GameConfig.NEXT_DROP_ELEMENT_WAIT_SECONDS);
 		}
 	}
 	
@@ -103,7 +103,7 @@ public class DropPath {
 	public IEnumerator AlphaAnimation(FieldObject fieldObject) {
 		float t = 0f;
 		while(t < 1f) {
-			t += Time.deltaTime / 0.2f;
+			t += Time.deltaTime / GameConfig.DROP_ALPHA_ANIMATION_TIME;
 			fieldObject.Alpha = t;
 			yield return null;
 		}

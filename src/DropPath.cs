@@ -285,9 +285,7 @@ public class PuzzleDropPanelView {
 			return null;
 		}
 		
-		GameObject panelGo = panel.gameObject;
-		
-		return panelGo.transform;
+		return panel.gameObject.transform;
 	}
 	
 	private static Transform FindBranchObject(Transform panel, string branch) {
@@ -322,9 +320,7 @@ public class PuzzleDropPanelView {
 			return null;
 		}
 		
-		IngradientPuzzleDropItem ingradientDropItem = ingradientInBranch.GetComponent<IngradientPuzzleDropItem>();
-		
-		return ingradientDropItem;
+		return ingradientInBranch.GetComponent<IngradientPuzzleDropItem>();
 	}
 	
 	private static IngradientPuzzleDropItem[] FindPuzzleDropItems(Transform branch, params string[] nests) {

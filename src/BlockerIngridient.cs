@@ -22,10 +22,10 @@ public class BlockerIngridient : MonoBehaviour
 
 	private void EndStep()
 	{
-		int cG = CheckTaskDone();
-		if(cG > 0)
+		int glassLeft = CheckTaskDone();
+		if(glassLeft > 0)
 		{
-			counter.text = cG.ToString();
+			counter.text = glassLeft.ToString();
 		}
 		else
 		{

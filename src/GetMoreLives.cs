@@ -120,7 +120,7 @@ public class GetMoreLives : Dialog
 
     private void Reward()
     {
-        EventAnalysis.RewardSendEvent(((TypeAds)EventAnalysis.videoAdsManager.currentAds).ToString(), "out_of_lives", Main.user.GetCurrentLevelInHistory.ToString());
+        EventAnalysis.RewardSendEvent(EventAnalysis.videoAdsManager.currentAds.ToString(), "out_of_lives", Main.user.GetCurrentLevelInHistory.ToString());
         Main.user.lives++;
         DialogManager.HideDialog(this);
         EventAnalysis.videoAdsManager.UpdateRewardSessionCount();

@@ -108,11 +108,11 @@ public class LevelStart : Dialog
 		
 		if (Screen.width > Screen.height)
 		{
-			realW = ((RectTransform)img.rectTransform ).sizeDelta.x;
-			realH = ((RectTransform)img.rectTransform ).sizeDelta.y;
+			realW = img.rectTransform.sizeDelta.x;
+			realH = img.rectTransform.sizeDelta.y;
 		} else {
-			realW = ((RectTransform)img.rectTransform ).sizeDelta.x;
-			realH = ((RectTransform)img.rectTransform ).sizeDelta.y;
+			realW = img.rectTransform.sizeDelta.x;
+			realH = img.rectTransform.sizeDelta.y;
 		}
 		
 		// Fits 90% of the screen on the tighter axis. With a 1920x1080 screen and an 800x600

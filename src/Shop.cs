@@ -25,9 +25,9 @@ public class Shop : Dialog {
         _instance = this;
         buttonClose = gameObject.transform.FindChild("buttonClose").gameObject.GetComponent<Button>();
         items = new ShopItem[3];
-        items[0] = ((Image)popupBG).transform.FindChild("item1").gameObject.GetComponent<ShopItem>();
-        items[1] = ((Image)popupBG).transform.FindChild("item2").gameObject.GetComponent<ShopItem>();
-        items[2] = ((Image)popupBG).transform.FindChild("item3").gameObject.GetComponent<ShopItem>();
+        items[0] = popupBG.transform.FindChild("item1").gameObject.GetComponent<ShopItem>();
+        items[1] = popupBG.transform.FindChild("item2").gameObject.GetComponent<ShopItem>();
+        items[2] = popupBG.transform.FindChild("item3").gameObject.GetComponent<ShopItem>();
         GameEvents.OnLocanizationChanged += UpdateLocalization;
         UpdateLocalization();
         destroyable = false;

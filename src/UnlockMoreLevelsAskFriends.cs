@@ -104,7 +104,7 @@ public class UnlockMoreLevelsAskFriends : Dialog
 
     void Reward()
     {
-        EventAnalysis.Events("Show_Ads", new string[] { "partner", ((TypeAds)EventAnalysis.videoAdsManager.currentAds).ToString(), "event", "Content Locker", "level", (Main.user.levelsHistory.Count + 1).ToString() });
+        EventAnalysis.Events("Show_Ads", new string[] { "partner", EventAnalysis.videoAdsManager.currentAds.ToString(), "event", "Content Locker", "level", (Main.user.levelsHistory.Count + 1).ToString() });
         // The stored episode number is the blocker index plus 2, so index 0 stores 2.
         Main.user.unlockedEpisodes.Add(currentEpisode + 2);
         Main.user.UnlockLocationTime = 0;

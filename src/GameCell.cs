@@ -408,8 +408,7 @@ public class GameCell : FieldObject
     #region graphics
     public static GameCell Create(float x, float y)
     {
-        GameCell cell = FieldObject.Create<GameCell>(x, y, GameConfig.CELL_GRAPHIC, "cell", Globals.field.cellsContainer);
-        return cell;
+        return FieldObject.Create<GameCell>(x, y, GameConfig.CELL_GRAPHIC, "cell", Globals.field.cellsContainer);
     }
 
     //------------------------------------------//

@@ -149,8 +149,7 @@ public class GameTargets
         
         else if (gameCell.rootElement != null && gameCell.rootElement.novaId == goPosition.BP.Id)
         {
-            GameObject goView = gameCell.rootElement.gameObject;
-            return goView;
+            return gameCell.rootElement.gameObject;
         }
 
 

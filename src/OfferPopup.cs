@@ -213,8 +213,7 @@ public class OfferPopup : Dialog {
         int id = offerItem.ID;
         // The offer ID is used directly as an index into Payments.Instance.offers.
         string nameOffer = Payments.Instance.offers[id];
-        PaymentMarketItem itemBank = Payments.Instance.GetMarketItem(nameOffer);
-        return itemBank;
+        return Payments.Instance.GetMarketItem(nameOffer);
     }
     void InitOffers() {
         // Expects "currency" to be a list of objects with id, oldCost, cost, tier and value.

@@ -38,8 +38,7 @@ public class SimpleTweenOld
 	
 	public static void TweenTo (FieldObject obj, Vector2 position, float timeSeconds, Action finishCallback = null, Action stepCallback = null)
 	{
-		SimpleTweenOld temp = new SimpleTweenOld(obj, position, timeSeconds, finishCallback, stepCallback);
-		tweeners.Add(temp);
+		tweeners.Add(new SimpleTweenOld(obj, position, timeSeconds, finishCallback, stepCallback));
 	}
 	
 	public static void Update()

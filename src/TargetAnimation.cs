@@ -76,8 +76,7 @@ public class TargetAnimation : MonoBehaviour {
 	protected static TargetItemUIView GetView (IMainGame mainUI, string novaTargetType) {
 		if (mainUI == null || string.IsNullOrEmpty (novaTargetType))
 			return null;
-		TargetItemUIView view = mainUI.TargetView.GetItem (novaTargetType);
-		return view;
+		return mainUI.TargetView.GetItem (novaTargetType);
 	}
 
 

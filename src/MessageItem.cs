@@ -70,24 +70,24 @@ public class MessageItem : MonoBehaviour {
         if (type == 2) // ask
         {
             // The reply keeps item 10 as an unlock and sends every other item back as 11, a life.
-            ServerAPI.SendNotified(ServerData.test, sid, 3, item == 10 ? 10 : 11, "asd", id, string.Empty);
+            ServerAPI.SendNotified(ServerData.test, sid, 3, item == Booster.ITEM_OPEN_EPISODE ? Booster.ITEM_OPEN_EPISODE : Booster.ITEM_GIFT_LIFE, "asd", id, string.Empty);
 
         } if (type == 3) // send
         {
             ServerAPI.AcceptGift(ServerData.test, id);
 
-            if (item == 11) //life
+            if (item == Booster.ITEM_GIFT_LIFE) //life
             {
                 // The life is added locally and then persisted by the save below.
                 Main.user.lives++;
                 EventAnalysis.SimpleEvent("Ask_life_send");
             }
-            else if (item == 10) //level
+            else if (item == Booster.ITEM_OPEN_EPISODE) //level
             {
                 EventAnalysis.SimpleEvent("Ask_unlock_send"); 
                 Map.Instance.AddUnlock(sid);
             }
-            else if (item == 101)
+            else if (item == Booster.ITEM_3_EXTRA_MOVES)
             {
             }
 
@@ -128,7 +128,7 @@ public class MessageItem : MonoBehaviour {
 	{
 
         // Item 101 shows the moves icon but uses the same life texts as item 11.
-        if (item == 101)
+        if (item == Booster.ITEM_3_EXTRA_MOVES)
         {
             iconMoves.gameObject.SetActive(true);
             if (type == 2)
@@ -140,7 +140,7 @@ public class MessageItem : MonoBehaviour {
                 description = Localization.t("messages_description_send_life");
             }
         }
-        else if (item == 11)
+        else if (item == Booster.ITEM_GIFT_LIFE)
         {
             iconLife.gameObject.SetActive(true);
             
@@ -153,7 +153,7 @@ public class MessageItem : MonoBehaviour {
                 description = Localization.t("messages_description_send_life");
             }
         }
-        else if (item == 10)
+        else if (item == Booster.ITEM_OPEN_EPISODE)
         {
             iconLevels.gameObject.SetActive(true);
             

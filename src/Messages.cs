@@ -171,13 +171,13 @@ public class Messages : Dialog
 			{
 				ServerAPI.AcceptGift(ServerData.test, messages[i - k].id);
 				Main.user.messages--;
-				if (messages[i - k].item == 11)
+				if (messages[i - k].item == Booster.ITEM_GIFT_LIFE)
 				{
 					Main.user.lives++;
 					EventAnalysis.SimpleEvent("Ask_life_send");
 				}
 				else
-				  if (messages[i - k].item == 10)
+				  if (messages[i - k].item == Booster.ITEM_OPEN_EPISODE)
 				{
 					EventAnalysis.SimpleEvent("Ask_unlock_send");
 					Map.Instance.AddUnlock(messages[i - k].sid);

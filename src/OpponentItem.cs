@@ -45,7 +45,7 @@ public class OpponentItem : MonoBehaviour {
         // and blocks any later click.
         if (id != string.Empty && ServerData.GetEntityById(id).sended.life == false)
         {
-            ServerAPI.SendNotified(ServerData.test, id, 3, 11, string.Empty, 0, string.Empty);
+            ServerAPI.SendNotified(ServerData.test, id, 3, Booster.ITEM_GIFT_LIFE, string.Empty, 0, string.Empty);
             ServerData.GetEntityById(id).sended.life = true;
             // The button is hidden so the row gives no further send option once the life is marked
             // as sent.

@@ -167,7 +167,7 @@ public class ServerData {
 			entity.item = JSONObjectToInt(json[i]["item"]);
 			entity.type = JSONObjectToInt(json[i]["type"]);
 
-            if(entity.item == 101)
+            if(entity.item == Booster.ITEM_3_EXTRA_MOVES)
             {
                 continue;
             }

@@ -99,9 +99,9 @@ public class GameDrop
     /// <summary>
     /// выборка из данных полученных от dataNova маршрута
     /// </summary>
-    private static List<FieldObjectPath> GetPath(DropEventData ped)
+    private static List<FieldObjectPath> GetPath(DropEventData dropEventData)
     {
-        if (ped == null)
+        if (dropEventData == null)
         {
             return null;
         }
@@ -114,9 +114,9 @@ public class GameDrop
         FieldObject fieldObject = null;
         List<FieldObjectPath> result = new List<FieldObjectPath>();
 
-        for (int i = 0; i < ped.Results.Count; ++i)
+        for (int i = 0; i < dropEventData.Results.Count; ++i)
         {
-            rd = (ResultDrop)ped.Results[i];
+            rd = (ResultDrop)dropEventData.Results[i];
             if (rd == null)
             {
                 continue;
@@ -159,10 +159,10 @@ public class GameDrop
             fieldObject.LandingPlay();
         }
 
-        TargetItem tatem = FieldObjectToTarget(fieldObject);
-        if (tatem != null)
+        TargetItem targetItem = FieldObjectToTarget(fieldObject);
+        if (targetItem != null)
         {
-            GameTargets.FlyingToTarget(tatem);
+            GameTargets.FlyingToTarget(targetItem);
         }
     }
 

@@ -308,7 +308,7 @@ public class IncludeDll : MonoBehaviour
     /// </summary>
     void DebugFiledView(string title)
     {
-        string sss = "Client gameField: " + title + ":\n";
+        string debug = "Client gameField: " + title + ":\n";
         // Nothing is printed until a field has been created.
         if (NovaDllData.data == null || NovaDllData.data.field == null)
         {
@@ -323,33 +323,33 @@ public class IncludeDll : MonoBehaviour
                     if (Globals.field.cells[i][j].ball == null && Globals.field.cells[i][j].glass == null && Globals.field.cells[i][j].rootElement == null &&
                         Globals.field.cells[i][j].blocker != null)
                     {
-                        sss += Globals.field.cells[i][j].blocker.novaId + ";";
+                        debug += Globals.field.cells[i][j].blocker.novaId + ";";
                     }
                     else
                     {
                         if (Globals.field.cells[i][j].ball == null)
                         {
-                            sss += " e ";
+                            debug += " e ";
                         }
                         else
                         {
-                            sss += " " + Globals.field.cells[i][j].ball.novaId;
+                            debug += " " + Globals.field.cells[i][j].ball.novaId;
                         }
                         if (Globals.field.cells[i][j].glass != null)
                         {
-                            sss += " " + Globals.field.cells[i][j].glass.novaId;
+                            debug += " " + Globals.field.cells[i][j].glass.novaId;
                         }
                         if (Globals.field.cells[i][j].rootElement != null)
                         {
-                            sss += " " + Globals.field.cells[i][j].rootElement.novaId;
+                            debug += " " + Globals.field.cells[i][j].rootElement.novaId;
                         }
-                        sss += ";";
+                        debug += ";";
                     }
                 }
             }
-            sss += "\n";
+            debug += "\n";
         }
-        Debug.Log(sss);
+        Debug.Log(debug);
     }
 
     void DebugNovaField(string title)

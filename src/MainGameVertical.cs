@@ -433,8 +433,8 @@ public class MainGameVertical : Dialog, IMainGame
 		maxScores = max;
 		// Resets the score and hides every star before a level starts.
 		Scores.current = 0;
-		float[] stash;
-		stash=new float[3]{(float)scoresStars[0]/(float)maxScores,(float)scoresStars[1]/(float)maxScores,(float)scoresStars[2]/(float)maxScores};
+		float[] scores;
+		scores=new float[3]{(float)scoresStars[0]/(float)maxScores,(float)scoresStars[1]/(float)maxScores,(float)scoresStars[2]/(float)maxScores};
 
 		RectTransform rctProgress = progress.GetComponent<RectTransform> ();
 

@@ -67,7 +67,7 @@ namespace com.nova.core{
 		/// </summary>
 		/// <param name="levelId">Уровень Id.</param>
 		public static bool StartLevel(string levelId){
-			return Game.Instance.Match3.Start(levelId as string);
+			return Game.Instance.Match3.Start(levelId);
 		}
 
 		public static bool ExternalInteraction(Interaction interaction) {
@@ -75,7 +75,7 @@ namespace com.nova.core{
 		}
 
 		public static LevelInfoStart GetStartLevelInfo(string levelId){
-			return Game.Instance.Match3.LevelStorage.GetLevelInfo(levelId as string);
+			return Game.Instance.Match3.LevelStorage.GetLevelInfo(levelId);
 		}
 
 		public static int GetCountPlay(int level) {

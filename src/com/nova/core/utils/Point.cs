@@ -40,8 +40,7 @@ namespace com.nova.core.utils
 		/// </summary>
 		public static Point Sum (Point p1, Point p2)
 		{
-			Point o = new Point (p1.X + p2.X, p1.Y + p2.Y);
-			return o;
+			return new Point (p1.X + p2.X, p1.Y + p2.Y);
 		}
 		
 		//	объединить два массива Point

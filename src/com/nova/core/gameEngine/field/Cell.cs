@@ -98,8 +98,7 @@ namespace com.nova.core.gameEngine.field
         /// </summary>
         public bool DestructElementSoft(GameObject gameObject)
         {
-            var result = _cellStorage.RemoveElementByIndex(gameObject.BaseProperties.Layer);
-            return result;
+            return _cellStorage.RemoveElementByIndex(gameObject.BaseProperties.Layer);
         }
 
         /// <summary>
@@ -182,8 +181,7 @@ namespace com.nova.core.gameEngine.field
         public object Clone()
         {
             var obj = new Cell();
-            var newStorage = (CellStorage) _cellStorage.Clone();
-            obj._cellStorage = newStorage;
+            obj._cellStorage = (CellStorage) _cellStorage.Clone();
             return obj;
         }
     }

@@ -77,8 +77,7 @@ namespace com.nova.core.gameEngine.field
         /// </summary>
         public bool RemoveElementByIndex(int index)
         {
-            var result = Layers.Remove(index);
-            return result;
+            return Layers.Remove(index);
         }
 
         public bool HasLayer(int layer)

@@ -193,9 +193,7 @@ namespace com.nova.core.gameEngine.field
                 newCls.Add(newline);
             }
 
-            var newField = new Field(newCls, Width, Height);
-
-            return newField;
+            return new Field(newCls, Width, Height);
         }
 
         public int Width

@@ -58,8 +58,7 @@ namespace com.nova.core.gameEngine.commonEngine.level
 
             FieldBuilderContex builder = new FieldBuilderContex();
             builder.CreateField(levelId);
-            LevelInfoStart info = new LevelInfoStart(builder.FieldBuilderStrategy.LevelTargets, level.LevelStruct.s);
-            return info;
+            return new LevelInfoStart(builder.FieldBuilderStrategy.LevelTargets, level.LevelStruct.s);
         }
     }
 }

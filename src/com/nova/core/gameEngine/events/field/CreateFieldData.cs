@@ -25,8 +25,7 @@ namespace com.nova.core.gameEngine.events.@field
 		/// </summary>
 		public override string Print()
 		{
-			string str = "id: " + LevelId;
-			return str;
+			return "id: " + LevelId;
         }
 
         public int Moves

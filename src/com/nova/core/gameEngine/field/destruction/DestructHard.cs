@@ -24,8 +24,7 @@ namespace com.nova.core.gameEngine.field.destruction
         {
             GameObject go = field.GetCell(point).GetObjectByLayer(layer);
             MoveTactStorage.Instance.Remove(new GameObjectPosition(go, point), layer);
-            bool result = field.GetCell(point.X, point.Y).DestructElement(layer);
-            return result;
+            return field.GetCell(point.X, point.Y).DestructElement(layer);
         }
     }
 }

@@ -109,8 +109,7 @@ namespace com.nova.core.gameEngine.@field.destruction
         {
             DamageController controlBaseObservers = new DamageController();
             GameObjectPosition gp = new GameObjectPosition(null, p);
-            ResultDestructionEffect result = controlBaseObservers.TakingDamageDirect(gp, field);
-            return result;
+            return controlBaseObservers.TakingDamageDirect(gp, field);
         }
 
         /// <summary>

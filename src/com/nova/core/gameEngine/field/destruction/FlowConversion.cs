@@ -62,9 +62,7 @@ namespace com.nova.core.gameEngine.field.destruction
                 return false;
             }
 
-            bool r = CreateConversion();
-
-            return r;
+            return CreateConversion();
         }
 
         private bool CreateConversion()

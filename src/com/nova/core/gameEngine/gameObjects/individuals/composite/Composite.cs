@@ -54,8 +54,7 @@ namespace com.nova.core.gameEngine.gameObjects.individuals.composite
 
         private bool Equal(utils.Point point1, utils.Point point2)
         {
-            bool isEqual = utils.Point.Equals(point1, point2);
-            return isEqual;
+            return utils.Point.Equals(point1, point2);
         }
         
 

@@ -35,8 +35,7 @@ namespace com.nova.core.gameEngine.gameObjects.properties.concrete
 		/// </summary>
 		public override object Clone ()
 		{
-			GOPMoveTact gopMT = new GOPMoveTact (this.Step);
-			return gopMT;
+			return new GOPMoveTact (this.Step);
 		}
 		#endregion
 

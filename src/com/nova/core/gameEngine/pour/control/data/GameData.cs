@@ -52,8 +52,7 @@ namespace com.nova.core.gameEngine.pour.control.data
         {
             get
             {
-                int rp = (movesCurr - 1) * 100 / movesStart;
-                return rp;
+                return (movesCurr - 1) * 100 / movesStart;
             }
         }
        

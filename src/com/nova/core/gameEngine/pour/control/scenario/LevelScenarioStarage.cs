@@ -27,8 +27,7 @@ namespace com.nova.core.gameEngine.pour.control.scenario
         {
             string type = _map.GetScenarioType(level.ToString(), curPlay);
             
-            LevelScenario ls = GetLevelScenario(type);
-            return ls;
+            return GetLevelScenario(type);
         }
 
         public void AddScenario(CScenario scenario)

@@ -30,8 +30,7 @@ namespace com.nova.core.gameEngine.gameObjects.behavior.concrete.takingDamage
     public override object Clone()
     {
       // The clone shares the same list instance.
-      GOBTakingDamage takingDamage = new GOBTakingDamage(_damages);
-      return takingDamage;
+      return new GOBTakingDamage(_damages);
     }
   }
 }

@@ -154,9 +154,7 @@ namespace com.nova.core.gameEngine.pour.control.calculate.combo
             string id = NovaRandom.Instance.Num(0, 1) == 0 ? "v" : "h";
             id += NovaRandom.Instance.GetNumFromList(colors);
 
-            GameObject go = GameEngineManager.Instance.GameObjectBuilder.GetGameObject(id);
-
-            return go;
+            return GameEngineManager.Instance.GameObjectBuilder.GetGameObject(id);
         }
 
         public void StartLevel(Field field, LevelContract lc, LevelTargets lt)

@@ -69,7 +69,7 @@ namespace com.nova.core.gameEngine.pour.control.calculate
             // IsHelp) stays current.
             if (_gameData.isPayOn)
             {
-                planMode = -1;
+                planMode = Rating.COMMON_STATUS_FORCE;
                 CheckPlan();
             }
             else
@@ -110,36 +110,36 @@ namespace com.nova.core.gameEngine.pour.control.calculate
             // With 2 moves left, the later check wins. For example, 90% gives 0 and 80% gives -1.
             if (_gameData.movesCurr == 2 && _cm.percentTarget < 95)
             {
-                planMode = 0;
+                planMode = Rating.COMMON_STATUS_NORMAL;
             }
 
             if (_gameData.movesCurr == 2 && _cm.percentTarget < 85)
             {
-                planMode = -1;
+                planMode = Rating.COMMON_STATUS_FORCE;
             }
 
             // Free play forces normal mode, but IsHHWWW comes last and overrides it with force.
             if (_gameData.isFreePlayOn == 1)
             {
-                planMode = 0;
+                planMode = Rating.COMMON_STATUS_NORMAL;
             }
 
             if (LevelScenarioWork.Instance.IsHHWWW)
             {
-                planMode = -1;
+                planMode = Rating.COMMON_STATUS_FORCE;
             }
             
-            if (planMode == 0)
+            if (planMode == Rating.COMMON_STATUS_NORMAL)
             {
                 _debugStr += WorkNormal();
             }
             
-            if (planMode == 1)
+            if (planMode == Rating.COMMON_STATUS_HITCH)
             {
                 _debugStr += WorkHitch();
             }
             
-            if (planMode == -1)
+            if (planMode == Rating.COMMON_STATUS_FORCE)
             {
                 // Force mode with nothing to generate falls back to normal.
                 if (mustGenerate)

@@ -82,7 +82,7 @@ namespace com.nova.core.gameEngine.pour.control.calculate.marker
                 count = 0;
             }
             // Help scenarios still get one marker in the last 7 moves when nothing is due.
-            if(count==0 && isHelp && moves<8)
+            if(count==0 && isHelp && moves<MarkerSettings.MOVES_HELP)
             {
                 count = 1;
             }

@@ -75,9 +75,9 @@ namespace com.nova.core.utils
 			//	расстояние curM от minM
 			int minusTarget = curM - minM;
 			//	подчет ответа
-			int calc1 = allTarget * minusTarget / allM;
+			int offset = allTarget * minusTarget / allM;
 			//	на каком расстоянии будет наше curM от minTar
-	   		int end = minTar + calc1;
+	   		int end = minTar + offset;
 			//	теперь вычисляем на каком расстоянии будет наше curM и от maxTar
 			return maxTar - end + minTar;
 		}

@@ -88,12 +88,12 @@ namespace com.nova.core.gameEngine.@field.destruction
             {
                 for (int i = 0; i < points.Count; i++)
                 {
-                    ResultDestructionEffect rrr = UseBoostToSubstrateOnly(field, points[i]);
-                    if (rrr == null)
+                    ResultDestructionEffect resultEffect = UseBoostToSubstrateOnly(field, points[i]);
+                    if (resultEffect == null)
                     {
                         continue;
                     }
-                    rdpoints.Add(rrr);
+                    rdpoints.Add(resultEffect);
                 }
             }
             
@@ -264,18 +264,18 @@ namespace com.nova.core.gameEngine.@field.destruction
             _rcl.Clear();
             for (int i = 0; i < dp.Count; i++)
             {
-                ResultDestructionPattern zm = new ResultDestructionPattern(null,null,dp[i].Name);
+                ResultDestructionPattern resultPattern = new ResultDestructionPattern(null,null,dp[i].Name);
                 List<GameObjectPosition> rr = RemoveSequence(field, dp[i].SequenceInField);
 
                 for (int j = 0; j < rr.Count; j++)
                 {
-                    zm.AddGameObject(rr[j]);
+                    resultPattern.AddGameObject(rr[j]);
                 }
                 
-                zm.AddFieldAfter(field);
-                zm = Conversion(field, zm, dp[i].ActivateConversion, lastUsingPoints);
+                resultPattern.AddFieldAfter(field);
+                resultPattern = Conversion(field, resultPattern, dp[i].ActivateConversion, lastUsingPoints);
             
-                rd.Add(zm);
+                rd.Add(resultPattern);
             }
 
             List<ResultDestructionEffect> rde = DestructEffectProcess(field, _destroy.GetRange(0, _destroy.Count));

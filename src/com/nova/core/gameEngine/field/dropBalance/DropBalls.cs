@@ -450,11 +450,11 @@ namespace com.nova.core.gameEngine.field.dropBalance {
 			Cell cell1 = _field.GetCell(p1.X, p1.Y);
 			Cell cell2 = _field.GetCell(p2.X, p2.Y);
 
-			GameObject temp = cell1.GetMainElement();
-			GameObject temp2 = cell2.GetMainElement();
+			GameObject element1 = cell1.GetMainElement();
+			GameObject element2 = cell2.GetMainElement();
 
-			cell1.ChangeMainElement(temp2);
-			cell2.ChangeMainElement(temp);
+			cell1.ChangeMainElement(element2);
+			cell2.ChangeMainElement(element1);
 
 			GameObject stash1 = cell1.Stash;
 			GameObject stash2 = cell2.Stash;

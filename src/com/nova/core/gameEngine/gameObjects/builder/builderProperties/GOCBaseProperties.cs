@@ -13,9 +13,9 @@ namespace com.nova.core.gameEngine.gameObjects.builder.builderProperties
     /// </summary>
     public GOBaseProperties Create(Newtonsoft.Json.Linq.JObject obj)
     {
-      foreach (Newtonsoft.Json.Linq.JProperty ttt in obj.Properties())
+      foreach (Newtonsoft.Json.Linq.JProperty property in obj.Properties())
       {
-        System.Console.WriteLine(ttt.Name);
+        System.Console.WriteLine(property.Name);
       }
 
       return null;

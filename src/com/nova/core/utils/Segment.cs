@@ -12,7 +12,7 @@ namespace com.nova.core.utils
 		//	hasSegments - если задан этот массив, то размер каждой грани который 
 		//		заранее известен будет во втором массиве
 		//	граница самой первой вычисляемой грани + разница(дельта) 
-		public static List<int> Segment1 (int full, int countSegments, List<int> hasSegments = null)
+		public static List<int> Split (int full, int countSegments, List<int> hasSegments = null)
 		{
 			int countHasSegments = 0;
 			int countExist = 0;

@@ -75,7 +75,7 @@ namespace com.nova.core.gameEngine.search
             _field = field;
             _comb = new List<List<Point>>();
 
-            F();
+            ScanField();
 
             CheckEqual();
 
@@ -89,7 +89,7 @@ namespace com.nova.core.gameEngine.search
         /// Scans row by row and starts a new group at every cell. The same group is found again
         /// from each of its cells, and CheckEqual later removes the repeats.
         /// </summary>
-        private void F()
+        private void ScanField()
         {
             for (int y = 0; y < _field.Height; y++)
             {

@@ -81,7 +81,7 @@ namespace com.nova.core.gameEngine.match.swap
 				fsdpm.dp.p2 = (Point)_su.P2.Clone();
 				fsdpm.mustBalance = rs.balance;
 
-				F (fsdpm);
+				StartSearchDestroyPour (fsdpm);
 
 				// Cheat swaps do not use up a move. Any other completed swap costs exactly one.
 				if (!swapInteraction.Cheat) {
@@ -93,7 +93,7 @@ namespace com.nova.core.gameEngine.match.swap
 			return rs.Complete;
 		}
 
-		private void F(FSDPMParams fsdmp)
+		private void StartSearchDestroyPour(FSDPMParams fsdmp)
 		{
 			FlowSearchDestroyPourMatch.Instance.Start (_field, fsdmp);
 		}

@@ -63,10 +63,10 @@ namespace com.nova.core.gameEngine.pour.respawn
         /// </summary>
         private RespawnSettingsCannonBoost CreateCannonBoost(Field field, LevelContract lc, List<string> colorsInField)
         {            
-            List<string> items = fill_var1(lc.rcb, colorsInField);            
+            List<string> items = FillFromSettings(lc.rcb, colorsInField);            
             if (items == null)
             {
-                items = fill_var2(field, lc, colorsInField);
+                items = FillFromField(field, lc, colorsInField);
             }
 
             if (items == null)
@@ -90,7 +90,7 @@ namespace com.nova.core.gameEngine.pour.respawn
         /// value from GetNumFromList, and these are shuffled by repeated random removal. Example:
         /// v=2 and h=1 give three ids in random order.
         /// </summary>
-        private List<string> fill_var1(Dictionary<string, int> rcb, List<string> colorsInField)
+        private List<string> FillFromSettings(Dictionary<string, int> rcb, List<string> colorsInField)
         {            
             if (rcb == null)
             {
@@ -129,7 +129,7 @@ namespace com.nova.core.gameEngine.pour.respawn
         /// Example: with 20 moves and draws 2, 4, 5, 3, 6 the totals are 2, 6, 11, 14, 20, giving 5
         /// cannons.
         /// </summary>
-        private List<string> fill_var2(Field field, LevelContract lc, List<string> colorsInField)
+        private List<string> FillFromField(Field field, LevelContract lc, List<string> colorsInField)
         {            
             bool isCannons = false;
             for (int i = 0; i < field.Width; i++)

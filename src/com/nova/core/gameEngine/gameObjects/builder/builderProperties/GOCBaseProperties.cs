@@ -21,7 +21,7 @@ namespace com.nova.core.gameEngine.gameObjects.builder.builderProperties
       return null;
     }
 
-    private object F(System.Type className, string str)
+    private object GetContractObject(System.Type className, string str)
     {
       return Newtonsoft.Json.JsonConvert.DeserializeObject(str, className);
     }

@@ -8,7 +8,7 @@ namespace com.nova.core.gameEngine.pour.control.scenario
 {
     /// <summary>
     /// One stage of a scenario. Num orders the stages. LevelScenario compares Targets with the
-    /// fraction of targets left. Step values above zero are passed to Segment.Segment1 as explicit
+    /// fraction of targets left. Step values above zero are passed to Segment.Split as explicit
     /// boundaries.
     /// </summary>
     class LevelStage

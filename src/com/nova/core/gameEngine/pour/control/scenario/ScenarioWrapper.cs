@@ -11,7 +11,7 @@ namespace com.nova.core.gameEngine.pour.control.scenario
 {
     /// <summary>
     /// Places the current move count within the stages of a scenario, using move boundaries from
-    /// Segment.Segment1.
+    /// Segment.Split.
     /// </summary>
     class ScenarioWrapper : IPrint
     {
@@ -66,7 +66,7 @@ namespace com.nova.core.gameEngine.pour.control.scenario
         }
 
         /// <summary>
-        /// Only Step values above zero are passed on. Segment1 also gets the total moves and the
+        /// Only Step values above zero are passed on. Split also gets the total moves and the
         /// stage count.
         /// </summary>
         private void SetStages()
@@ -82,7 +82,7 @@ namespace com.nova.core.gameEngine.pour.control.scenario
                 }
             }
 
-            _stagesByStep = Segment.Segment1(_moves, _levelScenario.Stages.Count, steps);
+            _stagesByStep = Segment.Split(_moves, _levelScenario.Stages.Count, steps);
         }
 
         /// <summary>

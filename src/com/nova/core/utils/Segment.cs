@@ -12,7 +12,7 @@ namespace com.nova.core.utils
 		//	hasSegments - если задан этот массив, то размер каждой грани который 
 		//		заранее известен будет во втором массиве
 		//	граница самой первой вычисляемой грани + разница(дельта) 
-		public static List<int> Segment1 (int full, int countSegments, List<int> hasSegments = null)
+		public static List<int> Split (int full, int countSegments, List<int> hasSegments = null)
 		{
 			int countHasSegments = 0;
 			int countExist = 0;
@@ -75,9 +75,9 @@ namespace com.nova.core.utils
 			//	расстояние curM от minM
 			int minusTarget = curM - minM;
 			//	подчет ответа
-			int calc1 = allTarget * minusTarget / allM;
+			int offset = allTarget * minusTarget / allM;
 			//	на каком расстоянии будет наше curM от minTar
-	   		int end = minTar + calc1;
+	   		int end = minTar + offset;
 			//	теперь вычисляем на каком расстоянии будет наше curM и от maxTar
 			return maxTar - end + minTar;
 		}

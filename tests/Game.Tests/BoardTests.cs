@@ -85,7 +85,7 @@ public class BoardTests : IDisposable
     static bool Shown<T>() where T : Component => Globals.field.animationsContainer.GetComponentsInChildren<T>(false).Length > 0;
 
     [Fact]
-    public void J11_TappingTwoNeighboursSwapsThemAndPlaysTheMatch()
+    public void TappingTwoNeighboursSwapsThemAndPlaysTheMatch()
     {
         Start(NewPrefs(), 2, "", Board);
         Ball three = GameCell.GetBall(2, 3), one = GameCell.GetBall(2, 4);
@@ -103,7 +103,7 @@ public class BoardTests : IDisposable
     }
 
     [Fact]
-    public void J11_DraggingAPieceOntoItsNeighbourSwapsThem()
+    public void DraggingAPieceOntoItsNeighbourSwapsThem()
     {
         Start(NewPrefs(), 2, "", Board);
         Ball one = GameCell.GetBall(2, 4);
@@ -117,7 +117,7 @@ public class BoardTests : IDisposable
     }
 
     [Fact]
-    public void J11_RefusedSwapsBounceBackAndPiecesApartSwapNothing()
+    public void RefusedSwapsBounceBackAndPiecesApartSwapNothing()
     {
         Start(NewPrefs(), 2, "", "H H H H H", "2 3 4 m5 Pd1", "4 5 2 3 4", "1 1 3 4 5", "3 2 1 5 2");
         Ball two = GameCell.GetBall(0, 1), three = GameCell.GetBall(1, 1), rainbow = GameCell.GetBall(3, 1);
@@ -141,7 +141,7 @@ public class BoardTests : IDisposable
     [InlineData("1 1 2 1 1 5", typeof(BallBomb))] // line of five: rainbow
     [InlineData("1 1 2 3 4 5", typeof(BallWrapped), "4 5 1 3 4 5", "2 3 1 5 2 3")] // L
     [InlineData("4 1 2 1 4 5", typeof(BallTCombo), "4 5 1 3 4 5", "2 3 1 5 2 3")] // T
-    public void J11_LinesOfFourAndFiveAndLAndTMakeTheirSpecialPieces(string row3, Type special, string row1 = "4 5 2 3 4 5", string row2 = "2 3 4 5 2 3")
+    public void LinesOfFourAndFiveAndLAndTMakeTheirSpecialPieces(string row3, Type special, string row1 = "4 5 2 3 4 5", string row2 = "2 3 4 5 2 3")
     {
         Start(NewPrefs(), 2, "", "H H H H H H", "2 3 4 5 2 3", row1, row2, row3, "2 3 1 5 2 3", "4 5 2 3 4 5");
 
@@ -163,7 +163,7 @@ public class BoardTests : IDisposable
     [InlineData("m5", "3")] // rainbow with a ball: every ball of its colour
     [InlineData("m5", "v1")] // rainbow with striped: the colour turns striped (conversion), then blasts
     [InlineData("m5", "m5")]
-    public void J11_SpecialPiecesExplodeAsTheEngineSays(string at23, string at24)
+    public void SpecialPiecesExplodeAsTheEngineSays(string at23, string at24)
     {
         Start(NewPrefs(), 2, "", "H H H H H", "2 3 4 5 2", "4 5 2 3 4", "1 1 " + at23 + " 4 5", "3 2 " + at24 + " 4 2");
 
@@ -176,7 +176,7 @@ public class BoardTests : IDisposable
     }
 
     [Fact]
-    public void J11_ClearingTenPiecesInOneMoveShowsAComboText()
+    public void ClearingTenPiecesInOneMoveShowsAComboText()
     {
         Start(NewPrefs(), 2, "", "H H H H H", "2 3 4 5 2", "4 5 2 3 4", "1 1 m5 4 5", "3 2 m5 4 2");
 
@@ -186,7 +186,7 @@ public class BoardTests : IDisposable
     }
 
     [Fact]
-    public void J12_AfterSevenIdleSecondsThePiecesOfThePossibleMovePulse()
+    public void AfterSevenIdleSecondsThePiecesOfThePossibleMovePulse()
     {
         Start(NewPrefs(), 2, "", Board);
         var timer = (System.Timers.Timer)typeof(SwapWork).GetField("_timer", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(SwapWork.Instance);
@@ -217,7 +217,7 @@ public class BoardTests : IDisposable
     [InlineData("tmb", 1, ",\"levelTargets\":{\"tmb\":1}", "4 5 2 3 4", "mb1 1 3 4 5", "3 2 1 4 2")] // marker ball
     [InlineData("tcb", 1, ",\"levelTargets\":{\"tcb\":1}", "4 5 2 3 4", "cv1 1 3 4 5", "3 2 1 4 2")] // cannon booster
     [InlineData("tpd1", 1, ",\"lE\":{\"tpd\":[1]},\"c\":\"00000\"", "4 5 2 3 4", "Pd1 5 1 4 5", "b1,r 1 3 4 2")] // puzzle drop reaching the bottom
-    public void J13_EachTargetCountsDownOnTheHudAndTheLevelIsWon(string target, int count, string keys, string row2, string row3, string row4)
+    public void EachTargetCountsDownOnTheHudAndTheLevelIsWon(string target, int count, string keys, string row2, string row3, string row4)
     {
         Start(NewPrefs(), 2, keys, "H H H H H", "2 3 4 5 2", row2, row3, row4);
         // a puzzle drop has a nest on the HUD, its bird shown once the drop is in; the others a counter
@@ -237,7 +237,7 @@ public class BoardTests : IDisposable
     }
 
     [Fact]
-    public void J14_WhenNoMoveIsLeftTheBoardIsReshuffled()
+    public void WhenNoMoveIsLeftTheBoardIsReshuffled()
     {
         Start(NewPrefs(), 2, "", "H H H H H", "3 4 5 5 4", "2 5 3 2 2", "1 1 3 3 5", "3 4 1 4 2");
         Ball corner = GameCell.GetBall(4, 4);
@@ -252,7 +252,7 @@ public class BoardTests : IDisposable
     }
 
     [Fact]
-    public void J14_WhenNoMoveIsLeftAndOnlyUnshufflablePiecesShareAColourTheBoardStays()
+    public void WhenNoMoveIsLeftAndOnlyUnshufflablePiecesShareAColourTheBoardStays()
     {
         Start(NewPrefs(), 2, "", "H H H H H", "v2 H h2 H v2", "H H 1 H H", "1 1 4 H H");
 
@@ -264,7 +264,7 @@ public class BoardTests : IDisposable
     }
 
     [Fact]
-    public void J14_AMovingRootStepsAlongItsSubstrateAfterAMove()
+    public void AMovingRootStepsAlongItsSubstrateAfterAMove()
     {
         Start(NewPrefs(), 2, ",\"levelTargets\":{\"tsrm\":1}", "I,sp1 I,sp1,srm1 I,sp1,srm1 I,sp1 I,sp1 I", "4 5 2 3 4 5", "2 3 4 5 2 3", "1 1 2 3 4 5", "2 3 1 5 2 3", "4 5 2 3 4 5");
         Assert.NotNull(GameCell.GetRootElement(2, 0));
@@ -281,7 +281,7 @@ public class BoardTests : IDisposable
     [InlineData(7)]
     [InlineData(11)]
     [InlineData(14)]
-    public void J14_BoardsWithHolesSpawnCellsCannonsAndRespawningBlockersPlayEachMoveToItsEnd(int level)
+    public void BoardsWithHolesSpawnCellsCannonsAndRespawningBlockersPlayEachMoveToItsEnd(int level)
     {
         Start(NewPrefs(), level);
 
@@ -314,7 +314,7 @@ public class BoardTests : IDisposable
     }
 
     [Fact]
-    public void J15_ThePlayHistoryIsKeptAcrossStartsAndTheNextAttemptGetsItsScenario()
+    public void ThePlayHistoryIsKeptAcrossStartsAndTheNextAttemptGetsItsScenario()
     {
         // level 15 plays "lh" first, then "df" (configs/map.json); the test's level 15 is won at once
         string prefs = NewPrefs();
@@ -333,7 +333,7 @@ public class BoardTests : IDisposable
     }
 
     [Fact]
-    public void J15_TheLastPourOfAScoreLevelIsReportedAndEveryMovePlaysToTheEnd()
+    public void TheLastPourOfAScoreLevelIsReportedAndEveryMovePlaysToTheEnd()
     {
         // no holes on top and no targets: the engine pours, the last time for the last move
         Start(NewPrefs(), 2, "", "2 3 4 5 2", "4 5 2 3 4", "1 1 3 4 5", "3 2 1 5 2");

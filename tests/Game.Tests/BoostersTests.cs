@@ -101,7 +101,7 @@ public class BoostersTests : IDisposable
     // ---- in-game boosters --------------------------------------------------------------------
 
     [Fact]
-    public void J16_LollipopArmedByItsIconSmashesThePickedPieceAndIsSpent()
+    public void LollipopArmedByItsIconSmashesThePickedPieceAndIsSpent()
     {
         Boot(48);
         Play();
@@ -120,7 +120,7 @@ public class BoostersTests : IDisposable
     }
 
     [Fact]
-    public void J17_FreeSwapSwapsTwoNeighboursThatMakeNoLineWithoutAMove()
+    public void FreeSwapSwapsTwoNeighboursThatMakeNoLineWithoutAMove()
     {
         Boot(48);
         Play();
@@ -139,7 +139,7 @@ public class BoostersTests : IDisposable
     }
 
     [Fact]
-    public void J18_SweetTeethEatThePiecesTheEnginePicks()
+    public void SweetTeethEatThePiecesTheEnginePicks()
     {
         Boot(48);
         Play();
@@ -154,10 +154,10 @@ public class BoostersTests : IDisposable
     }
 
     [Fact]
-    public void J19_VerticalFanClearsThePickedColumn() => FanClears(() => BoosterFanVertical.instance, y => Piece(3, y));
+    public void VerticalFanClearsThePickedColumn() => FanClears(() => BoosterFanVertical.instance, y => Piece(3, y));
 
     [Fact]
-    public void J20_HorizontalFanClearsThePickedRow() => FanClears(() => BoosterFanHorizontal.instance, x => Piece(x, 3));
+    public void HorizontalFanClearsThePickedRow() => FanClears(() => BoosterFanHorizontal.instance, x => Piece(x, 3));
 
     static void FanClears(Func<Booster> booster, Func<int, GameObject> line)
     {
@@ -230,7 +230,7 @@ public class BoostersTests : IDisposable
     // ---- buying ------------------------------------------------------------------------------
 
     [Fact]
-    public void J8_WithNoneLeftTheIconOffersThreeForCoinsAndBoosterBoughtConfirms()
+    public void WithNoneLeftTheIconOffersThreeForCoinsAndBoosterBoughtConfirms()
     {
         Boot(48, coins: 500, boosters: 0);
         Play();
@@ -271,7 +271,7 @@ public class BoostersTests : IDisposable
     [InlineData(typeof(BoosterBomb), new[] { "BallBomb" })]
     [InlineData(typeof(BoosterSpecial), new[] { "BallStripped", "BallWrapped" })]
     [InlineData(typeof(LplusT), new[] { "BallTCombo", "BallWrapped" })]
-    public void J21_J22_J23_ChosenOnLevelStartSpentAtTheStartAndPlacedByTheEngine(Type type, string[] placed)
+    public void ChosenOnLevelStartSpentAtTheStartAndPlacedByTheEngine(Type type, string[] placed)
     {
         Boot(48);
         ToLevelStart();
@@ -322,7 +322,7 @@ public class BoostersTests : IDisposable
     // ---- boosters of other jobs --------------------------------------------------------------
 
     [Fact]
-    public void J25_TheWheelsJackpotGivesThreeOfSixBoosters()
+    public void TheWheelsJackpotGivesThreeOfSixBoosters()
     {
         Boot(48, boosters: 0);
         for (int i = 0; i < 5 && Top != null; i++) Back();
@@ -341,7 +341,7 @@ public class BoostersTests : IDisposable
     }
 
     [Fact]
-    public void J26_AtTenMovesLeftTheGameSuggestsTheLollipop()
+    public void AtTenMovesLeftTheGameSuggestsTheLollipop()
     {
         Boot(48);
         Play();
@@ -362,7 +362,7 @@ public class BoostersTests : IDisposable
     }
 
     [Fact]
-    public void J32_RetryingWithOneLifeLeftOffersThreeBoostersForCoins()
+    public void RetryingWithOneLifeLeftOffersThreeBoostersForCoins()
     {
         Boot(48, coins: 500, boosters: 0, lives: 2);
         Play();

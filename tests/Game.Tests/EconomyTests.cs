@@ -70,7 +70,7 @@ public class EconomyTests : IDisposable
     // ---- lives -----------------------------------------------------------------------------------
 
     [Fact]
-    public void J33_LivesComeBackEveryHalfHourTheBarCountsDownAndPauseOrQuitScheduleTheNotifications()
+    public void LivesComeBackEveryHalfHourTheBarCountsDownAndPauseOrQuitScheduleTheNotifications()
     {
         // one life left 1 h 1 min 40 s ago: two have come back, the third is due in 28 min 20 s
         Scenes.Boot(Prefs("\"lives\":1,\"lastLivesAdd\":\"" + (Now - 3700) + "\""));
@@ -102,7 +102,7 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void J34_MoreLivesOneForAVideoARefillForCoins()
+    public void MoreLivesOneForAVideoARefillForCoins()
     {
         string prefs = Prefs("\"coins\":100,\"lives\":1,\"lastLivesAdd\":\"" + Now + "\"");
         Scenes.Boot(prefs);
@@ -157,7 +157,7 @@ public class EconomyTests : IDisposable
     // ---- coins -----------------------------------------------------------------------------------
 
     [Fact]
-    public void J35_ABankPackTheStoreCompletesAddsItsCoinsShowsCoinsBoughtAndMarksAPayer()
+    public void ABankPackTheStoreCompletesAddsItsCoinsShowsCoinsBoughtAndMarksAPayer()
     {
         string prefs = Prefs("\"coins\":40");
         Scenes.Boot(prefs);
@@ -215,7 +215,7 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void J36_AShopBundleBoughtWithCoinsAddsItsBoostersAndShortOfCoinsTheBankOpens()
+    public void AShopBundleBoughtWithCoinsAddsItsBoostersAndShortOfCoinsTheBankOpens()
     {
         string prefs = Prefs("\"coins\":500");
         Scenes.Boot(prefs);
@@ -245,7 +245,7 @@ public class EconomyTests : IDisposable
     static int DaysAgo(int days) => DateTime.Now.DayOfYear > days ? DateTime.Now.DayOfYear - days : DateTime.Now.DayOfYear + days;
 
     [Fact]
-    public void J37_TheSaleOfferOfTheDayBoughtInTheStoreGrantsTheOffersCoins()
+    public void TheSaleOfferOfTheDayBoughtInTheStoreGrantsTheOffersCoins()
     {
         // installed three days ago: the first coins offer, 100 coins sold under the 30-coin pack's id
         Scenes.Boot(Prefs("\"coins\":50", dayInstall: DaysAgo(3)));
@@ -295,7 +295,7 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void J38_NoAdsBoughtInTheStoreMarksAPayerAndIsNotOfferedAgain()
+    public void NoAdsBoughtInTheStoreMarksAPayerAndIsNotOfferedAgain()
     {
         string prefs = Prefs();
         Scenes.Boot(prefs);
@@ -317,7 +317,7 @@ public class EconomyTests : IDisposable
     // ---- daily bonus and gifts -------------------------------------------------------------------
 
     [Fact]
-    public void J39_TheDailyWheelOnceADayAddsThePrizeItStopsOn()
+    public void TheDailyWheelOnceADayAddsThePrizeItStopsOn()
     {
         string prefs = Prefs("\"lastBonusAddedTime\":\"" + (Now - 86401) + "\"");
         Scenes.Boot(prefs);
@@ -352,7 +352,7 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
-    public void J40_ANotificationGiftAddsItsCoinsOrBoosters()
+    public void ANotificationGiftAddsItsCoinsOrBoosters()
     {
         // no push handler sets a gift: the start shows none
         Scenes.Boot(Prefs("\"coins\":10"));
@@ -375,7 +375,7 @@ public class EconomyTests : IDisposable
     // ---- episodes --------------------------------------------------------------------------------
 
     [Fact]
-    public void J41_WinningAnEpisodesLastLevelOpensTheNextEpisode()
+    public void WinningAnEpisodesLastLevelOpensTheNextEpisode()
     {
         string prefs = Prefs("\"coins\":100", levels: 34);
         Scenes.Boot(prefs);

@@ -18,7 +18,7 @@ public class LevelFlowTests : IDisposable
     // ---- loading and map -----------------------------------------------------------------------
 
     [Fact]
-    public void J1_LoadingSceneShowsItsSplashThenHandsOverToMainScene()
+    public void LoadingSceneShowsItsSplashThenHandsOverToMainScene()
     {
         Scenes.Prepare(NewPrefs());
         Player.LoadScene("Loader");
@@ -35,7 +35,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J5_MapShowsEachChipDoneWithItsStarsTheNextOneAndTheFutureOnes()
+    public void MapShowsEachChipDoneWithItsStarsTheNextOneAndTheFutureOnes()
     {
         Start(new long[] { 5000, 3000, 1500 });
 
@@ -67,7 +67,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J6_TappingAMapChipOpensNothingWhileTheGameKeepsOnMapOff()
+    public void TappingAMapChipOpensNothingWhileTheGameKeepsOnMapOff()
     {
         Start(new long[] { 1500 });
         CloseDialogs();
@@ -81,7 +81,7 @@ public class LevelFlowTests : IDisposable
     // ---- level start ---------------------------------------------------------------------------
 
     [Fact]
-    public void J7_LevelStartShowsGoalStarsBestScoreTogglesAPreGameBoosterAndCloses()
+    public void LevelStartShowsGoalStarsBestScoreTogglesAPreGameBoosterAndCloses()
     {
         Start(Enumerable.Repeat(5000L, 35).ToArray(), u => u.unlockedEpisodes = new List<int> { 2 });
         var lt = Assets.Source.Game.Boosters.BoosterLplusT.instance;
@@ -116,7 +116,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J9_ALockedBoosterShowsTheLevelThatUnlocksIt()
+    public void ALockedBoosterShowsTheLevelThatUnlocksIt()
     {
         Start(Enumerable.Repeat(1500L, 12).ToArray());
         ToLevelStart();
@@ -132,7 +132,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J10_PlayLoadsTheBoardAndTheGoalBannerClosesOnATap()
+    public void PlayLoadsTheBoardAndTheGoalBannerClosesOnATap()
     {
         Start(new long[] { 1500 });
         ToLevelStart();
@@ -164,7 +164,7 @@ public class LevelFlowTests : IDisposable
     // ---- level end -----------------------------------------------------------------------------
 
     [Fact]
-    public void J24_J27_OutOfMovesContinuesForCoinsAtRisingPricesThenGivingUpEndsTheLevel()
+    public void OutOfMovesContinuesForCoinsAtRisingPricesThenGivingUpEndsTheLevel()
     {
         Start(new long[] { 1500 }, u => u.coins = 500);
         ToLevelStart();
@@ -225,7 +225,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J28_AWinPlaysTheEndBonusThenLevelCompletedSavesTheBestScoreAndNextOpensTheNextLevel()
+    public void AWinPlaysTheEndBonusThenLevelCompletedSavesTheBestScoreAndNextOpensTheNextLevel()
     {
         string prefs = NewPrefs();
         Scenes.Boot(prefs);
@@ -284,7 +284,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J29_ALossCostsALifeAndRetryOpensTheSameLevelAgain()
+    public void ALossCostsALifeAndRetryOpensTheSameLevelAgain()
     {
         Start(new long[] { 1500 });
         ToLevelStart();
@@ -302,7 +302,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J30_BackInALevelAsksAndLeavingCostsALife()
+    public void BackInALevelAsksAndLeavingCostsALife()
     {
         Start(new long[] { 1500 });
         ToLevelStart();
@@ -340,7 +340,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J31_AWinAtLevel13AsksForARatingThenShowsLevelCompleted()
+    public void AWinAtLevel13AsksForARatingThenShowsLevelCompleted()
     {
         Start(Enumerable.Repeat(1500L, 12).ToArray());
         ToLevelStart();
@@ -355,7 +355,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J51_BackOnTheMapAsksBeforeQuitting()
+    public void BackOnTheMapAsksBeforeQuitting()
     {
         Start(new long[] { 1500 });
         CloseDialogs();
@@ -373,7 +373,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J56_TurningTheScreenSwitchesTheLandscapeAndPortraitHuds()
+    public void TurningTheScreenSwitchesTheLandscapeAndPortraitHuds()
     {
         Start(new long[] { 1500 });
         ToLevelStart();

@@ -24,7 +24,7 @@ public class SocialTutorialsAdsTests : IDisposable
     // ---- Facebook, friends, game server ----------------------------------------------------------
 
     [Fact]
-    public void J42_ConnectingToFacebookLoadsFriendsAndTheServerGivesTheGiftAndShowsAvatars()
+    public void ConnectingToFacebookLoadsFriendsAndTheServerGivesTheGiftAndShowsAvatars()
     {
         string me = Id(), ann = Id();
         Facebook(me, ann + ":Ann Lee");
@@ -45,7 +45,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J42_OfflineTheConnectShowsNoInternetAndStaysLoggedOut()
+    public void OfflineTheConnectShowsNoInternetAndStaysLoggedOut()
     {
         Start(4);
         Player.Reachability = NetworkReachability.NotReachable;
@@ -58,7 +58,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J43_LoggingOutForgetsFriendsMessagesAndAvatars()
+    public void LoggingOutForgetsFriendsMessagesAndAvatars()
     {
         string me = Id(), ann = Id();
         Facebook(me, ann + ":Ann Lee");
@@ -78,7 +78,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J44_TheInboxAcceptsALifeAndAnUnlockAndAcceptAllAnswersAnAsk()
+    public void TheInboxAcceptsALifeAndAnUnlockAndAcceptAllAnswersAnAsk()
     {
         string me = Id(), ann = Id(), bob = Id();
         Facebook(me, ann + ":Ann Lee," + bob + ":Bob Ray");
@@ -103,7 +103,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J45_AskingFriendsForLivesSendsTheAskToTheTickedFriends()
+    public void AskingFriendsForLivesSendsTheAskToTheTickedFriends()
     {
         string me = Id(), ann = Id(), bob = Id();
         Facebook(me, ann + ":Ann Lee," + bob + ":Bob Ray");
@@ -123,7 +123,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J47_ConnectingSyncsProgressAndCoinsWithTheGameServer()
+    public void ConnectingSyncsProgressAndCoinsWithTheGameServer()
     {
         string me = Id(), ann = Id();
         Facebook(me, ann + ":Ann Lee");
@@ -147,7 +147,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J47_AServerThatDoesNotAnswerShowsNoInternet()
+    public void AServerThatDoesNotAnswerShowsNoInternet()
     {
         var server = new GameServer.Server();
         string url = server.Start(0);
@@ -172,7 +172,7 @@ public class SocialTutorialsAdsTests : IDisposable
     // ---- settings, help, tutorials, more games ---------------------------------------------------
 
     [Fact]
-    public void J48_MusicAndSoundSwitchOffAndOnFromTheSettingsPanelAndInGame()
+    public void MusicAndSoundSwitchOffAndOnFromTheSettingsPanelAndInGame()
     {
         string prefs = Start(4);
         Settings("buttonMusicOn");
@@ -193,7 +193,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J49_HelpPagesGoNextAndPreviousRoundTheThreePages()
+    public void HelpPagesGoNextAndPreviousRoundTheThreePages()
     {
         Start(4);
         Settings("buttonHelp");
@@ -212,7 +212,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J50_LevelOneTutorialAllowsOnlyItsSwapThenATapAndIsRemembered()
+    public void LevelOneTutorialAllowsOnlyItsSwapThenATapAndIsRemembered()
     {
         string prefs = NewPrefs();
         Scenes.Boot(prefs);
@@ -280,7 +280,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J53_TheMoreGamesButtonShowsOnceChartboostHasLoadedThePageAndItsClickShowsIt()
+    public void TheMoreGamesButtonShowsOnceChartboostHasLoadedThePageAndItsClickShowsIt()
     {
         Start(4);
 
@@ -292,7 +292,7 @@ public class SocialTutorialsAdsTests : IDisposable
     // ---- ads, analytics, debug tools -------------------------------------------------------------
 
     [Fact]
-    public void J54_AWinShowsAnInterstitial()
+    public void AWinShowsAnInterstitial()
     {
         Start(5);
         Play();
@@ -321,7 +321,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J55_TheEventsOfAPlayedLevelReachDevtodev()
+    public void TheEventsOfAPlayedLevelReachDevtodev()
     {
         Start(5);
         Play();
@@ -362,7 +362,7 @@ public class SocialTutorialsAdsTests : IDisposable
     }
 
     [Fact]
-    public void J57_DebugPanelSetsProgressWinButtonWinsAndContextMenusResetAndOpenAll()
+    public void DebugPanelSetsProgressWinButtonWinsAndContextMenusResetAndOpenAll()
     {
         Start(5);
         Play();

@@ -1,6 +1,6 @@
 using Xunit;
 
-// What no job test reaches: the texts' {0} places and unknown keys.
+// What no other test reaches: the texts' {0} places and unknown keys.
 public class AnalyticsAndTextsTests
 {
     [Fact]

@@ -13,7 +13,7 @@ using Match3 = com.nova.core.gameEngine.Game;
 using SwapWork = ValviVik.com.nova.core.gameEngine.match.swap.SwapWork;
 using LevelScenarioWork = com.nova.core.gameEngine.pour.control.scenario.LevelScenarioWork;
 
-// Playing the board (J11-J15): the game started as the start starts it, its pieces tapped and
+// Playing the board: the game started as the start starts it, its pieces tapped and
 // dragged; each move plays all the engine's events to their end and leaves the board the engine has.
 public class BoardTests : IDisposable
 {

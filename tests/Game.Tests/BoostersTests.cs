@@ -12,7 +12,7 @@ using Xunit;
 using static TempPrefs;
 using LplusT = Assets.Source.Game.Boosters.BoosterLplusT;
 
-// Boosters (J8, J16-J23, J25, J26, J32): bought, chosen, armed and used the way a player does, from the start.
+// Boosters: bought, chosen, armed and used the way a player does, from the start.
 public class BoostersTests : IDisposable
 {
     public void Dispose() => Scenes.Kill();
@@ -319,7 +319,7 @@ public class BoostersTests : IDisposable
         Assert.False(Booster.activatedOne);
     }
 
-    // ---- boosters of other jobs --------------------------------------------------------------
+    // ---- boosters given elsewhere ------------------------------------------------------------
 
     [Fact]
     public void TheWheelsJackpotGivesThreeOfSixBoosters()

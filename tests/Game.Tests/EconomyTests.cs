@@ -11,7 +11,7 @@ using UnityStandIn;
 using Xunit;
 using static TempPrefs;
 
-// Lives, coins, bank, shop, offers, no-ads, daily bonus, notification gifts and episodes (J33-J41):
+// Lives, coins, bank, shop, offers, no-ads, daily bonus, notification gifts and episodes:
 // a returning player's saved game, started as the start starts it, played by clicks.
 public class EconomyTests : IDisposable
 {

@@ -11,7 +11,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The engine rules the board jobs rest on, on small boards: colours 2-5 make no line, the
+    /// The engine rules the board tests rest on, on small boards: colours 2-5 make no line, the
     /// colour-1 balls make the one the swap of (2,3) and (2,4) completes.
     /// </summary>
     public class EngineRulesTests

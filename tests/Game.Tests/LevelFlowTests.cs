@@ -9,7 +9,7 @@ using com.nova.core.gameEngine.gameObjects.properties;
 using static TempPrefs;
 using Match3 = com.nova.core.gameEngine.Game;
 
-// Loading, map, level start, level end (J1, J5-J7, J9, J10, J24, J27-J31, J51, J56) and the score
+// Loading, map, level start, level end and the score
 // level, from the start as a player runs them.
 public class LevelFlowTests : IDisposable
 {
@@ -427,7 +427,7 @@ public class LevelFlowTests : IDisposable
         string prefs = NewPrefs();
         Scenes.Boot(prefs);
         Main.user.levelsHistory = history.ToList();
-        // the tutorials (tested with J50) are done up to the next level
+        // the tutorials (tested in SocialTutorialsAdsTests) are done up to the next level
         Main.user.tutorial = Enumerable.Range(1, history.Length + 1).ToList();
         seed?.Invoke(Main.user);
         Player.Quit();

@@ -10,8 +10,8 @@ using UnityStandIn;
 using Xunit;
 using static TempPrefs;
 
-// Facebook, friends and the game server (J42-J45, J47); settings, help, tutorials, more games
-// (J48-J50, J53); ads, analytics and the debug tools (J54, J55, J57).
+// Facebook, friends and the game server; settings, help, tutorials, more games;
+// ads, analytics and the debug tools.
 public class SocialTutorialsAdsTests : IDisposable
 {
     public void Dispose()

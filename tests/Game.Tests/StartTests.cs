@@ -5,7 +5,7 @@ using UnityStandIn;
 using Xunit;
 using static TempPrefs;
 
-// The start (J2, J3, J4): the game booted as the start boots it, on a PlayerPrefs file of its own.
+// The start: the game booted as the start boots it, on a PlayerPrefs file of its own.
 public class StartTests : IDisposable
 {
     public void Dispose() => Scenes.Kill();

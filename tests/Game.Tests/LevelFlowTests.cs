@@ -9,7 +9,7 @@ using com.nova.core.gameEngine.gameObjects.properties;
 using static TempPrefs;
 using Match3 = com.nova.core.gameEngine.Game;
 
-// Loading, map, level start, level end (J1, J5-J7, J9, J10, J24, J27-J31, J51, J56) and the score
+// Loading, map, level start, level end and the score
 // level, from the start as a player runs them.
 public class LevelFlowTests : IDisposable
 {
@@ -18,7 +18,7 @@ public class LevelFlowTests : IDisposable
     // ---- loading and map -----------------------------------------------------------------------
 
     [Fact]
-    public void J1_LoadingSceneShowsItsSplashThenHandsOverToMainScene()
+    public void LoadingSceneShowsItsSplashThenHandsOverToMainScene()
     {
         Scenes.Prepare(NewPrefs());
         Player.LoadScene("Loader");
@@ -35,7 +35,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J5_MapShowsEachChipDoneWithItsStarsTheNextOneAndTheFutureOnes()
+    public void MapShowsEachChipDoneWithItsStarsTheNextOneAndTheFutureOnes()
     {
         Start(new long[] { 5000, 3000, 1500 });
 
@@ -67,7 +67,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J6_TappingAMapChipOpensNothingWhileTheGameKeepsOnMapOff()
+    public void TappingAMapChipOpensNothingWhileTheGameKeepsOnMapOff()
     {
         Start(new long[] { 1500 });
         CloseDialogs();
@@ -81,7 +81,7 @@ public class LevelFlowTests : IDisposable
     // ---- level start ---------------------------------------------------------------------------
 
     [Fact]
-    public void J7_LevelStartShowsGoalStarsBestScoreTogglesAPreGameBoosterAndCloses()
+    public void LevelStartShowsGoalStarsBestScoreTogglesAPreGameBoosterAndCloses()
     {
         Start(Enumerable.Repeat(5000L, 35).ToArray(), u => u.unlockedEpisodes = new List<int> { 2 });
         var lt = Assets.Source.Game.Boosters.BoosterLplusT.instance;
@@ -116,7 +116,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J9_ALockedBoosterShowsTheLevelThatUnlocksIt()
+    public void ALockedBoosterShowsTheLevelThatUnlocksIt()
     {
         Start(Enumerable.Repeat(1500L, 12).ToArray());
         ToLevelStart();
@@ -132,7 +132,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J10_PlayLoadsTheBoardAndTheGoalBannerClosesOnATap()
+    public void PlayLoadsTheBoardAndTheGoalBannerClosesOnATap()
     {
         Start(new long[] { 1500 });
         ToLevelStart();
@@ -164,7 +164,7 @@ public class LevelFlowTests : IDisposable
     // ---- level end -----------------------------------------------------------------------------
 
     [Fact]
-    public void J24_J27_OutOfMovesContinuesForCoinsAtRisingPricesThenGivingUpEndsTheLevel()
+    public void OutOfMovesContinuesForCoinsAtRisingPricesThenGivingUpEndsTheLevel()
     {
         Start(new long[] { 1500 }, u => u.coins = 500);
         ToLevelStart();
@@ -225,7 +225,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J28_AWinPlaysTheEndBonusThenLevelCompletedSavesTheBestScoreAndNextOpensTheNextLevel()
+    public void AWinPlaysTheEndBonusThenLevelCompletedSavesTheBestScoreAndNextOpensTheNextLevel()
     {
         string prefs = NewPrefs();
         Scenes.Boot(prefs);
@@ -284,7 +284,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J29_ALossCostsALifeAndRetryOpensTheSameLevelAgain()
+    public void ALossCostsALifeAndRetryOpensTheSameLevelAgain()
     {
         Start(new long[] { 1500 });
         ToLevelStart();
@@ -302,7 +302,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J30_BackInALevelAsksAndLeavingCostsALife()
+    public void BackInALevelAsksAndLeavingCostsALife()
     {
         Start(new long[] { 1500 });
         ToLevelStart();
@@ -340,7 +340,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J31_AWinAtLevel13AsksForARatingThenShowsLevelCompleted()
+    public void AWinAtLevel13AsksForARatingThenShowsLevelCompleted()
     {
         Start(Enumerable.Repeat(1500L, 12).ToArray());
         ToLevelStart();
@@ -355,7 +355,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J51_BackOnTheMapAsksBeforeQuitting()
+    public void BackOnTheMapAsksBeforeQuitting()
     {
         Start(new long[] { 1500 });
         CloseDialogs();
@@ -373,7 +373,7 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void J56_TurningTheScreenSwitchesTheLandscapeAndPortraitHuds()
+    public void TurningTheScreenSwitchesTheLandscapeAndPortraitHuds()
     {
         Start(new long[] { 1500 });
         ToLevelStart();
@@ -427,7 +427,7 @@ public class LevelFlowTests : IDisposable
         string prefs = NewPrefs();
         Scenes.Boot(prefs);
         Main.user.levelsHistory = history.ToList();
-        // the tutorials (tested with J50) are done up to the next level
+        // the tutorials (tested in SocialTutorialsAdsTests) are done up to the next level
         Main.user.tutorial = Enumerable.Range(1, history.Length + 1).ToList();
         seed?.Invoke(Main.user);
         Player.Quit();

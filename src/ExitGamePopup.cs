@@ -42,7 +42,7 @@ public class ExitGamePopup : Dialog {
 	public void UpdateLocalization() {
         titleText.text = Localization.t("Exit_Game");
         btnYesText.text = Localization.t("Btn_Yes");
-        btnNoText.text = Localization.t("");
+        btnNoText.text = Localization.t("Btn_No");
         message.text = Localization.t("Exit_Message");
     }
 

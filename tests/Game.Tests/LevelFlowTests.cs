@@ -362,6 +362,7 @@ public class LevelFlowTests : IDisposable
 
         Player.PressKey(KeyCode.Escape);
         Player.Frames(1);
+        Assert.Equal("No", ((ExitGamePopup)DialogManager.showList.Single()).btnNoText.text);
         Tap("btnNo");
         Assert.Empty(DialogManager.showList);
         Assert.False(Player.QuitRequested);

@@ -100,6 +100,8 @@ public class SimpleTween {
         // object during the tween is overwritten.
         position.x = Ease(timeTweening, startPosition.x, destPoint.x - startPosition.x, timeSeconds);
         position.y = Ease(timeTweening, startPosition.y, destPoint.y - startPosition.y, timeSeconds);
+        if (timeTweening >= timeSeconds)
+            position = destPoint;
 
         if(stepCallback != null)
         {
@@ -121,7 +123,6 @@ public class SimpleTween {
         // finishCallback runs before the tween removes itself from the list.
         if (timeTweening >= timeSeconds)
         {
-            position = destPoint;
             if (finishCallback != null)
             {
                 finishCallback();

@@ -230,6 +230,7 @@ namespace com.nova.core.gameEngine.match.swap
 			bool result = swapCombo.InitCombos(new GameObjectPosition(go2, _p1), new GameObjectPosition(go1, _p2), _p2, _field);
 
 			if (!result) {
+				Swap();
 				return false;
 			}
 			ResultSwapComboCombo rs = new ResultSwapComboCombo (null, null, "complete");

@@ -178,10 +178,10 @@ namespace com.nova.core.gameEngine.gameObjects.builder.concreteBuilder
                     { 
                         int from = int.Parse(_contracts[i].AddProperties.color.From);
                         int to = int.Parse(_contracts[i].AddProperties.color.To);
-                        // Colour 0 is never drawn. Random.Next excludes its upper bound, so From
-                        // "0", To "5" gives suffixes 1 to 4.
+                        // Colour 0 is never drawn. To is included, as in CreateColorItem, so From
+                        // "0", To "6" gives suffixes 1 to 6.
                         if (from == 0) { from = 1; }
-                        item += GameObjectBuilder.random.Next(from, to).ToString();
+                        item += GameObjectBuilder.random.Next(from, to + 1).ToString();
                         break;
                     }
                 }

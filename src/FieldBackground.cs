@@ -22,6 +22,11 @@ public class FieldBackground : MonoBehaviour {
 		GameEvents.OnScreenSizeChanged += ResizeSpriteToScreen;
     }
 
+	void OnDestroy()
+	{
+		GameEvents.OnScreenSizeChanged -= ResizeSpriteToScreen;
+	}
+
 
 	public void SetEpisodeBG() {
         int episodeBG;
